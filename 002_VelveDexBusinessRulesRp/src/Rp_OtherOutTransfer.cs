@@ -51,7 +51,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           return true;
         }
@@ -116,7 +116,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {
@@ -222,7 +222,7 @@ namespace VelveDex.BusinessRules.Rp
       
       VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
       OutDataSet = null;
-      if(AscData.Execute(ref OutDataSet))
+      if(AscData.Execute(out OutDataSet))
       {
         return true;
       }
@@ -265,7 +265,7 @@ namespace VelveDex.BusinessRules.Rp
       
       VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
       OutDataSet = null;
-      if(AscData.Execute(ref OutDataSet))
+      if(AscData.Execute(out OutDataSet))
       {
         return true;
       }
@@ -330,7 +330,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {
@@ -409,7 +409,7 @@ namespace VelveDex.BusinessRules.Rp
       
       VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
       OutDataSet = null;
-      if(AscData.Execute(ref OutDataSet))
+      if(AscData.Execute(out OutDataSet))
       {
         return true;
       }
@@ -452,7 +452,7 @@ namespace VelveDex.BusinessRules.Rp
       
       VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
       OutDataSet = null;
-      if(AscData.Execute(ref OutDataSet))
+      if(AscData.Execute(out OutDataSet))
       {
         return true;
       }
@@ -518,7 +518,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {
@@ -588,7 +588,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {
@@ -658,7 +658,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {
@@ -728,7 +728,7 @@ namespace VelveDex.BusinessRules.Rp
         
         VelveDex.DA.AccessSqlCommand AscData = new VelveDex.DA.AccessSqlCommand(DapData) ;
         OutDataSet = null;
-        if(AscData.Execute(ref OutDataSet))
+        if(AscData.Execute(out OutDataSet))
         {
           if(OutDataSet.Tables["BillMainDataTable"].Rows.Count  == 0)
           {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Data;
 using VelveDex.BR.Common;
-using VelveDex.DA.AccessSqlCommand;
+using VelveDex.DA;
 using VelveDex.BR.BusinessRules;
 
 namespace VelveDex.BusinessRules.Rp
@@ -57,7 +57,7 @@ namespace VelveDex.BusinessRules.Rp
 						
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                 {
                     return(true);
                 }
@@ -106,7 +106,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet) == true)
+                if (myAccess.Execute(out OutDataSet) == true)
                 {
                     if(OutDataSet.Tables["BillMainDataTable"].Rows.Count==0)
                     {
@@ -212,7 +212,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                 {
                     #region
                     try
@@ -320,7 +320,7 @@ namespace VelveDex.BusinessRules.Rp
 
 				AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                      return(true);
                 else
 					 return(false);
@@ -368,7 +368,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                      return(true);
                 else
                     return(false);
@@ -410,7 +410,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                      return(true);
                 else
                     return(false);
@@ -451,7 +451,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 AccessSqlCommand myAccess =  new AccessSqlCommand(myBRDataSet);
 
-                if (myAccess.Execute(ref OutDataSet))
+                if (myAccess.Execute(out OutDataSet))
                      return(true);
                 else
                     return(false);

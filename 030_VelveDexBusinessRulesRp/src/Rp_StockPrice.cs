@@ -194,7 +194,7 @@ namespace VelveDex.BusinessRules.Rp
                 //取单据ID
                 //===============
                                 
-                if (new GetBillIdCode().ServerExecute(InOperation,"1320",BillDate,"",false,ref Billid, ref BillCode, out OutDataSet))
+                if (new GetBillIdCode().ServerExecute(InOperation,"1320",BillDate,"",false,out Billid, out BillCode, out OutDataSet))
 				{
 				}
 				else 

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using VelveDex.BR.Common;
-using VelveDex.DA.AccessSqlCommand;
+using VelveDex.DA;
 
 namespace VelveDex.BusinessRules.Rp
 {
@@ -64,7 +64,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubTable.Rows.Add(SqlCommandRow);
                 
                 //进行数据访问
-                VelveDex.DA.AccessSqlCommand.DataAccessMain dataAccessMain = new VelveDex.DA.AccessSqlCommand.DataAccessMain(DataAccess);
+                VelveDex.DA.AccessSqlCommand dataAccessMain = new VelveDex.DA.AccessSqlCommand(DataAccess);
                 if (dataAccessMain.Execute(out OutDataSet))
                 {
                     return true;

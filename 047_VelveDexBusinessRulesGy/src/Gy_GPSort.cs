@@ -48,7 +48,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}
@@ -91,7 +91,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}
@@ -146,7 +146,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 				
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}
@@ -215,7 +215,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 				
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}
@@ -266,7 +266,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}
@@ -318,7 +318,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				AccessSqlCommand DA = new AccessSqlCommand(DAPS);
 
-				if(DA.Execute(ref OutDataSet))
+				if(DA.Execute(out OutDataSet))
 				{
 					return true;
 				}

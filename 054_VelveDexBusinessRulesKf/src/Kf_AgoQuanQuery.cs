@@ -3,7 +3,7 @@ namespace VelveDex.BusinessRules.Kf
     using System;
     using System.Data;
     using VelveDex.BR.Common;
-    using VelveDex.DA.AccessSqlCommand;
+    using VelveDex.DA;
 
     public class Kf_AgoQuanQuery
     {

@@ -1,7 +1,7 @@
 using System;
 using VelveDex.BR.Common;
 using System.Data;
-using VelveDex.DA.AccessSqlCommand;
+using VelveDex.DA;
 
 namespace VelveDex.BusinessRules.Kf
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using VelveDex.BR.Common;
-using VelveDex.DA.AccessSqlCommand;
+using VelveDex.DA;
 
 namespace VelveDex.BusinessRules.Rp
 {

@@ -3,7 +3,7 @@ using System.Data;
 using System.IO;
 using VelveDex.BR.BusinessRules;
 using VelveDex.BR.Common;
-using VelveDex.DA.AccessSqlCommand;
+using VelveDex.DA;
 namespace VelveDex.BusinessRules.Xs
 {
 	/// <summary>
