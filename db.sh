@@ -1,10 +1,12 @@
 #!/bin/bash
 # Starts VelveDex's MariaDB (its own data directory, on 127.0.0.1) when it is not running,
 # and creates the databases on first use.  ./db.sh recreate  drops and creates them anew.
+# The port is the one in the service's settings.
 set -e
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 DATA="${VELVEDEX_DB_DATA:-$ROOT/.data/mariadb}"
-PORT="${VELVEDEX_DB_PORT:-3307}"
+SETTINGS="$ROOT/src/VelveDex.WebService/WebService/VelveDex.WebService.xml"
+PORT="$(sed -n 's/.*Port=\([0-9]*\).*/\1/p' "$SETTINGS")"
 SOCK="$DATA/mariadb.sock"
 CLIENT="mariadb --socket=$SOCK -uroot"
 

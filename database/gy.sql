@@ -1,0 +1,1 @@
+-- Gy: base data, users, security, system settings.

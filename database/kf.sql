@@ -1,0 +1,1 @@
+-- Kf: stock documents, current stock, posting and period close.

@@ -1,0 +1,1 @@
+-- Client layouts: grid columns (System_GridList) and input controls of each form's style code.

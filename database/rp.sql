@@ -1,0 +1,1 @@
+-- Rp: receivables, payables, prices, rebates and their reports.

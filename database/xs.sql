@@ -1,0 +1,1 @@
+-- Xs: sales orders.
