@@ -268,3 +268,17 @@ CREATE TABLE Gy_FunctionBilling (
     ViewCode VARCHAR(20) NOT NULL PRIMARY KEY,
     BillingRange INT DEFAULT 0
 );
+
+DELIMITER //
+-- Table-valued function Gy_Fn_GetUserWareHouse(UserCode): the warehouses the user may handle
+-- (Admin every warehouse, others those of their own or their roles' rights), as temporary table Gy_Fn_GetUserWareHouse
+CREATE PROCEDURE Gy_Fn_GetUserWareHouse(pUserCode VARCHAR(30))
+BEGIN
+    CREATE OR REPLACE TEMPORARY TABLE Gy_Fn_GetUserWareHouse AS
+    SELECT W.WareHouseCode, W.WareHouseName FROM Gy_WareHouse W
+    WHERE pUserCode = 'Admin'
+       OR W.WareHouseCode IN (SELECT WareHouseCode FROM Gy_UserWareHouse WHERE UserCode = pUserCode)
+       OR W.WareHouseCode IN (SELECT R.WareHouseCode FROM Gy_RoleWareHouse R JOIN Gy_UserRole U ON U.RoleCode = R.RoleCode
+                              WHERE U.UserCode = pUserCode);
+END //
+DELIMITER ;
