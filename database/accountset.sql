@@ -2,6 +2,8 @@
 SOURCE base.sql;
 SOURCE gy.sql;
 SOURCE kf.sql;
+SOURCE kfreport.sql;
 SOURCE rp.sql;
+SOURCE rpreport.sql;
 SOURCE xs.sql;
 SOURCE layout.sql;

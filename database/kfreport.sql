@@ -1,0 +1,1 @@
+-- Kf reports: stock summaries, ledgers, stock cards and warnings.

@@ -1,0 +1,1 @@
+-- Rp: financial posting of stock documents, and the receivable, payable and fund reports.
