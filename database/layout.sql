@@ -1,1 +1,166 @@
--- Client layouts: grid columns (System_GridList) and input controls of each form's style code.
+-- Client layouts: grid columns (System_GridList) and input controls (System_InputList) of each form's style code.
+
+-- Columns of a grid: GridCode is the form's style code (or a grid's ItemSource); DataType 0 text, 1 number, 2 date,
+-- 3 bool, 4 integer, 5 row number (filled at save); AllowEdit 0 read-only; AllowNull 0 required; IsSubTotal summed
+CREATE TABLE System_GridList (
+    GridCode VARCHAR(50) NOT NULL,
+    ColumnId VARCHAR(50) NOT NULL,
+    ColumnOrder INT NOT NULL DEFAULT 0,
+    ColumnSystemFlag TINYINT NOT NULL DEFAULT 0,
+    HeaderText1 VARCHAR(50),
+    HeaderText2 VARCHAR(50),
+    HeaderText3 VARCHAR(50),
+    FieldsName VARCHAR(50),
+    DataType INT NOT NULL DEFAULT 0,
+    ColumnWidth INT NOT NULL DEFAULT 80,
+    ColumnAlignment INT NOT NULL DEFAULT 0,
+    ColumnFormat VARCHAR(30),
+    ColumnHidden TINYINT NOT NULL DEFAULT 0,
+    InputIntLength INT NOT NULL DEFAULT 0,
+    InputDeciLength INT NOT NULL DEFAULT 0,
+    IsSubTotal TINYINT NOT NULL DEFAULT 0,
+    IsSubTotalCaption TINYINT NOT NULL DEFAULT 0,
+    AllowEdit TINYINT NOT NULL DEFAULT 1,
+    AllowNull TINYINT NOT NULL DEFAULT 1,
+    PRIMARY KEY (GridCode, ColumnId)
+);
+
+-- Input controls of a form: ControlType 0 text, 1 check box, 2 combo box (ItemSource "code:name;…"), 3 button
+-- (ItemSource: enabled in add, update, browse, e.g. "001"), 4 input grid (ItemSource: its GridCode, default the
+-- style code; DefaultValue: its select column), 5 query grid, 6 tab control, 7 tab page, 8 label, 9 bank amount,
+-- 10 group box. ParentId names the container. FieldName, DataType (0 text, 1 number, 2 date) and
+-- QueryConnectionType (0 =, 1 >=, 2 <=, 3 contains, 4 <>, 5 >, 6 <) build query conditions. DefaultValue: text or
+-- @Today, @Now, @MonthBegin, @UserCode, @UserName. IsCopy 0: not taken over when a bill is copied.
+CREATE TABLE System_InputList (
+    InputCode VARCHAR(50) NOT NULL,
+    ControlId VARCHAR(50) NOT NULL,
+    ControlOrder INT NOT NULL DEFAULT 0,
+    ControlType INT NOT NULL DEFAULT 0,
+    Caption VARCHAR(50) NOT NULL DEFAULT '',
+    FieldName VARCHAR(50) NOT NULL DEFAULT '',
+    DataType INT NOT NULL DEFAULT 0,
+    QueryConnectionType INT NOT NULL DEFAULT 0,
+    DefaultValue VARCHAR(50) NOT NULL DEFAULT '',
+    IsNotNull TINYINT NOT NULL DEFAULT 0,
+    IsReadOnly TINYINT NOT NULL DEFAULT 0,
+    IsVisible TINYINT NOT NULL DEFAULT 1,
+    IsCopy TINYINT NOT NULL DEFAULT 1,
+    ControlLeft INT NOT NULL DEFAULT 0,
+    ControlTop INT NOT NULL DEFAULT 0,
+    ControlWidth INT NOT NULL DEFAULT 200,
+    ControlHeight INT NOT NULL DEFAULT 24,
+    ItemSource VARCHAR(200) NOT NULL DEFAULT '',
+    ParentId VARCHAR(50) NOT NULL DEFAULT '',
+    PRIMARY KEY (InputCode, ControlId)
+);
+
+-- Xs: sales orders
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth) VALUES
+('Xs_OrderList', 'QueryCondition', 1, 0, '查询条件', 1, 8, 14, 560),
+('Xs_OrderAbsenceInfoList', 'QueryCondition', 1, 0, '查询条件', 1, 8, 14, 560);
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal) VALUES
+('Xs_OrderList', 'OrderMainID', 1, '内码', 4, 60, 1, 0), ('Xs_OrderList', 'OrderCode', 2, '单据号', 0, 110, 0, 0),
+('Xs_OrderList', 'BillDate', 3, '日期', 2, 80, 0, 0), ('Xs_OrderList', 'BaccCode', 4, '客户', 0, 60, 0, 0),
+('Xs_OrderList', 'BaccName', 5, '客户名称', 0, 120, 0, 0), ('Xs_OrderList', 'MaterialCode', 6, '货号', 0, 80, 0, 0),
+('Xs_OrderList', 'MaterialName', 7, '品名', 0, 120, 0, 0), ('Xs_OrderList', 'ColorName', 8, '色名', 0, 60, 0, 0),
+('Xs_OrderList', 'Quantity', 9, '数量', 1, 70, 0, 1), ('Xs_OrderList', 'Price', 10, '单价', 1, 70, 0, 0),
+('Xs_OrderList', 'FMoney', 11, '金额', 1, 80, 0, 1), ('Xs_OrderList', 'ConDate', 12, '交货日期', 2, 80, 0, 0),
+('Xs_OrderList', 'Checker', 13, '审核人', 0, 60, 0, 0), ('Xs_OrderList', 'ClosedownFlag', 14, '关闭', 4, 40, 0, 0),
+('Xs_OrderAbsenceInfoList', 'MatInCode', 1, '物料内码', 0, 60, 1, 0), ('Xs_OrderAbsenceInfoList', 'MaterialCode', 2, '货号', 0, 80, 0, 0),
+('Xs_OrderAbsenceInfoList', 'MaterialName', 3, '品名', 0, 120, 0, 0), ('Xs_OrderAbsenceInfoList', 'ColorName', 4, '色名', 0, 60, 0, 0),
+('Xs_OrderAbsenceInfoList', 'OrderQuantity', 5, '订货数量', 1, 80, 0, 1), ('Xs_OrderAbsenceInfoList', 'NowQuantity', 6, '现存量', 1, 80, 0, 1),
+('Xs_OrderAbsenceInfoList', 'AbsenceQuantity', 7, '缺货数量', 1, 80, 0, 1), ('Xs_OrderAbsenceInfoList', 'PurQuantity', 8, '申购数量', 1, 80, 0, 1);
+
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue, ControlLeft, ControlTop, ControlWidth) VALUES
+('Xs_OrderQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 20, 16, 300),
+('Xs_OrderQc', 'EndBillDate', 2, 0, '结束日期', 'BillDate', 2, 2, '@Today', 20, 44, 300),
+('Xs_OrderQc', 'OrderCode', 3, 0, '单据号', 'OrderCode', 0, 3, '', 20, 72, 300),
+('Xs_OrderQc', 'BaccCode', 4, 0, '客户', 'BaccCode', 0, 0, '', 20, 100, 300),
+('Xs_OrderQc', 'MaterialCode', 5, 0, '货号', 'MaterialCode', 0, 0, '', 20, 128, 300),
+('Xs_OrderAbsenceInfoQc', 'BeginBillDate', 1, 0, '订单开始', '', 2, 0, '@MonthBegin', 20, 8, 300),
+('Xs_OrderAbsenceInfoQc', 'EndBillDate', 2, 0, '订单结束', '', 2, 0, '@Today', 20, 30, 300),
+('Xs_OrderAbsenceInfoQc', 'BeginConDate', 3, 0, '交货开始', '', 2, 0, '', 20, 52, 300),
+('Xs_OrderAbsenceInfoQc', 'EndConDate', 4, 0, '交货结束', '', 2, 0, '', 20, 74, 300),
+('Xs_OrderAbsenceInfoQc', 'BaccCode', 5, 0, '客户', '', 0, 0, '', 20, 96, 300),
+('Xs_OrderAbsenceInfoQc', 'MaterialSortCode', 6, 0, '物料分类', '', 0, 0, '', 20, 118, 300),
+('Xs_OrderAbsenceInfoQc', 'MaterialCode', 7, 0, '货号', '', 0, 0, '', 20, 140, 300),
+('Xs_OrderAbsenceInfoQc', 'ColorCode', 8, 0, '色号', '', 0, 0, '', 20, 162, 300),
+('Xs_OrderAbsenceInfoQc', 'IncludeNoCheckBill', 9, 1, '含未审核', '', 0, 0, '0', 20, 190, 80),
+('Xs_OrderAbsenceInfoQc', 'NoDeliverBill', 10, 1, '含未发货', '', 0, 0, '0', 100, 190, 80);
+
+-- The order bill: header, hidden fields the server stores, the line grid, and its buttons
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DefaultValue, IsNotNull, IsReadOnly, IsVisible, IsCopy,
+    ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource) VALUES
+('Xs_OrderBill', 'OrderCode', 1, 0, '单据号', '', 0, 1, 1, 0, 8, 8, 210, 24, ''),
+('Xs_OrderBill', 'BillDate', 2, 0, '日期', '@Today', 1, 0, 1, 1, 228, 8, 210, 24, ''),
+('Xs_OrderBill', 'BaccCode', 3, 0, '客户', '', 1, 0, 1, 1, 448, 8, 210, 24, ''),
+('Xs_OrderBill', 'BaccName', 4, 0, '客户名称', '', 0, 1, 1, 1, 8, 36, 210, 24, ''),
+('Xs_OrderBill', 'PersonCode', 5, 0, '业务员', '', 0, 0, 1, 1, 228, 36, 210, 24, ''),
+('Xs_OrderBill', 'Remark', 6, 0, '备注', '', 0, 0, 1, 1, 448, 36, 210, 24, ''),
+('Xs_OrderBill', 'Checker', 7, 0, '审核人', '', 0, 1, 1, 0, 8, 64, 210, 24, ''),
+('Xs_OrderBill', 'CheckerName', 8, 0, '审核人名', '', 0, 1, 1, 0, 228, 64, 210, 24, ''),
+('Xs_OrderBill', 'CheckDate', 9, 0, '审核日期', '', 0, 1, 1, 0, 448, 64, 210, 24, ''),
+('Xs_OrderBill', 'OrderMainID', 10, 0, '内码', '', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'KjYear', 11, 0, '年度', '', 0, 1, 0, 1, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'Period', 12, 0, '期间', '', 0, 1, 0, 1, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'Maker', 13, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'MakeDate', 14, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'ClosedownFlag', 15, 0, '关闭标志', '0', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'BillGrid', 30, 4, '', '', 0, 0, 1, 1, 8, 96, 660, 196, ''),
+('Xs_OrderBill', 'DscButton', 31, 3, '选货', '', 0, 0, 1, 1, 8, 330, 75, 26, '110'),
+('Xs_OrderBill', 'Collect1Button', 32, 3, '采购计划', '', 0, 0, 1, 1, 90, 330, 75, 26, '001'),
+('Xs_OrderBill', 'Collect2Button', 33, 3, '完成数量', '', 0, 0, 1, 1, 172, 330, 75, 26, '001'),
+('Xs_OrderBill', 'Collect3Button', 34, 3, '应发金额', '', 0, 0, 1, 1, 254, 330, 75, 26, '001'),
+('Xs_OrderBill', 'BoxButton', 35, 3, '箱数', '', 0, 0, 1, 1, 336, 330, 75, 26, '111'),
+('Xs_OrderBill', 'IsCopyRow', 36, 1, '复制行', '0', 0, 0, 1, 1, 420, 331, 80, 24, ''),
+('Xs_OrderDsc', 'QueryConditionGroupBox', 1, 10, '查询条件', '', 0, 0, 1, 1, 8, 4, 578, 62, ''),
+('Xs_OrderDsc', 'DscGrid', 5, 4, '', 'Select', 0, 0, 1, 1, 8, 72, 578, 186, '');
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsVisible, IsCopy, ControlLeft, ControlTop, ControlWidth)
+SELECT 'Xs_OrderBill', CONCAT('MDefineItem', seq), 15 + seq, 0, CONCAT('自定义', seq), 0, 1, 0, 0, 10 FROM seq_1_to_10;
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, QueryConnectionType, ControlLeft, ControlTop, ControlWidth, ParentId) VALUES
+('Xs_OrderDsc', 'MaterialCode', 2, 0, '货号', 'MaterialCode', 3, 10, 24, 180, 'QueryConditionGroupBox'),
+('Xs_OrderDsc', 'MaterialName', 3, 0, '品名', 'MaterialName', 3, 200, 24, 180, 'QueryConditionGroupBox'),
+('Xs_OrderDsc', 'ColorCode', 4, 0, '色号', 'ColorCode', 3, 390, 24, 180, 'QueryConditionGroupBox');
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit, AllowNull) VALUES
+('Xs_OrderBill', 'OrderSubID', 1, '行号', 5, 40, 1, 0, 0, 1), ('Xs_OrderBill', 'MatInCode', 2, '物料内码', 0, 60, 1, 0, 0, 0),
+('Xs_OrderBill', 'MaterialCode', 3, '货号', 0, 80, 0, 0, 0, 0), ('Xs_OrderBill', 'MaterialName', 4, '品名', 0, 110, 0, 0, 0, 1),
+('Xs_OrderBill', 'ColorCode', 5, '色号', 0, 50, 0, 0, 0, 1), ('Xs_OrderBill', 'ColorName', 6, '色名', 0, 60, 0, 0, 0, 1),
+('Xs_OrderBill', 'IsColor', 7, '色号管理', 3, 40, 1, 0, 0, 1), ('Xs_OrderBill', 'UnitName', 8, '单位', 0, 40, 0, 0, 0, 1),
+('Xs_OrderBill', 'Quantity', 9, '数量', 1, 70, 0, 1, 1, 0), ('Xs_OrderBill', 'Price', 10, '单价', 1, 70, 0, 0, 1, 1),
+('Xs_OrderBill', 'FMoney', 11, '金额', 1, 80, 0, 1, 1, 1), ('Xs_OrderBill', 'ConDate', 12, '交货日期', 2, 80, 0, 0, 1, 1),
+('Xs_OrderBill', 'UnitWeight', 13, '件重', 1, 50, 1, 0, 1, 1), ('Xs_OrderBill', 'BoxQuantity', 14, '箱数', 4, 50, 1, 1, 1, 1),
+('Xs_OrderBill', 'RemarkSub', 15, '备注', 0, 100, 0, 0, 1, 1),
+('Xs_OrderDsc', 'MatInCode', 1, '物料内码', 0, 60, 1, 0, 0, 1), ('Xs_OrderDsc', 'MaterialCode', 2, '货号', 0, 80, 0, 0, 0, 1),
+('Xs_OrderDsc', 'MaterialName', 3, '品名', 0, 120, 0, 0, 0, 1), ('Xs_OrderDsc', 'ColorCode', 4, '色号', 0, 50, 0, 0, 0, 1),
+('Xs_OrderDsc', 'ColorName', 5, '色名', 0, 60, 0, 0, 0, 1), ('Xs_OrderDsc', 'IsColor', 6, '色号管理', 3, 40, 1, 0, 0, 1),
+('Xs_OrderDsc', 'UnitName', 7, '单位', 0, 40, 0, 0, 0, 1), ('Xs_OrderDsc', 'UnitWeight', 8, '件重', 1, 50, 0, 0, 0, 1),
+('Xs_OrderDsc', 'Price', 9, '单价', 1, 70, 0, 0, 0, 1);
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, ColumnHidden, AllowEdit)
+SELECT 'Xs_OrderBill', CONCAT('SDefineItem', seq), 20 + seq, CONCAT('自定义', seq), 1, 0 FROM seq_1_to_10;
+
+-- The order's collect views (read-only bills): header and one grid each
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT C.Code, I.ControlId, I.ControlOrder, I.ControlType, I.Caption, 1, I.ControlLeft, I.ControlTop, I.ControlWidth, I.ControlHeight, I.ItemSource
+FROM (SELECT 'Xs_OrderCollect1Bill' AS Code UNION ALL SELECT 'Xs_OrderCollect2Bill' UNION ALL SELECT 'Xs_OrderCollect3Bill') C,
+     (SELECT 'OrderCode' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, 8 AS ControlLeft, 8 AS ControlTop, 210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'BillDate', 2, 0, '日期', 228, 8, 210, 24, ''
+      UNION ALL SELECT 'BaccName', 3, 0, '客户', 448, 8, 210, 24, ''
+      UNION ALL SELECT 'CollectGrid', 4, 4, '', 8, 40, 660, 252, ''
+      UNION ALL SELECT 'BoxButton', 5, 3, '箱数', 8, 330, 75, 26, '111') I;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT C.Code, G.ColumnId, G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, 0
+FROM (SELECT 'Xs_OrderCollect1Bill' AS Code, '1' AS Cols UNION ALL SELECT 'Xs_OrderCollect2Bill', '2' UNION ALL SELECT 'Xs_OrderCollect3Bill', '3') C
+JOIN (SELECT '123' AS Cols, 'MaterialCode' AS ColumnId, 1 AS ColumnOrder, '货号' AS HeaderText1, 0 AS DataType, 80 AS ColumnWidth, 0 AS ColumnHidden, 0 AS IsSubTotal
+      UNION ALL SELECT '123', 'MaterialName', 2, '品名', 0, 110, 0, 0
+      UNION ALL SELECT '123', 'ColorName', 3, '色名', 0, 60, 0, 0
+      UNION ALL SELECT '123', 'Quantity', 4, '数量', 1, 70, 0, 1
+      UNION ALL SELECT '12', 'UnitWeight', 5, '件重', 1, 50, 1, 0
+      UNION ALL SELECT '12', 'BoxQuantity', 6, '箱数', 1, 50, 1, 1
+      UNION ALL SELECT '2', 'BoxQuantity1', 7, '已完成箱数', 1, 70, 1, 1
+      UNION ALL SELECT '2', 'BoxQuantity2', 8, '未完成箱数', 1, 70, 1, 1
+      UNION ALL SELECT '3', 'FactPrice', 9, '单价', 1, 70, 0, 0
+      UNION ALL SELECT '3', 'FactMoney', 10, '金额', 1, 80, 0, 1
+      UNION ALL SELECT '3', 'FactPrice1', 11, '实发单价', 1, 70, 0, 0
+      UNION ALL SELECT '3', 'FactMoney1', 12, '实发金额', 1, 80, 0, 1) G ON INSTR(G.Cols, C.Cols) > 0;
