@@ -617,7 +617,7 @@ namespace VelveDex.Client.Kf
             DataSet objInDataSet = objDataSet.CreatInDataSet("Kf_InOutCollectFundInfo_WareHouse");
             //请求服务
             DataSet myDataSet = null;
-            if (StaticVariable.sVelveDexWebService.Execute(objInDataSet, ref myDataSet))
+            if (StaticVariable.sVelveDexWebService.Execute(objInDataSet, out myDataSet))
             {
                 // The grid is looked up again. The data is bound only when the Grid control
                 // exists.

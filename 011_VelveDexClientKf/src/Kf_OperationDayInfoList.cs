@@ -238,7 +238,7 @@ namespace VelveDex.Client.Kf
 				//声明返回的DataSet
 				DataSet dsResult=new DataSet();
 				//向后台发送服务请求
-				if(StaticVariable.sVelveDexWebService.Execute(dsQuery,ref dsResult))
+				if(StaticVariable.sVelveDexWebService.Execute(dsQuery,out dsResult))
 				{
 					#region 后台执行成功之后来进行结果处理
 

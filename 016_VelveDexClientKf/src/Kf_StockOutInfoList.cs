@@ -8,9 +8,9 @@ using C1.Win.C1FlexGrid;
 using VelveDex.Win.Frm;
 using DevExpress.XtraEditors;
 using VelveDex.Win.Common;
-using VelveDex.Win.UserControl.GridQuery;
-using VelveDex.Win.UserControl.GridInput;
-using VelveDex.Win.UserControl.XPButton;
+using static VelveDex.Win.UserControl.GridQuery;
+using static VelveDex.Win.UserControl.GridInput;
+using static VelveDex.Win.UserControl.XPButton;
 using System.Data.SqlClient;
 
 namespace  VelveDex.Client.Kf 

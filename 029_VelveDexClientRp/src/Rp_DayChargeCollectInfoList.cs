@@ -6,7 +6,7 @@ using System.Data;
 using System.Threading;
 
 
-using VelveDex.Win.UserControl.XPButton;
+using static VelveDex.Win.UserControl.XPButton;
 
 using VelveDex.Win.Comm;
 using VelveDex.Win.Frm;

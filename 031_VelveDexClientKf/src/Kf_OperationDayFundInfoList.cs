@@ -228,7 +228,7 @@ namespace VelveDex.Client.Kf
 				}				
 				//获取服务器返回的表的信息（表结构和数据）
 				DataSet dsReturn = new DataSet();
-				if (StaticVariable.sVelveDexWebService.Execute(dsSource, ref dsReturn))
+				if (StaticVariable.sVelveDexWebService.Execute(dsSource, out dsReturn))
 				{
 					// Layout and data are replaced only when GridList has rows; otherwise the
 					// previous grid stays.

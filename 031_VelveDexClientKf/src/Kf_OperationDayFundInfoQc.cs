@@ -142,7 +142,7 @@ namespace VelveDex.Client.Kf
 
 			DataSet dsSourceWareHouse = new AccessDataSet().CreatInDataSet("Kf_OperationDayFundInfo_WareHouse");
 			DataSet dsReturnWareHouse = new DataSet();
-			if (StaticVariable.sVelveDexWebService.Execute(dsSourceWareHouse, ref dsReturnWareHouse))
+			if (StaticVariable.sVelveDexWebService.Execute(dsSourceWareHouse, out dsReturnWareHouse))
 			{
 				// Without a "Grid" control the warehouse list is still fetched but not shown.
 				if (FindControl("Grid") != null)

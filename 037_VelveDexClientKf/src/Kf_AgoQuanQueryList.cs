@@ -7,9 +7,9 @@ using System.Threading;
 
 using C1.Win.C1FlexGrid;
 using VelveDex.Win.Frm;
-using VelveDex.Win.UserControl.GridQuery;
+using static VelveDex.Win.UserControl.GridQuery;
 
-using VelveDex.Win.UserControl.XPButton;
+using static VelveDex.Win.UserControl.XPButton;
 
 namespace VelveDex.Client.Kf
 {

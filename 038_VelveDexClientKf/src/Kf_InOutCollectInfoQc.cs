@@ -158,7 +158,7 @@ namespace VelveDex.Client.Kf
             // tick column.
             myDataSet = myAccessDataSet.CreatInDataSet("Kf_InOutCollectInfo_WareHouse");
             DataSet ReturnDataSet = new DataSet();
-            if (StaticVariable.sVelveDexWebService.Execute(myDataSet, ref ReturnDataSet))
+            if (StaticVariable.sVelveDexWebService.Execute(myDataSet, out ReturnDataSet))
             {
                 if (FindControl("Grid") != null)
                 {

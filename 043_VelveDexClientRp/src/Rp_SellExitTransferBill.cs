@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using VelveDex.Win.Common;
-using VelveDex.Win.UserControl.GridInput;
+using static VelveDex.Win.UserControl.GridInput;
 
 namespace VelveDex.Client.Rp
 {
@@ -516,7 +516,7 @@ namespace VelveDex.Client.Rp
         #region 表格事件集合
         private void Rp_SellExitTransferBill_InputGridCellEditChange(object sender, RowChangeEventArgs e)
         {
-            VelveDex.Win.UserControl.GridInput.GridInput gridInput = (VelveDex.Win.UserControl.GridInput.GridInput)sender;
+            VelveDex.Win.UserControl.GridInput gridInput = (VelveDex.Win.UserControl.GridInput)sender;
             decimal Qty = 0;
             decimal Price = 0;
             decimal Money = 0;
@@ -698,7 +698,7 @@ namespace VelveDex.Client.Rp
         #region 检测
         private bool JudgeGridDataValid()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null)
             {
             }
@@ -769,7 +769,7 @@ namespace VelveDex.Client.Rp
         }
         private void BoxButton_Click()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null)
             {
                 // Both box columns must exist, since the four toggles below index them in both the
@@ -800,7 +800,7 @@ namespace VelveDex.Client.Rp
         }
         private void SetBillReportCode()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             bool IsUnitShow = false;
             if (_GridInput != null)
             {
@@ -850,7 +850,7 @@ namespace VelveDex.Client.Rp
         }
         private void ParameterSetting()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null)
             {
                 // A value of "0" hides the profit columns in both grids; any other value leaves
@@ -934,7 +934,7 @@ namespace VelveDex.Client.Rp
         }
         private void RefreshMoney()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null)
             {
                 decimal Qty = 0;
@@ -1063,7 +1063,7 @@ namespace VelveDex.Client.Rp
 
         private void SetIsLookOver()
         {
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null)
             {
                 string IsLookOverView = StaticVariable.GetAccInformation("Gy_LookOverView");
@@ -1090,9 +1090,9 @@ namespace VelveDex.Client.Rp
         }
         private void _GridInput_Click(object sender, System.EventArgs e)
         {
-            if (sender is VelveDex.Win.UserControl.GridInput.GridInput)
+            if (sender is VelveDex.Win.UserControl.GridInput)
             {
-                VelveDex.Win.UserControl.GridInput.GridInput _GridInput = sender as VelveDex.Win.UserControl.GridInput.GridInput;
+                VelveDex.Win.UserControl.GridInput _GridInput = sender as VelveDex.Win.UserControl.GridInput;
                 // Clicks on an empty grid or on the header row are ignored; node rows (group or
                 // subtotal rows) are never toggled either, so only data rows can be marked as
                 // reviewed.
@@ -1122,7 +1122,7 @@ namespace VelveDex.Client.Rp
             if (!IsBillLookOver)return true;
             
             bool IsLookOverSuccess = false;
-            VelveDex.Win.UserControl.GridInput.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput.GridInput;
+            VelveDex.Win.UserControl.GridInput _GridInput = this.FindControl(this.GridInputName) as VelveDex.Win.UserControl.GridInput;
             if (_GridInput != null && _GridInput.Cols.Contains("InOutMainID") && _GridInput.Cols.Contains("InOutSubID") && _GridInput.Cols.Contains("IsLookOver"))
             {
                 System.Data.DataTable LookOverData = new System.Data.DataTable("LookOverData");

@@ -102,7 +102,7 @@ namespace VelveDex.Client.Gy
             indataset = myDataSet.CreatInDataSet(this.ServerQueryOperationObjectCode);
             DataSet outdataset = null;
 
-            if (StaticVariable.sVelveDexWebService.Execute(indataset, ref outdataset))
+            if (StaticVariable.sVelveDexWebService.Execute(indataset, out outdataset))
             {
                 GridInput aa = (GridInput)this.FindControl(this.GridName);
                 // The first grid column is hidden and a tick column is shown, so the user picks

@@ -105,7 +105,7 @@ namespace VelveDex.Client.Gy
             System.Data.DataSet DsReturn = new System.Data.DataSet();
             // On failure the server reply carries an "Exception" table. Its first row's Message is
             // shown to the user.
-            if(StaticVariable.sVelveDexWebService.Execute(DsExecute,ref DsReturn))
+            if(StaticVariable.sVelveDexWebService.Execute(DsExecute,out DsReturn))
             {
                 if (OperationState==0)
                 {
@@ -161,7 +161,7 @@ namespace VelveDex.Client.Gy
             // Dispose, because a DataTable can belong to only one DataSet and disposing the
             // request must leave the form's table usable.
             DsExecute.Tables.Add(QueryCondition);
-            if(StaticVariable.sVelveDexWebService.Execute(DsExecute,ref OutDataSet))
+            if(StaticVariable.sVelveDexWebService.Execute(DsExecute,out OutDataSet))
             {
                 DsExecute.Tables.Remove("QueryCondition");
                 DsExecute.Dispose();

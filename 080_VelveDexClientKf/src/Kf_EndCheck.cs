@@ -189,7 +189,7 @@ namespace VelveDex.Client.Kf
 				AccessDataSet accessDataSet = new AccessDataSet();
 				DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_NoCheck");
 				parameterTable.Tables.Add(ToServe);
-				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,ref Dts))
+				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,out Dts))
 				{
 					MessageWindow.Show(Dts.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 					Error = true;
@@ -271,7 +271,7 @@ namespace VelveDex.Client.Kf
 				AccessDataSet accessDataSet = new AccessDataSet();
 				DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_Check");
 				parameterTable.Tables.Add(ToServe);
-				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,ref Dts))
+				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,out Dts))
 				{
 					MessageWindow.Show(Dts.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 					Error = true;
@@ -397,7 +397,7 @@ namespace VelveDex.Client.Kf
 
 			DataSet pReturnValue =null; ;
 
-			if(StaticVariable.sVelveDexWebService.Execute(parameterTable,ref pReturnValue))
+			if(StaticVariable.sVelveDexWebService.Execute(parameterTable,out pReturnValue))
 			{
 				// A missing result table leaves that grid's previous data in place.
 				if(pReturnValue.Tables["DisposeWareHouseNo"] != null)

@@ -145,7 +145,7 @@ namespace VelveDex.Client.Kf
 			queryCondition.Tables.Add(QCondition);
 			
 			//对web服务器进行异步操作 
-			if(StaticVariable.sVelveDexWebService.WaitExecute(queryCondition,ref oQueryResult))
+			if(StaticVariable.sVelveDexWebService.WaitExecute(queryCondition,out oQueryResult))
 			{
 				MessageWindow.Show("恢复结帐完毕！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 				// Both outcomes reload the two grids, so the tabs show what the service actually
@@ -213,7 +213,7 @@ namespace VelveDex.Client.Kf
 			queryCondition.Tables.Add(QCondition);
 			
 			//对web服务器进行异步操作 
-			if(StaticVariable.sVelveDexWebService.WaitExecute(queryCondition,ref oQueryResult))
+			if(StaticVariable.sVelveDexWebService.WaitExecute(queryCondition,out oQueryResult))
 			{
 				MessageWindow.Show("结帐完毕！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
 				RefreshGrid();
@@ -336,7 +336,7 @@ namespace VelveDex.Client.Kf
 			DataSet oQueryResult = null;
 			// One call returns both lists, as tables DisposeWareHouseNo and DisposeWareHouseYes. A
 			// table missing from the reply leaves its grid unchanged.
-			if(StaticVariable.sVelveDexWebService.Execute(ds,ref oQueryResult))
+			if(StaticVariable.sVelveDexWebService.Execute(ds,out oQueryResult))
 			{
 				if(oQueryResult.Tables["DisposeWareHouseNo"]!=null)
 				{

@@ -155,7 +155,7 @@ namespace VelveDex.Client.Kf
             DataSet InDataSet = new AccessDataSet().CreatInDataSet("Kf_InOutDetailFundInfo_WareHouse");
 
             DataSet ReturnDataSet = null;
-            if (StaticVariable.sVelveDexWebService.Execute(InDataSet, ref ReturnDataSet))
+            if (StaticVariable.sVelveDexWebService.Execute(InDataSet, out ReturnDataSet))
             {
                 if (this.FindControl("Grid") != null)
                 {

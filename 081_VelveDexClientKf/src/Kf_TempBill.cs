@@ -184,7 +184,7 @@ namespace VelveDex.Client.Kf
             DataSet OperationDataSet = null;
 
             //执行查询操作
-            if (this.QueryOperation(this.ServerQueryOperationObjectCode, ref OperationDataSet))
+            if (this.QueryOperation(this.ServerQueryOperationObjectCode, out OperationDataSet))
             {
                 //解析数据集设置为浏览状态
                 this.BillBrowseData(OperationDataSet, false);
@@ -497,7 +497,7 @@ namespace VelveDex.Client.Kf
 
             DataSet QueryResultDataSet = null;
             // The parameter has no rows, so the server returns the empty bank structure.
-            if (this.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", queryResultParameter, ref QueryResultDataSet))
+            if (this.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", queryResultParameter, out QueryResultDataSet))
             {
                 if (QueryResultDataSet.Tables.Contains("BankInfo"))
                 {
@@ -537,7 +537,7 @@ namespace VelveDex.Client.Kf
             qcValueParameter.Rows.Add(new object[] {"InOutMainID" ,strQueryCondition});
 
             DataSet QueryResultDataSet = null;
-            if (this.PublicServerOperation("Gy_Bank_QueryBankInfo", qcValueParameter, ref QueryResultDataSet))
+            if (this.PublicServerOperation("Gy_Bank_QueryBankInfo", qcValueParameter, out QueryResultDataSet))
             {
                 if (QueryResultDataSet.Tables.Contains("BankInfo"))
                 {

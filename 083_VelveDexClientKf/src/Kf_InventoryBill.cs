@@ -550,7 +550,7 @@ namespace VelveDex.Client.Kf
 			string code="";
 			// The numbering rule BillIdNumberCode is applied with the bill date as it stands when
 			// entering add mode. If the call fails, the ID and code boxes are left untouched.
-			if(this.GetBillIdCode(this.BillIdNumberCode,this.FindControl(this.GetKyYearPeriodDateObjectCode).Text,"",false,ref id,ref code))
+			if(this.GetBillIdCode(this.BillIdNumberCode,this.FindControl(this.GetKyYearPeriodDateObjectCode).Text,"",false,out id,out code))
 			{
 				this.FindControl(this.BillCodeObjectCode).Text=code;
 				this.FindControl(this.BillIDObjectCode).Text=id;

@@ -146,7 +146,7 @@ namespace VelveDex.Client.Kf
             DataSet dsOutput = null;
             // On failure the service reports its error in the "Exception" table of dsOutput, and
             // the first row's Message is shown.
-            if (StaticVariable.sVelveDexWebService.Execute(dsInput, ref dsOutput))
+            if (StaticVariable.sVelveDexWebService.Execute(dsInput, out dsOutput))
             {
                 if (FindControl("Grid") != null)
                 {

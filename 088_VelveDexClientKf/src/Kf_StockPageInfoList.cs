@@ -319,7 +319,7 @@ namespace VelveDex.Client.Kf
                     dsQuery.Tables.Add(qp);
 
                     DataSet dsReturn = new DataSet();
-                    if (StaticVariable.sVelveDexWebService.Execute(dsQuery, ref dsReturn))
+                    if (StaticVariable.sVelveDexWebService.Execute(dsQuery, out dsReturn))
                     {   
                         // The material list is copied out of dsReturn, since dsReturn is disposed
                         // at the end of this method.
@@ -633,7 +633,7 @@ namespace VelveDex.Client.Kf
                 dsQuery.Tables.Add(qp);
 
                 DataSet dsReturn = new DataSet();
-                if (StaticVariable.sVelveDexWebService.Execute(dsQuery, ref dsReturn))
+                if (StaticVariable.sVelveDexWebService.Execute(dsQuery, out dsReturn))
                 {
                     gridQuery1.DataInitialize(dsReturn.Tables["ReturnTable"].Copy());
                 }

@@ -9,7 +9,7 @@ namespace VelveDex.Client.Rp
 	using System.Windows.Forms;
 	using VelveDex.Win.Common;
 	using VelveDex.Win.Frm;
-	using VelveDex.Win.UserControl.GridQuery;
+	using static VelveDex.Win.UserControl.GridQuery;
 	using C1.Win.C1FlexGrid;
     #endregion
 

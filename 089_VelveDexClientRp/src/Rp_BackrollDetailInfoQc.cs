@@ -8,12 +8,12 @@ namespace VelveDex.Client.Rp
 
 	using VelveDex.Win.Common;
 	using VelveDex.Win.Frm;
-	using VelveDex.Win.UserControl.XtraBankInfoControl;
+	using static VelveDex.Win.UserControl.XtraBankInfoControl;
 
-	using VelveDex.Win.UserControl.XPButton;
+	using static VelveDex.Win.UserControl.XPButton;
 	using VelveDex.Win.UserControl.InputText;
-	using VelveDex.Win.UserControl.GridInput;
-	using VelveDex.Win.UserControl.GridQuery;
+	using static VelveDex.Win.UserControl.GridInput;
+	using static VelveDex.Win.UserControl.GridQuery;
 	using C1.Win.C1FlexGrid;
     #endregion
 

@@ -255,7 +255,7 @@ namespace VelveDex.Client.Rp {
         /// </summary>
         private void BrowseOperation() {
             DataSet set = null;
-            if (base.QueryOperation(this.ServerQueryOperationObjectCode, ref set)) {
+            if (base.QueryOperation(this.ServerQueryOperationObjectCode, out set)) {
                 base.BillBrowseData(set, false);
                 this.CloseMoney_StateChange(base.OperationState);
                 if (!base.Copy) {
@@ -287,7 +287,7 @@ namespace VelveDex.Client.Rp {
                 DataSet getBillData = base.GetBillData;
                 switch (base.OperationState) {
                     case 0:
-                        if (base.SaveOperation(this.ServerInsertOperationObjectCode, getBillData, ref set)) {
+                        if (base.SaveOperation(this.ServerInsertOperationObjectCode, getBillData, out set)) {
                             base.OperationState = 2;
                         }
                         else {
@@ -296,7 +296,7 @@ namespace VelveDex.Client.Rp {
                         return;
 
                     case 1:
-                        if (base.SaveOperation(this.ServerUpdateOperationObjectCode, getBillData, ref set)) {
+                        if (base.SaveOperation(this.ServerUpdateOperationObjectCode, getBillData, out set)) {
                             base.OperationState = 2;
                         }
                         else {
@@ -322,7 +322,7 @@ namespace VelveDex.Client.Rp {
             }
             else if (base.QueryCondition != null) {
                 if (MessageWindow.Show("是否删除当前单据？", StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.No) {
-                    if (base.DeleteOperation(this.ServerDelOperationObjectCode, ref set)) {
+                    if (base.DeleteOperation(this.ServerDelOperationObjectCode, out set)) {
                         base.BillInputControlResume();
                         if (base.QueryCondition != null) {
                             this.BrowseOperation();
@@ -386,7 +386,7 @@ namespace VelveDex.Client.Rp {
                 // two values can differ if NewDateTime is evaluated on each access.
                 row["Value"] = StaticVariable.NewDateTime.ToString();
                 table.Rows.Add(row);
-                if (base.CheckOperation(this.ServerCheckOperationObjectCode, table, ref set)) {
+                if (base.CheckOperation(this.ServerCheckOperationObjectCode, table, out set)) {
                     ((MyInputText) base.FindControl(this.CheckObjectCode)).TextBoxText = StaticVariable.OperationUserCode;
                     ((MyInputText) base.FindControl("CheckerName")).TextBoxText = StaticVariable.OperationUserName;
                     ((MyInputText) base.FindControl("CheckDate")).TextBoxText = StaticVariable.NewDateTime.ToString();
@@ -409,7 +409,7 @@ namespace VelveDex.Client.Rp {
             }
             else {
                 DataTable queryCondition = base.QueryCondition.Copy();
-                if (base.CheckOperation(this.ServerAbandonCheckOperationObjectCode, queryCondition, ref set)) {
+                if (base.CheckOperation(this.ServerAbandonCheckOperationObjectCode, queryCondition, out set)) {
                     ((MyInputText) base.FindControl(this.CheckObjectCode)).TextBoxText = "";
                     ((MyInputText) base.FindControl("CheckerName")).TextBoxText = "";
                     ((MyInputText) base.FindControl("CheckDate")).TextBoxText = "";
@@ -463,7 +463,7 @@ namespace VelveDex.Client.Rp {
         private void GetBillIdCodeOperation() {
             string billID = "";
             string billCode = "";
-            if (base.GetBillIdCode(this.BillIdNumberCode, base.FindControl(this.GetKyYearPeriodDateObjectCode).Text, "", false, ref billID, ref billCode)) {
+            if (base.GetBillIdCode(this.BillIdNumberCode, base.FindControl(this.GetKyYearPeriodDateObjectCode).Text, "", false, out billID, out billCode)) {
                 base.FindControl(this.BillCodeObjectCode).Text = billCode;
                 base.FindControl(this.BillIDObjectCode).Text = billID;
             }
@@ -791,7 +791,7 @@ namespace VelveDex.Client.Rp {
             }
             else {
                 DataTable queryCondition = base.QueryCondition.Copy();
-                if (base.PublicServerOperation("Rp_DueFrom_Hang", queryCondition, ref set)) {
+                if (base.PublicServerOperation("Rp_DueFrom_Hang", queryCondition, out set)) {
                     XPButton button = base.FindControl("HangButton") as XPButton;
                     if (button != null) {
                         button.Enabled = false;
@@ -829,7 +829,7 @@ namespace VelveDex.Client.Rp {
                     DataSet dataSet = new AccessDataSet().CreatInDataSet("Rp_DueFrom_Due");
                     dataSet.Tables.Add(table);
                     dataSet.Tables.Add(money.BankInfo.Copy());
-                    if (StaticVariable.sVelveDexWebService.Execute(dataSet, ref set)) {
+                    if (StaticVariable.sVelveDexWebService.Execute(dataSet, out set)) {
                         if (set.Tables.Contains("ReturnTable") && (set.Tables["ReturnTable"].Rows.Count > 0)) {
                             XPButton button;
                             InputCheckBox box;
@@ -917,7 +917,7 @@ namespace VelveDex.Client.Rp {
         private void QueryEmptyBankInfo() {
             DataSet set = null;
             QueryParameter parameter = new QueryParameter();
-            if (base.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", parameter, ref set)) {
+            if (base.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", parameter, out set)) {
                 if (set.Tables.Contains("BankInfo")) {
                     DataTable table = set.Tables["BankInfo"].Copy();
                     this.CloseMoney.DtBankInfo = table;
@@ -938,7 +938,7 @@ namespace VelveDex.Client.Rp {
             DataSet set = null;
             if ((base.QueryCondition != null) && (base.QueryCondition.Rows.Count > 0)) {
                 DataTable queryCondition = base.QueryCondition.Copy();
-                if (base.PublicServerOperation("Gy_Bank_DueFromQueryBankInfo", queryCondition, ref set)) {
+                if (base.PublicServerOperation("Gy_Bank_DueFromQueryBankInfo", queryCondition, out set)) {
                     if (set.Tables.Contains("BankInfo")) {
                         DataTable table = set.Tables["BankInfo"].Copy();
                         this.CloseMoney.DtBankInfo = table;
@@ -968,7 +968,7 @@ namespace VelveDex.Client.Rp {
             string a;
             string str2 = string.Empty;
             DataSet set = null;
-            if (base.PublicServerOperation("Rp_DueFrom_HandCloseJudge", table, ref set)) {
+            if (base.PublicServerOperation("Rp_DueFrom_HandCloseJudge", table, out set)) {
                 if (set.Tables.Contains("ReturnTable") && (set.Tables["ReturnTable"].Rows.Count > 0)) {
                     a = set.Tables["ReturnTable"].Rows[0]["ResultType"].ToString().Trim();
                     str2 = set.Tables["ReturnTable"].Rows[0]["ResultMessage"].ToString().Trim();
@@ -1028,7 +1028,7 @@ namespace VelveDex.Client.Rp {
             else if (this.HandCloseJudge(out closeType)) {
                 DataTable table = base.QueryCondition.Copy();
                 table.Rows.Add(new object[] { "HandCloseType", closeType.ToString().Trim() });
-                if (base.PublicServerOperation("Rp_DueFrom_Close", table, ref set)) {
+                if (base.PublicServerOperation("Rp_DueFrom_Close", table, out set)) {
                     if (set.Tables.Contains("ReturnTable") && (set.Tables["ReturnTable"].Rows.Count > 0)) {
                         XPButton button = base.FindControl("HangButton") as XPButton;
                         if (button != null) {

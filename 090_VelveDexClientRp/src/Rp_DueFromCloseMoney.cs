@@ -110,7 +110,7 @@ namespace VelveDex.Client.Rp
             System.Data.DataSet dsResult = null;
             System.Data.DataSet dsRequest = new VelveDex.Win.Common.AccessDataSet().CreatInDataSet("Gy_Bank_QueryEmptyBankInfo");
 
-            if (VelveDex.Win.Common.StaticVariable.sVelveDexWebService.Execute(dsRequest, ref dsResult))
+            if (VelveDex.Win.Common.StaticVariable.sVelveDexWebService.Execute(dsRequest, out dsResult))
             {
                 // If the reply has no BankInfo table, the control keeps whatever table it already
                 // held.

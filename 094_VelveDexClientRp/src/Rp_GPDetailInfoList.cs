@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using VelveDex.Win.Frm;
 using VelveDex.Win.Common;
 using VelveDex.Win.UserControl;
-using VelveDex.Win.UserControl.XPButton;
-using VelveDex.Win.UserControl.GridQuery;
+using static VelveDex.Win.UserControl.XPButton;
+using static VelveDex.Win.UserControl.GridQuery;
 #endregion
 
 namespace VelveDex.Client.Rp

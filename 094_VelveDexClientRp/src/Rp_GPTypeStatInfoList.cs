@@ -428,7 +428,7 @@ namespace VelveDex.Client.Rp
                     inDataSet.Tables.Add(table.Copy());
                 }
                 DataSet InDs = new DataSet();
-                if (StaticVariable.sVelveDexWebService.Execute(inDataSet, ref InDs))
+                if (StaticVariable.sVelveDexWebService.Execute(inDataSet, out InDs))
                 {
                     // The grid is rebuilt only when the server sends column layouts. Otherwise the
                     // previous results stay on screen.

@@ -205,7 +205,7 @@ namespace VelveDex.Client.Rp
 			System.Data.DataSet myDs = null;
 
 			//提交查询请求
-			if(this.QueryOperation(this.ServerQueryOperationObjectCode, ref myDs))
+			if(this.QueryOperation(this.ServerQueryOperationObjectCode, out myDs))
 			{
 				//显示数据
 				this.BillBrowseData(myDs, false );
@@ -635,7 +635,7 @@ namespace VelveDex.Client.Rp
 			//自定义检索表
 			QueryParameter myQueryParam = new QueryParameter();
 			System.Data.DataSet myDsResult = null;
-			if (this.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", myQueryParam, ref myDsResult))
+			if (this.PublicServerOperation("Gy_Bank_QueryEmptyBankInfo", myQueryParam, out myDsResult))
 			{
 				if (myDsResult.Tables.Contains("BankInfo"))
 				{
@@ -711,7 +711,7 @@ namespace VelveDex.Client.Rp
 			myQueryParam.Rows.Add(new object[] { joinBillIDCode, joinBillID });
 
 			System.Data.DataSet myDsResult = null;
-			if (this.PublicServerOperation(operationCode, myQueryParam, ref myDsResult))
+			if (this.PublicServerOperation(operationCode, myQueryParam, out myDsResult))
 			{
 				if (myDsResult.Tables.Contains("BankInfo"))
 				{

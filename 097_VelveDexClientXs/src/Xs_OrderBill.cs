@@ -777,7 +777,7 @@ namespace VelveDex.Client.Xs
             DataSet DsMessage;
             // On success the closing flag is set to 2 locally so the buttons switch to reopen
             // without reloading.
-            if (this.CheckOperation("Xs_Order_CloseOperate", CheckDataTable, out DsMessage))
+            if (this.CheckOperation("Xs_Order_Close", CheckDataTable, out DsMessage))
             {
                 ((MyInputText)this.FindControl("ClosedownFlag")).Text = "2";
                 this.ToolStateData();
@@ -799,7 +799,7 @@ namespace VelveDex.Client.Xs
             //此处不需增加检查人和检查日期的代码,后台处理
             DataSet DsMessage;
             // On success the closing flag goes back to 0, enabling close again.
-            if (this.CheckOperation("Xs_Order_OpenOperate", CheckDataTable, out DsMessage))
+            if (this.CheckOperation("Xs_Order_Open", CheckDataTable, out DsMessage))
             {
                 ((MyInputText)this.FindControl("ClosedownFlag")).Text = "0";
                 this.ToolStateData();

@@ -448,7 +448,7 @@ namespace VelveDex.Client.Xs
 
                 // On false the service puts the error text in the first row of an "Exception"
                 // table.
-                if (StaticVariable.sVelveDexWebService.Execute(dsParameter, ref dsReturn))
+                if (StaticVariable.sVelveDexWebService.Execute(dsParameter, out dsReturn))
                 {
                     // If the reply has no AbsenceOrderInfo table, the lower grid keeps its
                     // previous rows.
