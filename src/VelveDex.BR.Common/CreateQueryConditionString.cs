@@ -27,13 +27,14 @@ namespace VelveDex.BR.Common
                 string op = Operators[connectionType >= 0 && connectionType < Operators.Length ? connectionType : 0];
                 if (op == "LIKE")
                 {
+                    op = " LIKE ";
                     value = "'%" + value.Replace("'", "''") + "%'";
                 }
                 else if (row["DataType"].ToString().Trim() != "1")
                 {
                     value = "'" + value.Replace("'", "''") + "'";
                 }
-                condition += (condition == "" ? "" : " AND ") + "(" + fieldName + " " + op + " " + value + ")";
+                condition += (condition == "" ? "" : " AND ") + "(" + fieldName + op + value + ")";
             }
             return condition;
         }
