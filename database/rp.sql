@@ -7,9 +7,7 @@ CREATE TABLE Rp_NeedBill (
     NeedBillID INT NOT NULL PRIMARY KEY,
     NeedBillCode VARCHAR(30) NOT NULL,
     BillCode VARCHAR(4) NOT NULL,
-    BillDate DATETIME NOT NULL,
-    KjYear INT,
-    Period INT,
+    BillDate DATETIME NOT NULL, KjYear INT, Period INT,
     BaccCode VARCHAR(30),
     GPSortCode VARCHAR(30),
     PersonCode VARCHAR(30),
@@ -24,11 +22,7 @@ CREATE TABLE Rp_NeedBill (
     IsClose TINYINT(1) NOT NULL DEFAULT 0,
     InOutMainID INT,
     DscBillCode VARCHAR(4),
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME,
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME,
     KEY (BillCode, BillDate),
     KEY (BaccCode),
     KEY (InOutMainID)
@@ -39,19 +33,13 @@ CREATE TABLE Rp_CloseBill (
     CloseBillID INT NOT NULL PRIMARY KEY,
     CloseBillCode VARCHAR(30) NOT NULL,
     BillCode VARCHAR(4) NOT NULL,
-    BillDate DATETIME NOT NULL,
-    KjYear INT,
-    Period INT,
+    BillDate DATETIME NOT NULL, KjYear INT, Period INT,
     BaccCode VARCHAR(30),
     GPSortCode VARCHAR(30),
     PersonCode VARCHAR(30),
     InOutMainID INT,
     NeedBillID INT,
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME,
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME,
     KEY (InOutMainID),
     KEY (NeedBillID)
 );
@@ -75,11 +63,7 @@ CREATE TABLE Rp_BackrollBill (
     CloseBillID INT,
     DayChargeBillID INT,
     BackTradeID INT,
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME,
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME,
     KEY (BackrollID),
     KEY (BankCode, BillDate),
     KEY (CloseBillID),
@@ -90,33 +74,21 @@ CREATE TABLE Rp_BackrollBill (
 CREATE TABLE Rp_DayChargeBill (
     DayChargeBillID INT NOT NULL PRIMARY KEY,
     DayChargeBillCode VARCHAR(30) NOT NULL,
-    BillDate DATETIME NOT NULL,
-    KjYear INT,
-    Period INT,
+    BillDate DATETIME NOT NULL, KjYear INT, Period INT,
     ChargeSortCode VARCHAR(30),
     PersonCode VARCHAR(30),
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 CREATE TABLE Rp_BackTradeBill (
     BackTradeID INT NOT NULL PRIMARY KEY,
     BackTradeCode VARCHAR(30) NOT NULL,
-    BillDate DATETIME NOT NULL,
-    KjYear INT,
-    Period INT,
+    BillDate DATETIME NOT NULL, KjYear INT, Period INT,
     PersonCode VARCHAR(30),
     InBankCode VARCHAR(30),
     OutBankCode VARCHAR(30),
     TradeMoney DECIMAL(18,4) NOT NULL DEFAULT 0,
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 -- Opening receivables/payables 1310 per partner and GP sort
@@ -125,11 +97,7 @@ CREATE TABLE Rp_StartMain (
     StartCode VARCHAR(30) NOT NULL,
     BillDate DATETIME NOT NULL,
     PersonCode VARCHAR(30),
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 CREATE TABLE Rp_StartSub (
@@ -150,11 +118,7 @@ CREATE TABLE Rp_PriceMain (
     BillCode VARCHAR(4) NOT NULL,
     BillDate DATETIME NOT NULL,
     EffictDate DATETIME,
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 CREATE TABLE Rp_PriceSub (
@@ -174,11 +138,7 @@ CREATE TABLE Rp_ReProfitMain (
     BillCode VARCHAR(4) NOT NULL,
     BillDate DATETIME NOT NULL,
     EffictDate DATETIME,
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 CREATE TABLE Rp_ReProfitSub (
@@ -196,15 +156,9 @@ CREATE TABLE Rp_AdjustMain (
     AdjustMainID INT NOT NULL PRIMARY KEY,
     AdjustCode VARCHAR(30),
     BillCode VARCHAR(4) NOT NULL,
-    BillDate DATETIME NOT NULL,
-    KjYear INT,
-    Period INT,
+    BillDate DATETIME NOT NULL, KjYear INT, Period INT,
     CountermanCode VARCHAR(30),
-    Remark VARCHAR(200),
-    Maker VARCHAR(30),
-    MakeDate DATETIME,
-    Checker VARCHAR(30),
-    CheckDate DATETIME
+    Remark VARCHAR(200), Maker VARCHAR(30), MakeDate DATETIME, Checker VARCHAR(30), CheckDate DATETIME
 );
 
 CREATE TABLE Rp_AdjustSub (
@@ -401,18 +355,45 @@ WHERE IFNULL(I.StopFlag, 0) = 0;
 
 DELIMITER //
 -- What every bill procedure checks first: the bill exists for check/uncheck, a checked bill is neither changed
--- nor checked again, an unchecked one not unchecked (pChecker: the bill's checker, NULL when there is no bill)
-CREATE PROCEDURE Rp_Sp_BillState(pFound INT, pChecker VARCHAR(30), pOption INT)
+-- nor checked again, an unchecked one not unchecked. The bill: pKey = pID in pMain (and its BillCode when given).
+CREATE PROCEDURE Rp_Sp_BillState(pMain VARCHAR(64), pKey VARCHAR(64), pID INT, pBillCode VARCHAR(4), pOption INT)
 BEGIN
-    DECLARE vChecked INT DEFAULT IFNULL(pChecker, '') NOT IN ('', 'null');
-    IF pFound = 0 AND pOption IN (3, 4) THEN
+    SET @RpWhere = CONCAT(pKey, ' = ', IFNULL(pID, 0), IF(pBillCode IS NULL, '', CONCAT(' AND BillCode = ', QUOTE(pBillCode))));
+    SET @RpSql = CONCAT('SELECT COUNT(*), IFNULL(MAX(Checker), '''') NOT IN ('''', ''null'') INTO @RpFound, @RpChecked FROM ',
+                        pMain, ' WHERE ', @RpWhere);
+    PREPARE RpStatement FROM @RpSql;
+    EXECUTE RpStatement;
+    DEALLOCATE PREPARE RpStatement;
+    IF @RpFound = 0 AND pOption IN (3, 4) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '该单据不存在,可能已被其他用户删除！';
-    ELSEIF vChecked AND pOption = 2 THEN
+    ELSEIF @RpChecked AND pOption = 2 THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据已审核,不能修改！';
-    ELSEIF vChecked AND pOption = 3 THEN
+    ELSEIF @RpChecked AND pOption = 3 THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据已审核！';
-    ELSEIF NOT vChecked AND pOption = 4 THEN
+    ELSEIF NOT @RpChecked AND pOption IN (4, 5, 6, 7) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据未审核！';
+    END IF;
+END //
+
+-- Actions 2 (delete the bill: pSub rows, then pMain), 3 (check) and 4 (uncheck) of every bill, after Rp_Sp_BillState
+CREATE PROCEDURE Rp_Sp_BillAction(pMain VARCHAR(64), pSub VARCHAR(64), pKey VARCHAR(64), pID INT, pBillCode VARCHAR(4),
+                                  pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
+BEGIN
+    CALL Rp_Sp_BillState(pMain, pKey, pID, pBillCode, pOption);
+    IF pOption = 2 AND pSub IS NOT NULL THEN
+        SET @RpSql = CONCAT('DELETE FROM ', pSub, ' WHERE ', pKey, ' = ', IFNULL(pID, 0));
+        PREPARE RpStatement FROM @RpSql;
+        EXECUTE RpStatement;
+        DEALLOCATE PREPARE RpStatement;
+    END IF;
+    IF pOption IN (2, 3, 4) THEN
+        SET @RpChecker = pChecker, @RpCheckDate = pCheckDate;
+        SET @RpSql = CONCAT(IF(pOption = 2, 'DELETE FROM ', 'UPDATE '), pMain,
+                            IF(pOption = 3, ' SET Checker = @RpChecker, CheckDate = @RpCheckDate', ''),
+                            IF(pOption = 4, ' SET Checker = NULL, CheckDate = NULL', ''), ' WHERE ', @RpWhere);
+        PREPARE RpStatement FROM @RpSql;
+        EXECUTE RpStatement;
+        DEALLOCATE PREPARE RpStatement;
     END IF;
 END //
 
@@ -455,32 +436,20 @@ END //
 CREATE PROCEDURE Rp_Sp_NeedBillAction(pBillCode VARCHAR(4), pNeedBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME,
                                       pUserCode VARCHAR(30), pBillDate DATETIME, pHandCloseType INT, pAccountmanCode VARCHAR(30))
 BEGIN
-    DECLARE vFound, vSerial, vCloseBillID INT DEFAULT 0;
-    DECLARE vChecker VARCHAR(30);
-    DECLARE vIsClose INT;
-    DECLARE vMoney, vClose DECIMAL(18,4);
+    DECLARE vSerial, vCloseBillID INT DEFAULT 0;
+    DECLARE vMoney DECIMAL(18,4);
     DECLARE vCloseCode VARCHAR(4) DEFAULT IF(pBillCode = '1341', '1351', '1350');
     DECLARE vCloseBillCode VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker), MAX(IsClose), MAX(CloseMoney) INTO vFound, vChecker, vIsClose, vClose
-    FROM Rp_NeedBill WHERE NeedBillID = pNeedBillID AND BillCode = pBillCode;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    IF pOption >= 5 AND IFNULL(vChecker, '') IN ('', 'null') THEN
-        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据未审核！';
-    ELSEIF pOption >= 5 AND vIsClose = 1 THEN
+    CALL Rp_Sp_BillState('Rp_NeedBill', 'NeedBillID', pNeedBillID, pBillCode, pOption);
+    IF pOption IN (4, 5, 6, 7) AND EXISTS (SELECT 1 FROM Rp_NeedBill WHERE NeedBillID = pNeedBillID AND IsClose = 1) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据已关闭！';
-    ELSEIF pOption = 4 AND (vClose <> 0 OR vIsClose = 1) THEN
+    ELSEIF pOption = 4 AND EXISTS (SELECT 1 FROM Rp_NeedBill WHERE NeedBillID = pNeedBillID AND CloseMoney <> 0) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = '当前单据已结算,不能弃审！';
     END IF;
     CASE pOption
     WHEN 1 THEN
         UPDATE Rp_NeedBill N JOIN Gy_InOutMain I ON I.InOutMainID = N.InOutMainID SET N.DscBillCode = I.BillCode
         WHERE N.NeedBillID = pNeedBillID;
-    WHEN 2 THEN
-        DELETE FROM Rp_NeedBill WHERE NeedBillID = pNeedBillID;
-    WHEN 3 THEN
-        UPDATE Rp_NeedBill SET Checker = pChecker, CheckDate = pCheckDate WHERE NeedBillID = pNeedBillID;
-    WHEN 4 THEN
-        UPDATE Rp_NeedBill SET Checker = NULL, CheckDate = NULL, IsHang = 0 WHERE NeedBillID = pNeedBillID;
     WHEN 5 THEN
         SELECT IFNULL(SUM(TradeMoney), 0) INTO vMoney FROM tmp_Rp_BankInfo;
         IF vMoney <= 0 THEN
@@ -512,7 +481,9 @@ BEGIN
         UPDATE Rp_NeedBill SET IsClose = 1, IsHang = 0, HandCloseType = IFNULL(pHandCloseType, 1),
                HandCloseMoney = IF(IFNULL(pHandCloseType, 1) = 1, ARMoney + APMoney - CloseMoney, 0)
         WHERE NeedBillID = pNeedBillID;
-    ELSE BEGIN END;
+    ELSE
+        CALL Rp_Sp_BillAction('Rp_NeedBill', NULL, 'NeedBillID', pNeedBillID, pBillCode, pOption, pChecker, pCheckDate);
+        UPDATE Rp_NeedBill SET IsHang = 0 WHERE NeedBillID = pNeedBillID AND pOption = 4;
     END CASE;
 END //
 
@@ -526,6 +497,12 @@ CREATE PROCEDURE Rp_Sp_DueToAction(pNeedBillID INT, pOption INT, pChecker VARCHA
                                    pUserCode VARCHAR(30), pBillDate DATETIME, pHandCloseType INT, pAccountmanCode VARCHAR(30))
 BEGIN
     CALL Rp_Sp_NeedBillAction('1340', pNeedBillID, pOption, pChecker, pCheckDate, pUserCode, pBillDate, pHandCloseType, pAccountmanCode);
+END //
+
+-- Write-off 1345: the partner's open amount goes down by EraseMoney (Rp_V_BaccOwe)
+CREATE PROCEDURE Rp_Sp_EraseAction(pNeedBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
+BEGIN
+    CALL Rp_Sp_BillAction('Rp_NeedBill', NULL, 'NeedBillID', pNeedBillID, '1345', pOption, pChecker, pCheckDate);
 END //
 
 -- Before a manual close: ResultType 1 asks yes/no (yes: close, writing the rest off), 2 asks yes/no/cancel
@@ -557,29 +534,18 @@ END //
 -- 2 reverses and deletes, 3 check, 4 uncheck
 CREATE PROCEDURE Rp_Sp_CloseBillAction(pBillCode VARCHAR(4), pCloseBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
     DECLARE vNeedBillID INT;
     DECLARE vMoney DECIMAL(18,4);
-    SELECT COUNT(*), MAX(Checker), MAX(NeedBillID) INTO vFound, vChecker, vNeedBillID
-    FROM Rp_CloseBill WHERE CloseBillID = pCloseBillID AND BillCode = pBillCode;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 1 THEN
+    SELECT MAX(NeedBillID) INTO vNeedBillID FROM Rp_CloseBill WHERE CloseBillID = pCloseBillID AND BillCode = pBillCode;
+    CALL Rp_Sp_BillAction('Rp_CloseBill', NULL, 'CloseBillID', pCloseBillID, pBillCode, pOption, pChecker, pCheckDate);
+    IF pOption = 1 THEN
         SELECT IFNULL(SUM(TradeMoney), 0) INTO vMoney FROM tmp_Rp_BankInfo;
         CALL Rp_Sp_NeedBillOpen(vNeedBillID, vMoney);
         CALL Rp_Sp_CloseBillPost(pCloseBillID, pBillCode = '1351');
-        CALL Rp_Sp_NeedBillSum(vNeedBillID);
-    WHEN 2 THEN
+    ELSEIF pOption = 2 THEN
         DELETE FROM Rp_BackrollBill WHERE CloseBillID = pCloseBillID;
-        DELETE FROM Rp_CloseBill WHERE CloseBillID = pCloseBillID;
-        CALL Rp_Sp_NeedBillSum(vNeedBillID);
-    WHEN 3 THEN
-        UPDATE Rp_CloseBill SET Checker = pChecker, CheckDate = pCheckDate WHERE CloseBillID = pCloseBillID;
-    WHEN 4 THEN
-        UPDATE Rp_CloseBill SET Checker = NULL, CheckDate = NULL WHERE CloseBillID = pCloseBillID;
-    ELSE BEGIN END;
-    END CASE;
+    END IF;
+    CALL Rp_Sp_NeedBillSum(vNeedBillID);
 END //
 
 CREATE PROCEDURE Rp_Sp_PaymentAction(pCloseBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
@@ -592,21 +558,11 @@ BEGIN
     CALL Rp_Sp_CloseBillAction('1351', pCloseBillID, pOption, pChecker, pCheckDate);
 END //
 
--- Write-off 1345: the partner's open amount goes down by EraseMoney (Rp_V_BaccOwe)
-CREATE PROCEDURE Rp_Sp_EraseAction(pNeedBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
-BEGIN
-    CALL Rp_Sp_NeedBillAction('1345', pNeedBillID, IF(pOption > 4, 0, pOption), pChecker, pCheckDate, NULL, NULL, NULL, NULL);
-END //
-
 -- Day charge 1390: 1 pays the #Rp_BankInfo split out of the banks, 2 takes it back and deletes the bill
 CREATE PROCEDURE Rp_Sp_DayChargeAction(pDayChargeBillID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_DayChargeBill WHERE DayChargeBillID = pDayChargeBillID;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 1 THEN
+    CALL Rp_Sp_BillAction('Rp_DayChargeBill', NULL, 'DayChargeBillID', pDayChargeBillID, NULL, pOption, pChecker, pCheckDate);
+    IF pOption = 1 THEN
         INSERT INTO Rp_BackrollBill (BackrollID, BackrollCode, BillCode, BillID, BillDate, KjYear, Period, BankCode,
                                      OutFundMoney, InOutFlag, DayChargeBillID, Remark, Maker, MakeDate)
         SELECT D.DayChargeBillID, D.DayChargeBillCode, '1390', D.DayChargeBillID, D.BillDate, D.KjYear, D.Period, T.BankCode,
@@ -614,167 +570,71 @@ BEGIN
         FROM Rp_DayChargeBill D JOIN tmp_Rp_BankInfo T
         WHERE D.DayChargeBillID = pDayChargeBillID
         GROUP BY T.BankCode HAVING SUM(T.TradeMoney) <> 0;
-    WHEN 2 THEN
+    ELSEIF pOption = 2 THEN
         DELETE FROM Rp_BackrollBill WHERE DayChargeBillID = pDayChargeBillID;
-        DELETE FROM Rp_DayChargeBill WHERE DayChargeBillID = pDayChargeBillID;
-    WHEN 3 THEN
-        UPDATE Rp_DayChargeBill SET Checker = pChecker, CheckDate = pCheckDate WHERE DayChargeBillID = pDayChargeBillID;
-    WHEN 4 THEN
-        UPDATE Rp_DayChargeBill SET Checker = NULL, CheckDate = NULL WHERE DayChargeBillID = pDayChargeBillID;
-    ELSE BEGIN END;
-    END CASE;
+    END IF;
 END //
 
 -- Bank transfer 1420: 1 moves TradeMoney out of OutBankCode into InBankCode
 CREATE PROCEDURE Rp_Sp_BackTradeAction(pBackTradeID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_BackTradeBill WHERE BackTradeID = pBackTradeID;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 1 THEN
+    CALL Rp_Sp_BillAction('Rp_BackTradeBill', NULL, 'BackTradeID', pBackTradeID, NULL, pOption, pChecker, pCheckDate);
+    IF pOption = 1 THEN
         INSERT INTO Rp_BackrollBill (BackrollID, BackrollCode, BillCode, BillID, BillDate, KjYear, Period, BankCode,
                                      InFundMoney, OutFundMoney, InOutFlag, BackTradeID, Remark, Maker, MakeDate)
-        SELECT BackTradeID, BackTradeCode, '1420', BackTradeID, BillDate, KjYear, Period, OutBankCode, 0, TradeMoney, 0,
-               BackTradeID, Remark, Maker, MakeDate FROM Rp_BackTradeBill WHERE BackTradeID = pBackTradeID
-        UNION ALL
-        SELECT BackTradeID, BackTradeCode, '1420', BackTradeID, BillDate, KjYear, Period, InBankCode, TradeMoney, 0, 1,
-               BackTradeID, Remark, Maker, MakeDate FROM Rp_BackTradeBill WHERE BackTradeID = pBackTradeID;
-    WHEN 2 THEN
+        SELECT T.BackTradeID, T.BackTradeCode, '1420', T.BackTradeID, T.BillDate, T.KjYear, T.Period, IF(D.N = 1, T.InBankCode, T.OutBankCode),
+               IF(D.N = 1, T.TradeMoney, 0), IF(D.N = 1, 0, T.TradeMoney), D.N, T.BackTradeID, T.Remark, T.Maker, T.MakeDate
+        FROM Rp_BackTradeBill T JOIN (SELECT 0 AS N UNION ALL SELECT 1) D
+        WHERE T.BackTradeID = pBackTradeID;
+    ELSEIF pOption = 2 THEN
         DELETE FROM Rp_BackrollBill WHERE BackTradeID = pBackTradeID;
-        DELETE FROM Rp_BackTradeBill WHERE BackTradeID = pBackTradeID;
-    WHEN 3 THEN
-        UPDATE Rp_BackTradeBill SET Checker = pChecker, CheckDate = pCheckDate WHERE BackTradeID = pBackTradeID;
-    WHEN 4 THEN
-        UPDATE Rp_BackTradeBill SET Checker = NULL, CheckDate = NULL WHERE BackTradeID = pBackTradeID;
-    ELSE BEGIN END;
-    END CASE;
+    END IF;
 END //
 
--- Bank opening balances 1410: the rows are the bill (StartFlag 1); 1 marks them as the bill's journal rows
+-- Bank opening balances 1410: the journal rows are the bill (StartFlag 1); 1 marks them as the bill's rows
 CREATE PROCEDURE Rp_Sp_BankBanlanceAction(pBackrollID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_BackrollBill WHERE BackrollID = pBackrollID AND StartFlag = 1;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 1 THEN
-        UPDATE Rp_BackrollBill SET BillCode = '1410', BillID = BackrollID WHERE BackrollID = pBackrollID AND StartFlag = 1;
-    WHEN 2 THEN
-        DELETE FROM Rp_BackrollBill WHERE BackrollID = pBackrollID AND StartFlag = 1;
-    WHEN 3 THEN
-        UPDATE Rp_BackrollBill SET Checker = pChecker, CheckDate = pCheckDate WHERE BackrollID = pBackrollID AND StartFlag = 1;
-    WHEN 4 THEN
-        UPDATE Rp_BackrollBill SET Checker = NULL, CheckDate = NULL WHERE BackrollID = pBackrollID AND StartFlag = 1;
-    ELSE BEGIN END;
-    END CASE;
+    UPDATE Rp_BackrollBill SET BillCode = '1410', BillID = BackrollID WHERE BackrollID = pBackrollID AND StartFlag = 1;
+    CALL Rp_Sp_BillAction('Rp_BackrollBill', NULL, 'BackrollID', pBackrollID, '1410', pOption, pChecker, pCheckDate);
 END //
 
 -- Opening receivables/payables 1310 (owed amounts in Rp_V_BaccOwe)
 CREATE PROCEDURE Rp_Sp_BaccBanlanceAction(pStartMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_StartMain WHERE StartMainID = pStartMainID;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 2 THEN
-        DELETE FROM Rp_StartSub WHERE StartMainID = pStartMainID;
-        DELETE FROM Rp_StartMain WHERE StartMainID = pStartMainID;
-    WHEN 3 THEN
-        UPDATE Rp_StartMain SET Checker = pChecker, CheckDate = pCheckDate WHERE StartMainID = pStartMainID;
-    WHEN 4 THEN
-        UPDATE Rp_StartMain SET Checker = NULL, CheckDate = NULL WHERE StartMainID = pStartMainID;
-    ELSE BEGIN END;
-    END CASE;
+    CALL Rp_Sp_BillAction('Rp_StartMain', 'Rp_StartSub', 'StartMainID', pStartMainID, NULL, pOption, pChecker, pCheckDate);
 END //
 
--- Price lists 1320/1321 (a checked list is quoted from its EffictDate on, Rp_Fn_GetQuote)
-CREATE PROCEDURE Rp_Sp_PriceAction(pBillCode VARCHAR(4), pPriceMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
-BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_PriceMain WHERE PriceMainID = pPriceMainID AND BillCode = pBillCode;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 2 THEN
-        DELETE FROM Rp_PriceSub WHERE PriceMainID = pPriceMainID;
-        DELETE FROM Rp_PriceMain WHERE PriceMainID = pPriceMainID;
-    WHEN 3 THEN
-        UPDATE Rp_PriceMain SET Checker = pChecker, CheckDate = pCheckDate WHERE PriceMainID = pPriceMainID;
-    WHEN 4 THEN
-        UPDATE Rp_PriceMain SET Checker = NULL, CheckDate = NULL WHERE PriceMainID = pPriceMainID;
-    ELSE BEGIN END;
-    END CASE;
-END //
-
+-- Price lists 1321/1320 and rebates 1331/1330: a checked bill is in force from its EffictDate on (Rp_Fn_GetQuote)
 CREATE PROCEDURE Rp_Sp_SellPriceAction(pPriceMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    CALL Rp_Sp_PriceAction('1321', pPriceMainID, pOption, pChecker, pCheckDate);
+    CALL Rp_Sp_BillAction('Rp_PriceMain', 'Rp_PriceSub', 'PriceMainID', pPriceMainID, '1321', pOption, pChecker, pCheckDate);
 END //
 
 CREATE PROCEDURE Rp_Sp_StockPriceAction(pPriceMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    CALL Rp_Sp_PriceAction('1320', pPriceMainID, pOption, pChecker, pCheckDate);
-END //
-
--- Rebates 1330/1331 (a checked bill is in force from its EffictDate on, Rp_Fn_GetQuote)
-CREATE PROCEDURE Rp_Sp_ReProfitAction(pBillCode VARCHAR(4), pReProfitMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
-BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_ReProfitMain
-    WHERE ReProfitMainID = pReProfitMainID AND BillCode = pBillCode;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 2 THEN
-        DELETE FROM Rp_ReProfitSub WHERE ReProfitMainID = pReProfitMainID;
-        DELETE FROM Rp_ReProfitMain WHERE ReProfitMainID = pReProfitMainID;
-    WHEN 3 THEN
-        UPDATE Rp_ReProfitMain SET Checker = pChecker, CheckDate = pCheckDate WHERE ReProfitMainID = pReProfitMainID;
-    WHEN 4 THEN
-        UPDATE Rp_ReProfitMain SET Checker = NULL, CheckDate = NULL WHERE ReProfitMainID = pReProfitMainID;
-    ELSE BEGIN END;
-    END CASE;
+    CALL Rp_Sp_BillAction('Rp_PriceMain', 'Rp_PriceSub', 'PriceMainID', pPriceMainID, '1320', pOption, pChecker, pCheckDate);
 END //
 
 CREATE PROCEDURE Rp_Sp_SellReProfitAction(pReProfitMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    CALL Rp_Sp_ReProfitAction('1331', pReProfitMainID, pOption, pChecker, pCheckDate);
+    CALL Rp_Sp_BillAction('Rp_ReProfitMain', 'Rp_ReProfitSub', 'ReProfitMainID', pReProfitMainID, '1331', pOption, pChecker, pCheckDate);
 END //
 
 CREATE PROCEDURE Rp_Sp_StockReProfitAction(pReProfitMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    CALL Rp_Sp_ReProfitAction('1330', pReProfitMainID, pOption, pChecker, pCheckDate);
+    CALL Rp_Sp_BillAction('Rp_ReProfitMain', 'Rp_ReProfitSub', 'ReProfitMainID', pReProfitMainID, '1330', pOption, pChecker, pCheckDate);
 END //
 
 -- Cost price adjustment 1370: 1 sets the items' cost to AdjustPrice and revalues their stock, 2 puts CostPrice back
 CREATE PROCEDURE Rp_Sp_StockPriceAdjustAction(pAdjustMainID INT, pOption INT, pChecker VARCHAR(30), pCheckDate DATETIME)
 BEGIN
-    DECLARE vFound INT;
-    DECLARE vChecker VARCHAR(30);
-    SELECT COUNT(*), MAX(Checker) INTO vFound, vChecker FROM Rp_AdjustMain WHERE AdjustMainID = pAdjustMainID;
-    CALL Rp_Sp_BillState(vFound, vChecker, pOption);
-    CASE pOption
-    WHEN 1 THEN
-        UPDATE Gy_Material G JOIN Rp_AdjustSub S ON S.MatInCode = G.MatInCode SET G.CostPrice = S.AdjustPrice
-        WHERE S.AdjustMainID = pAdjustMainID;
-        UPDATE Kf_NowQuantity Q JOIN Rp_AdjustSub S ON S.MatInCode = Q.MatInCode SET Q.NowMoney = ROUND(Q.NowQuantity * S.AdjustPrice, 4)
-        WHERE S.AdjustMainID = pAdjustMainID;
-    WHEN 2 THEN
-        UPDATE Gy_Material G JOIN Rp_AdjustSub S ON S.MatInCode = G.MatInCode SET G.CostPrice = S.CostPrice
-        WHERE S.AdjustMainID = pAdjustMainID;
-        UPDATE Kf_NowQuantity Q JOIN Rp_AdjustSub S ON S.MatInCode = Q.MatInCode SET Q.NowMoney = ROUND(Q.NowQuantity * S.CostPrice, 4)
-        WHERE S.AdjustMainID = pAdjustMainID;
-        DELETE FROM Rp_AdjustSub WHERE AdjustMainID = pAdjustMainID;
-        DELETE FROM Rp_AdjustMain WHERE AdjustMainID = pAdjustMainID;
-    WHEN 3 THEN
-        UPDATE Rp_AdjustMain SET Checker = pChecker, CheckDate = pCheckDate WHERE AdjustMainID = pAdjustMainID;
-    WHEN 4 THEN
-        UPDATE Rp_AdjustMain SET Checker = NULL, CheckDate = NULL WHERE AdjustMainID = pAdjustMainID;
-    ELSE BEGIN END;
-    END CASE;
+    CALL Rp_Sp_BillState('Rp_AdjustMain', 'AdjustMainID', pAdjustMainID, NULL, pOption);
+    IF pOption IN (1, 2) THEN
+        UPDATE Gy_Material G JOIN Rp_AdjustSub S ON S.MatInCode = G.MatInCode
+        SET G.CostPrice = IF(pOption = 1, S.AdjustPrice, S.CostPrice) WHERE S.AdjustMainID = pAdjustMainID;
+        UPDATE Kf_NowQuantity Q JOIN Rp_AdjustSub S ON S.MatInCode = Q.MatInCode
+        SET Q.NowMoney = ROUND(Q.NowQuantity * IF(pOption = 1, S.AdjustPrice, S.CostPrice), 4) WHERE S.AdjustMainID = pAdjustMainID;
+    END IF;
+    CALL Rp_Sp_BillAction('Rp_AdjustMain', 'Rp_AdjustSub', 'AdjustMainID', pAdjustMainID, NULL, pOption, pChecker, pCheckDate);
 END //
 DELIMITER ;
