@@ -102,6 +102,14 @@ BEGIN
         ) T
         ORDER BY FunctionType, SortIndex1, SortIndex2, SortIndex3;
     END IF;
+    -- 5: the function categories of the billing screen (categories, then their modules; ViewSortCode = ID)
+    IF pAction = 5 THEN
+        SELECT 1 AS FunctionType, MenuCategoryID AS ViewSortCode, MenuCategoryName AS ViewSortName, '' AS ParentCode
+        FROM System_MenuCategory
+        UNION ALL
+        SELECT 2, MenuModuleID, MenuModuleName, MenuCategoryID FROM System_MenuModule
+        ORDER BY FunctionType, ViewSortCode;
+    END IF;
 END //
 DELIMITER ;
 
