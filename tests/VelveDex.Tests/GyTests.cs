@@ -121,6 +121,8 @@ namespace VelveDex.Tests
             Assert.Equal(new[] { "TM1.B1", "TM1.R1" }, Table(one, "MaterialColor").Rows.Cast<DataRow>().Select(r => r["MatInCode"].ToString()));
             Assert.Equal(1, Table(Service.Run("Gy_Material_QuerySortCondition", Service.NameValue("QueryCondition", "MaterialName", "料二"))).Rows.Count);
             Assert.NotNull(Table(Service.Run("Gy_Material_QueryMaterialSort")));
+            DataTable quote = Service.Row("QueryCondition", "Name", "MaterialName", "Value", "料二", "FieldName", "MaterialName", "DataType", "0", "QueryConnectionType", "3");
+            Assert.Equal("TM1", Table(Service.Run("Gy_GPSort_QuoteMaterialQuery", quote), "ReturnTable").Rows[0]["MaterialCode"]);
 
             Service.Run("Gy_GPSort_Insert", Service.Row("BaseSetDataTable", "GPSortCode", "TG", "GPSortName", "类"), Service.Row("GPSortDetail", "GPSortCode", "TG", "MaterialCode", "TM1"));
             Assert.Equal("料二", Table(Service.Run("Gy_GPSort_QueryOne", Key("GPSortCode", "TG")), "GPSortDetail").Rows[0]["MaterialName"]);
