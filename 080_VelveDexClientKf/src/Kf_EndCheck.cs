@@ -376,7 +376,7 @@ namespace VelveDex.Client.Kf
 			string userCode = StaticVariable.OperationUserCode.ToString();
 
 			AccessDataSet accessDataSet = new AccessDataSet();
-			DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_WareHouse");
+			DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_WareHouseQuery");
 
 			DataRow queryRow;
 			DataTable queryTable = new DataTable("QueryCondition");

@@ -141,7 +141,7 @@ namespace VelveDex.Client.Kf
 			QCondition.Rows.Add(new object[]{"WareHouse",strWareHouse});
 			// "Kf_StartCheck_NoCheck" picks the reopen operation. The rest of the request matches
 			// the close handler.
-			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_NoCheck");
+			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_StartNoCheck");
 			queryCondition.Tables.Add(QCondition);
 			
 			//对web服务器进行异步操作 
@@ -209,7 +209,7 @@ namespace VelveDex.Client.Kf
 			QCondition.Rows.Add(new object[]{"WareHouse",strWareHouse});
 			// "Kf_StartCheck_Check" picks the close operation. The condition table is the same as
 			// for reopening.
-			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_Check");
+			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_StartCheck");
 			queryCondition.Tables.Add(QCondition);
 			
 			//对web服务器进行异步操作 
@@ -315,7 +315,7 @@ namespace VelveDex.Client.Kf
 
 			//取得网格数据集
 			string maker = StaticVariable.OperationUserCode.ToString();
-			DataSet ds = new AccessDataSet().CreatInDataSet("Kf_StartCheck_WareHouse");
+			DataSet ds = new AccessDataSet().CreatInDataSet("Kf_StartCheck_WareHouseQuery");
 			DataTable QCondition = new DataTable("QueryCondition");
 			QCondition.Columns.Add("Name");
 			QCondition.Columns.Add("Value");
