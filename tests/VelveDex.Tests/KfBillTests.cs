@@ -146,6 +146,8 @@ namespace VelveDex.Tests
             Assert.Equal(in2 + 25, Stock("K2"));
             DataTable now = Service.Run("Kf_Move_QueryNowQuantity", Service.NameValue("InParameter", "WareHouseCode", "K2", "MatInCode", "'','KM1'")).Tables["ReturnTable"];
             Assert.Equal(in2 + 25, now.Rows[0]["NowQuantity"]);
+            DataTable quote = Service.Run("Kf_Move_QuoteQuery", Service.NameValue("QueryCondition")).Tables["ReturnTable"];
+            Assert.Contains(quote.Rows.Cast<DataRow>(), r => r["WareHouseCode"].ToString() == "K2" && (decimal)r["NowQuantity"] == in2 + 25);
             Service.Run("Kf_Move_AbandonCheck", Key("MoveMainID", id));
             Assert.Equal(out1, Stock("K1"));
             Service.Run("Kf_Move_Delete", Key("MoveMainID", id));
@@ -162,6 +164,10 @@ namespace VelveDex.Tests
                 Table("BillSubDataTable", "InventorySubID,MatInCode,AccQuantity,InveQuantity,DiffQuantity,Cause,RemarkSub", "InventorySubID", "1", "MatInCode", "KM1",
                       "AccQuantity", book.ToString(), "InveQuantity", (book - 4).ToString(), "DiffQuantity", "-4"))
                 .Tables["BillIdCode"].Rows[0]["BillId"];
+            DataTable condition = Service.NameValue("ConditionTable", "W", "K1", "M", "('KM1')");
+            condition.Columns[0].ColumnName = "FTYPE";
+            condition.Columns[1].ColumnName = "FVALUE";
+            Assert.Equal(book, Service.Run("Kf_Inventory_RefreshData", condition, Service.NameValue("QueryCondition")).Tables["BaseSetDataTable"].Rows[0]["NowQuantity"]);
             Service.Run("Kf_Inventory_Check", Key("InventoryMainID", id, true));
             Assert.Equal(book - 4, Stock("K1"));
             Assert.Equal(-4m, Service.Run("Kf_Inventory_QueryCollect1", Key("InventoryMainID", id)).Tables["BillSubDataTable"].Rows[0]["DiffQuantity"]);
