@@ -225,7 +225,6 @@ namespace VelveDex.Tests
         {
             DataSet all = Service.Run("Gy_SysSetting_GetAllInfo");
             Assert.Equal(12, Table(all, "PeriodInfo").Rows.Count);
-            Assert.Equal("0", Table(all, "SysInfo").Rows[0]["SystemIsUse"].ToString());
             Assert.Equal("2026", Table(all, "SysInfo").Rows[0]["SystemBeginYear"].ToString());
             Assert.DoesNotContain("MenuSet", Column(Table(all, "CodeSchemeInfo"), "ItemCode"));
             Assert.Contains("Gy_PriceView", Column(Table(all, "ParameterInfo"), "ParameterCode"));

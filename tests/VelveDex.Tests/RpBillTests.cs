@@ -209,7 +209,7 @@ namespace VelveDex.Tests
         public void ACheckedSellPriceIsQuotedIntoTheMaterials()
         {
             Func<decimal> quoted = () => Convert.ToDecimal(Run("Rp_SellPrice_QuoteMaterialQuery",
-                Service.NameValue("QueryCondition", "MaterialCode", "RPM1")).Tables["ReturnTable"].Rows[0]["SellPrice"]);
+                Service.NameValue("QueryCondition", "MaterialCode", "RPM1")).Tables["ReturnTable"].Select("MaterialCode = 'RPM1'")[0]["SellPrice"]);
             Assert.Equal(10m, quoted());
             int id = (int) Run("Rp_SellPrice_Insert", Main("EffictDate", "2026/2/1 0:00:00"),
                 Sub("PriceSubID", "1", "MaterialCode", "RPM1", "FixPrice", "12.5", "RemarkSub", "")).Tables["BillIdCode"].Rows[0]["BillId"];
