@@ -95,6 +95,10 @@ SELECT M.OrderMainID, M.OrderCode, M.BillDate, M.KjYear, M.Period, M.PersonCode,
        S.SDefineItem7, S.SDefineItem8, S.SDefineItem9, S.SDefineItem10
 FROM Xs_V_OrderMain M JOIN Xs_V_OrderSub S ON S.OrderMainID = M.OrderMainID;
 
+-- The lines of checked, open orders still to deliver, quoted into a sales-out bill
+CREATE VIEW Kf_V_SellOutDscOrder AS
+SELECT * FROM Xs_V_Order WHERE IFNULL(Checker, '') <> '' AND ClosedownFlag = 0 AND NoOutQuantity > 0;
+
 -- One order summed per stock item, for its three collect views: purchase plan (NoOutQuantity still to deliver
 -- against the current stock of every warehouse, PurQuantity to buy), quantities (BoxQuantity ordered, BoxQuantity1
 -- delivered, BoxQuantity2 still to deliver), amounts (FactPrice/FactMoney ordered, FactPrice1/FactMoney1 delivered)

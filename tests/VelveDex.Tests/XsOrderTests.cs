@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Linq;
 using VelveDex.BR.Common;
@@ -61,7 +62,11 @@ namespace VelveDex.Tests
             Assert.Equal("当前单据已审核,不能修改！", Refusal("Xs_Order_Update", mainTable.Copy(), subTable.Copy()));
             Assert.Equal("当前单据已审核,不能修改！", Refusal("Xs_Order_Delete", Id(id)));
 
+            // a checked, open order is quoted into a sales-out bill until it is closed
+            Func<int> quoted = () => Service.Run("Kf_SellOut_QuoteQuery").Tables["ReturnTable"].Select("OrderMainID = " + id).Length;
+            Assert.NotEqual(0, quoted());
             Service.Run("Xs_Order_Close", Id(id));
+            Assert.Equal(0, quoted());
             Assert.Equal("当前单据已关闭,不能弃审！", Refusal("Xs_Order_AbandonCheck", Id(id)));
             Service.Run("Xs_Order_Open", Id(id));
             Assert.Equal("当前单据未关闭！", Refusal("Xs_Order_Open", Id(id)));
