@@ -70,7 +70,7 @@ INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataT
 ('Xs_OrderAbsenceInfoList', 'MatInCode', 1, '物料内码', 0, 60, 1, 0), ('Xs_OrderAbsenceInfoList', 'MaterialCode', 2, '货号', 0, 80, 0, 0),
 ('Xs_OrderAbsenceInfoList', 'MaterialName', 3, '品名', 0, 120, 0, 0), ('Xs_OrderAbsenceInfoList', 'ColorName', 4, '色名', 0, 60, 0, 0),
 ('Xs_OrderAbsenceInfoList', 'OrderQuantity', 5, '订货数量', 1, 80, 0, 1), ('Xs_OrderAbsenceInfoList', 'NowQuantity', 6, '现存量', 1, 80, 0, 1),
-('Xs_OrderAbsenceInfoList', 'AbsenceQuantity', 7, '缺货数量', 1, 80, 0, 1), ('Xs_OrderAbsenceInfoList', 'PurQuantity', 8, '申购数量', 1, 80, 0, 1);
+('Xs_OrderAbsenceInfoList', 'PurQuantity', 8, '申购数量', 1, 80, 0, 1);
 
 INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue, ControlLeft, ControlTop, ControlWidth) VALUES
 ('Xs_OrderQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 20, 16, 300),
@@ -106,7 +106,7 @@ INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, C
 ('Xs_OrderBill', 'Period', 12, 0, '期间', '', 0, 1, 0, 1, 0, 0, 10, 24, ''),
 ('Xs_OrderBill', 'Maker', 13, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''),
 ('Xs_OrderBill', 'MakeDate', 14, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''),
-('Xs_OrderBill', 'ClosedownFlag', 15, 0, '关闭标志', '0', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Xs_OrderBill', 'ClosedownFlag', 15, 0, '关闭标志', '1', 0, 1, 0, 0, 0, 0, 10, 24, ''),
 ('Xs_OrderBill', 'BillGrid', 30, 4, '', '', 0, 0, 1, 1, 8, 96, 660, 196, ''),
 ('Xs_OrderBill', 'DscButton', 31, 3, '选货', '', 0, 0, 1, 1, 8, 330, 75, 26, '110'),
 ('Xs_OrderBill', 'Collect1Button', 32, 3, '采购计划', '', 0, 0, 1, 1, 90, 330, 75, 26, '001'),
@@ -155,12 +155,17 @@ FROM (SELECT 'Xs_OrderCollect1Bill' AS Code, '1' AS Cols UNION ALL SELECT 'Xs_Or
 JOIN (SELECT '123' AS Cols, 'MaterialCode' AS ColumnId, 1 AS ColumnOrder, '货号' AS HeaderText1, 0 AS DataType, 80 AS ColumnWidth, 0 AS ColumnHidden, 0 AS IsSubTotal
       UNION ALL SELECT '123', 'MaterialName', 2, '品名', 0, 110, 0, 0
       UNION ALL SELECT '123', 'ColorName', 3, '色名', 0, 60, 0, 0
-      UNION ALL SELECT '123', 'Quantity', 4, '数量', 1, 70, 0, 1
-      UNION ALL SELECT '12', 'UnitWeight', 5, '件重', 1, 50, 1, 0
-      UNION ALL SELECT '12', 'BoxQuantity', 6, '箱数', 1, 50, 1, 1
-      UNION ALL SELECT '2', 'BoxQuantity1', 7, '已完成箱数', 1, 70, 1, 1
-      UNION ALL SELECT '2', 'BoxQuantity2', 8, '未完成箱数', 1, 70, 1, 1
-      UNION ALL SELECT '3', 'FactPrice', 9, '单价', 1, 70, 0, 0
-      UNION ALL SELECT '3', 'FactMoney', 10, '金额', 1, 80, 0, 1
-      UNION ALL SELECT '3', 'FactPrice1', 11, '实发单价', 1, 70, 0, 0
-      UNION ALL SELECT '3', 'FactMoney1', 12, '实发金额', 1, 80, 0, 1) G ON INSTR(G.Cols, C.Cols) > 0;
+      UNION ALL SELECT '123', 'Quantity', 4, '订货数量', 1, 70, 0, 1
+      UNION ALL SELECT '12', 'NoOutQuantity', 5, '未发数量', 1, 70, 0, 1
+      UNION ALL SELECT '1', 'NowQuantity', 6, '现存量', 1, 70, 0, 1
+      UNION ALL SELECT '1', 'PurQuantity', 7, '采购数量', 1, 70, 0, 1
+      UNION ALL SELECT '2', 'OutQuantity', 8, '已发数量', 1, 70, 0, 1
+      UNION ALL SELECT '12', 'UnitWeight', 9, '件重', 1, 50, 1, 0
+      UNION ALL SELECT '2', 'BoxQuantity', 10, '箱数', 1, 50, 1, 1
+      UNION ALL SELECT '2', 'BoxQuantity1', 11, '已发箱数', 1, 70, 1, 1
+      UNION ALL SELECT '2', 'BoxQuantity2', 12, '未发箱数', 1, 70, 1, 1
+      UNION ALL SELECT '3', 'FactPrice', 13, '单价', 1, 70, 0, 0
+      UNION ALL SELECT '3', 'FactMoney', 14, '金额', 1, 80, 0, 1
+      UNION ALL SELECT '3', 'FactPrice1', 15, '已发单价', 1, 70, 0, 0
+      UNION ALL SELECT '3', 'FactMoney1', 16, '已发金额', 1, 80, 0, 1
+      UNION ALL SELECT '3', 'NoOutMoney', 17, '未发金额', 1, 80, 0, 1) G ON INSTR(G.Cols, C.Cols) > 0;

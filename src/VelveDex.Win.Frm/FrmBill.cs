@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using VelveDex.Win.Common;
@@ -19,6 +20,7 @@ namespace VelveDex.Win.Frm
         public ImageListBase imageListBase;
         public PanelControl panelControl1;
         private string gridInputName;
+        private List<string> savedKeys = new List<string>();
 
         public FrmBill()
         {
@@ -160,7 +162,7 @@ namespace VelveDex.Win.Frm
         public bool SaveOperation(string OperationCode, DataSet Data, out DataSet OutDataSet)
         {
             DataSet inDataSet = CreatInDataSet(OperationCode);
-            foreach (DataTable table in new List<DataTable>(System.Linq.Enumerable.Cast<DataTable>(Data.Tables)))
+            foreach (DataTable table in Data.Tables.Cast<DataTable>().ToList())
             {
                 Data.Tables.Remove(table);
                 inDataSet.Tables.Add(table);
@@ -173,12 +175,7 @@ namespace VelveDex.Win.Frm
                 SetText(BillCodeObjectCode, idCode["BillCode"].ToString());
                 QueryCondition = new QueryParameter("QueryCondition");
                 QueryCondition.Rows.Add(QueryConditionObjectCode, idCode["BillId"].ToString());
-                if (QueryData != null && QueryData.Columns.Contains(QueryConditionObjectCode))
-                {
-                    DataRow row = QueryData.NewRow();
-                    row[QueryConditionObjectCode] = idCode["BillId"];
-                    QueryData.Rows.Add(row);
-                }
+                savedKeys.Add(idCode["BillId"].ToString());
             }
             return true;
         }
@@ -201,6 +198,7 @@ namespace VelveDex.Win.Frm
             int index = keys.IndexOf(CurrentKey());
             if (QueryData != null && QueryData.Columns.Contains(QueryConditionObjectCode))
                 foreach (DataRow row in QueryData.Select(QueryConditionObjectCode + "='" + CurrentKey().Replace("'", "''") + "'")) QueryData.Rows.Remove(row);
+            savedKeys.Remove(CurrentKey());
             if (index >= 0) keys.RemoveAt(index);
             if (keys.Count == 0) QueryCondition = null;
             else MoveTo(keys[Math.Min(Math.Max(index, 0), keys.Count - 1)]);
@@ -260,17 +258,16 @@ namespace VelveDex.Win.Frm
             return true;
         }
 
-        // 翻页: 在列表数据的单据内码 (去重, 按列表顺序) 中移动当前条件; 已在该处或没有列表时返回 false
+        // 翻页: 在列表数据的单据内码 (去重, 按列表顺序, 其后是本窗体新增的单据) 中移动当前条件; 首张、末张总是成功 (重读), 上张、下张到头时返回 false
         private List<string> BillKeys()
         {
             List<string> keys = new List<string>();
-            if (QueryData == null || !QueryData.Columns.Contains(QueryConditionObjectCode)) return keys;
-            foreach (DataRow row in QueryData.Rows)
-            {
-                string key = row.RowState == DataRowState.Deleted ? "" : row[QueryConditionObjectCode].ToString().Trim();
-                if (key != "" && !keys.Contains(key)) keys.Add(key);
-            }
-            return keys;
+            if (QueryData != null && QueryData.Columns.Contains(QueryConditionObjectCode))
+                foreach (DataRow row in QueryData.Rows)
+                    if (row.RowState != DataRowState.Deleted) keys.Add(row[QueryConditionObjectCode].ToString().Trim());
+            keys.AddRange(savedKeys);
+            keys.RemoveAll(key => key == "");
+            return keys.Distinct().ToList();
         }
 
         private string CurrentKey()
@@ -296,7 +293,7 @@ namespace VelveDex.Win.Frm
             if (Target == -1) Target = current - 1;
             else if (Target == -2) Target = current + 1;
             else if (Target == -3) Target = keys.Count - 1;
-            if (Target < 0 || Target >= keys.Count || Target == current) return false;
+            if (Target < 0 || Target >= keys.Count) return false;
             MoveTo(keys[Target]);
             return true;
         }

@@ -15,20 +15,35 @@ namespace VelveDex.Tests
     public static class Ui
     {
         /// <summary>
-        /// Runs the action; each modal form that opens meanwhile is handed to the next answer.
+        /// Runs the action; each modal form that opens meanwhile is handed to the next answer. A dialog that
+        /// no answer is left for is closed and fails the test with its text.
         /// </summary>
         public static void Run(Action action, params Action<Form>[] answers)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
             HashSet<Form> seen = new HashSet<Form>();
+            List<string> unexpected = new List<string>();
+            List<Exception> failures = new List<Exception>();
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !seen.Contains(f));
-                if (dialog == null || queue.Count == 0) return;
+                if (dialog == null) return;
                 seen.Add(dialog);
-                Action<Form> answer = queue.Dequeue();
-                dialog.BeginInvoke((MethodInvoker)delegate { answer(dialog); });
+                Action<Form> answer = queue.Count > 0 ? queue.Dequeue()
+                    : f => { unexpected.Add(f is MessageWindow ? ((MessageWindow)f).Message : f.Name); f.Close(); };
+                dialog.BeginInvoke((MethodInvoker)delegate
+                {
+                    try
+                    {
+                        answer(dialog);
+                    }
+                    catch (Exception e)
+                    {
+                        failures.Add(e);
+                        dialog.Close();
+                    }
+                });
             };
             timer.Start();
             try
@@ -39,6 +54,8 @@ namespace VelveDex.Tests
             {
                 timer.Dispose();
             }
+            if (failures.Count > 0) throw new Exception("An answer failed", failures[0]);
+            Assert.Empty(unexpected);
             Assert.Empty(queue);
         }
 

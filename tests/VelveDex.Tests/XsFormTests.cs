@@ -15,6 +15,14 @@ namespace VelveDex.Tests
         static XsFormTests()
         {
             VelveDex.Program.Start();
+            // a stock item without colours, picked by the order through its goods picker
+            DataTable material = Service.Row("BaseSetDataTable", "MaterialCode", "FM1", "MaterialName", "货品FM1", "Model", "", "MaterialSortCode", "",
+                "UnitCode", "", "UnitWeight", "0", "SafeQuantity", "0", "HighStorage", "0", "LowStorage", "0", "SellPrice", "2.5", "PurPrice", "2",
+                "WareHouseCode", "", "StopFlag", "0");
+            for (int i = 1; i <= 10; i++) material.Columns.Add("MDefineItem" + i);
+            DataTable colors = new DataTable("MaterialColor");
+            foreach (string column in new[] { "MaterialCode", "ColorCode", "ColorName", "SafeQuantity", "HighStorage", "LowStorage", "StopFlag" }) colors.Columns.Add(column);
+            Service.Run("Gy_Material_Insert", material, colors);
         }
 
         static int Rows(GridQuery grid)
@@ -24,10 +32,91 @@ namespace VelveDex.Tests
 
         static T Open<T>(FrmMain main, string entrance) where T : Form
         {
-            ToolStripMenuItem item = main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.Cast<ToolStripMenuItem>())
-                .SelectMany(m => m.DropDownItems.Cast<ToolStripMenuItem>()).Single(e => e.Name == entrance);
+            ToolStripMenuItem item = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.OfType<ToolStripMenuItem>())
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(e => e.Name == entrance);
             item.PerformClick();
             return main.MdiChildren.OfType<T>().Last();
+        }
+
+        [Fact]
+        public void OrderIsEnteredCheckedClosedReopenedUncheckedAndDeletedFromTheList()
+        {
+            List<string> messages = new List<string>();
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Xs_OrderList list = Open<Xs_OrderList>(main, "Xs0101");
+                Ui.Run(() => Ui.Click(list.toolBarBase, "QueryButton"), qc =>
+                {
+                    ((Xs_OrderQc)qc).FindControl("BaccCode").Text = "fc1";
+                    Ui.Click(((Xs_OrderQc)qc).OkButton);
+                });
+                Func<DataRow> listed = () =>
+                {
+                    Ui.Click(list.toolBarBase, "RefreshButton");
+                    return list.QueryReturnTable.Rows.Cast<DataRow>().SingleOrDefault();
+                };
+                Assert.Null(listed());
+
+                Ui.Run(() => Ui.Click(list.toolBarBase, "AddButton"), form =>
+                {
+                    Xs_OrderBill bill = (Xs_OrderBill)form;
+                    bill.FindControl("BaccCode").Text = "fc1";
+                    Ui.Click(bill.FindControl("DscButton"));
+                    GridInput grid = (GridInput)bill.FindControl("BillGrid");
+                    Ui.Type(grid, 1, "Quantity", "4");
+                    Ui.Type(grid, 1, "Price", "2.5");
+                    Assert.Equal(10m, grid[1, "FMoney"]);
+                    Assert.Equal(10m, grid.Sum_FlexGrid[0, "FMoney"]);
+                    Ui.Click(bill.toolBarBase, "SaveButton");
+                    Assert.Equal(StaticVariable.OperationState.Browse, bill.OperationState);
+                    Assert.Equal(new object[] { bill.FindControl("OrderCode").Text, "FM1", 10m, "" },
+                        new[] { listed()["OrderCode"], listed()["MaterialCode"], listed()["FMoney"], listed()["Checker"].ToString() });
+
+                    Ui.Click(bill.FindControl("Collect1Button"));
+                    Ui.Click(bill.FindControl("Collect3Button"));
+                    Xs_OrderAbsenceInfoList absence = Open<Xs_OrderAbsenceInfoList>(main, "Xs0102");
+                    for (DateTime end = DateTime.Now.AddSeconds(20); absence.QueryReturnTable == null && DateTime.Now < end; ) Application.DoEvents();
+                    Assert.StartsWith("订单开始:", absence.TitleBar.Controls["QueryCondition"].Text);
+                    Assert.Equal(4m, absence.QueryReturnTable.Select("MaterialCode='FM1'").Single()["PurQuantity"]);
+                    Assert.Equal(1, Rows(absence.Controls.Find("gridQueryOrder", true).Cast<GridQuery>().Single()));
+                    absence.Close();
+
+                    Ui.Click(bill.toolBarBase, "CheckButton");
+                    Assert.Equal("Admin", listed()["Checker"]);
+                    Ui.Click(bill.toolBarBase, "HeadRowButton");
+                    Ui.Click(bill.toolBarBase, "CloseButton");
+                    Assert.Equal(2, listed()["ClosedownFlag"]);
+                    Ui.Click(bill.toolBarBase, "OpenButton");
+                    Assert.Equal(0, listed()["ClosedownFlag"]);
+                    Ui.Click(bill.toolBarBase, "AbandonCheckButton");
+                    Assert.Equal("", listed()["Checker"].ToString());
+                    Ui.Click(bill.toolBarBase, "DelButton");
+                    Assert.Null(listed());
+                    bill.Close();
+                }, dsc =>
+                {
+                    Xs_OrderDsc picker = (Xs_OrderDsc)dsc;
+                    picker.FindControl("MaterialCode").Text = "FM1";
+                    Ui.Click(picker.QueryButton);
+                    GridInput found = (GridInput)picker.FindControl(picker.GridName);
+                    found[1, "Select"] = true;
+                    Ui.Click(picker.OkButton);
+                }, collect => CollectTotal(collect, "Quantity", 4m), collect => CollectTotal(collect, "FactMoney", 10m), qc =>
+                {
+                    ((InputCheckBox)((Xs_OrderAbsenceInfoQc)qc).FindControl("IncludeNoCheckBill")).Checked = true;
+                    Ui.Click(((Xs_OrderAbsenceInfoQc)qc).OkButton);
+                }, Ui.Message(messages, DialogResult.Yes));
+                Assert.Equal(new[] { "是否删除当前单据？" }, messages);
+            }
+        }
+
+        static void CollectTotal(Form form, string column, decimal total)
+        {
+            GridInput grid = (GridInput)((Xs_OrderCollectBill)form).FindControl("CollectGrid");
+            Assert.Equal("FM1", grid[1, "MaterialCode"]);
+            Assert.Equal(total, grid.Sum_FlexGrid[0, column]);
+            form.Close();
         }
 
         [Fact]
@@ -73,15 +162,15 @@ namespace VelveDex.Tests
                 bill.QueryCondition = Service.NameValue("QueryCondition", "OrderMainID", "7");
                 Func<string> current = () => bill.QueryCondition.Rows[0]["Value"].ToString();
                 Assert.False(bill.TopPage());
-                Assert.False(bill.HeadPage());
+                Assert.True(bill.HeadPage());
+                Assert.Equal("7", current());
                 Assert.True(bill.DownPage());
                 Assert.Equal("8", current());
                 Assert.True(bill.EndPage());
                 Assert.Equal("9", current());
                 Assert.False(bill.DownPage());
-                Assert.False(bill.EndPage());
-                Assert.True(bill.HeadPage());
-                Assert.Equal("7", current());
+                Assert.True(bill.EndPage());
+                Assert.Equal("9", current());
             }
         }
     }
