@@ -96,6 +96,15 @@ namespace VelveDex.Win.Frm
             }
         }
 
+        // 控件按样式的像素位置建立, 窗体不随字体缩放
+        protected override void ScaleCore(float x, float y)
+        {
+        }
+
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+        }
+
         protected void ApplyOperationState()
         {
             if (operationState == StaticVariable.OperationState.Add) ResumeInputControls();

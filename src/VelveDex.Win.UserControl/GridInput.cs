@@ -8,7 +8,7 @@ using VelveDex.Win.Common;
 namespace VelveDex.Win.UserControl
 {
     /// <summary>
-    /// 录入表格: 列来自样式, 录入状态下末尾留一空行; 下方的合计表格 (Sum_FlexGrid) 合计 IsSubTotal 列。
+    /// 录入表格: 列来自样式, 录入状态下末尾留一空行; 下方的合计表格 (Sum_FlexGrid, 选择表格没有) 合计 IsSubTotal 列。
     /// 有选择列 (ShowSelectColumn) 时, GridDataSource 只返回选中的行
     /// </summary>
     public class GridInput : C1FlexGrid
@@ -299,7 +299,7 @@ namespace VelveDex.Win.UserControl
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
-            if (Parent != null && Sum_FlexGrid.Parent != Parent) Parent.Controls.Add(Sum_FlexGrid);
+            if (Parent != null && !ShowSelectColumn && Sum_FlexGrid.Parent != Parent) Parent.Controls.Add(Sum_FlexGrid);
             PlaceSumGrid();
         }
 
@@ -324,7 +324,7 @@ namespace VelveDex.Win.UserControl
         private void PlaceSumGrid()
         {
             if (Sum_FlexGrid == null) return;
-            Sum_FlexGrid.SetBounds(Left, Bottom, Width, Sum_FlexGrid.Rows.DefaultSize + 6);
+            Sum_FlexGrid.SetBounds(Left, Bottom, Width, Sum_FlexGrid.Rows.DefaultSize + SystemInformation.HorizontalScrollBarHeight + 6);
             Sum_FlexGrid.Anchor = (Anchor & ~AnchorStyles.Top) | AnchorStyles.Bottom;
         }
     }
