@@ -667,7 +667,7 @@ namespace VelveDex.Client.Rp
 			// Each known style picks the linked ID field, parameter table name and server
 			// operation. An unmatched style leaves joinBillID empty, so the method returns at the
 			// check below.
-			switch(this.InputTextStylesCode.Trim())
+			switch(this.InputTextStylesCode.Trim().Replace("Rp_S", "RP_S"))
             {
                 case "RP_SellExitTransferDetailBill":
                 case "RP_SellOutTransferDetailBill":
