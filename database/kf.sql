@@ -431,6 +431,8 @@ BEGIN
     ELSEIF pAction = 4 THEN
         CALL Kf_Sp_PostStock(pInOutMainID, -1);
         UPDATE Gy_InOutMain SET Checker = NULL, CheckDate = NULL WHERE InOutMainID = pInOutMainID;
+    ELSEIF pAction IN (5, 6) THEN
+        CALL Rp_Sp_InOutTransfer(pInOutMainID, pAction, pChecker, pCheckDate);
     END IF;
 END //
 
@@ -473,6 +475,8 @@ BEGIN
     ELSEIF pAction = 4 THEN
         CALL Kf_Sp_PostStock(pID, -1);
         UPDATE Kf_MoveMain SET Checker = NULL, CheckDate = NULL WHERE MoveMainID = pID;
+    ELSEIF pAction IN (5, 6) THEN
+        CALL Rp_Sp_MoveTransfer(pID, pAction, pChecker, pCheckDate);
     END IF;
 END //
 

@@ -396,23 +396,19 @@ BEGIN
 END //
 
 -- Sales prices and sales rebates per unit in force at a date (today when none), per material
-CREATE PROCEDURE Rp_Sp_SellPriceQueryAction(pBillDate VARCHAR(30), pMaterialSortCode VARCHAR(30), pMaterialCode VARCHAR(30))
+CREATE PROCEDURE Rp_Sp_QuoteQuery(pBillDate VARCHAR(30), pMaterialSortCode VARCHAR(30), pMaterialCode VARCHAR(30))
 BEGIN
     SELECT MaterialSortCode, MaterialSortName, MaterialCode, MaterialName, Model, UnitCode, UnitName,
-           Rp_Fn_GetQuote('1321', MaterialCode, IFNULL(Rp_Fn_Arg(pBillDate), NOW())) AS FixPrice
-    FROM Rp_V_MatertialRefer
-    WHERE MaterialSortCode <=> IFNULL(Rp_Fn_Arg(pMaterialSortCode), MaterialSortCode)
-      AND MaterialCode = IFNULL(Rp_Fn_Arg(pMaterialCode), MaterialCode)
-    ORDER BY MaterialSortCode, MaterialCode;
-END //
-
-CREATE PROCEDURE Rp_Sp_SellReProfitQueryAction(pBillDate VARCHAR(30), pMaterialSortCode VARCHAR(30), pMaterialCode VARCHAR(30))
-BEGIN
-    SELECT MaterialSortCode, MaterialSortName, MaterialCode, MaterialName, Model, UnitCode, UnitName,
+           Rp_Fn_GetQuote('1321', MaterialCode, IFNULL(Rp_Fn_Arg(pBillDate), NOW())) AS FixPrice,
            Rp_Fn_GetQuote('1331', MaterialCode, IFNULL(Rp_Fn_Arg(pBillDate), NOW())) AS ReProfitRate
     FROM Rp_V_MatertialRefer
     WHERE MaterialSortCode <=> IFNULL(Rp_Fn_Arg(pMaterialSortCode), MaterialSortCode)
       AND MaterialCode = IFNULL(Rp_Fn_Arg(pMaterialCode), MaterialCode)
     ORDER BY MaterialSortCode, MaterialCode;
 END //
+
+CREATE PROCEDURE Rp_Sp_SellPriceQueryAction(pBillDate VARCHAR(30), pMaterialSortCode VARCHAR(30), pMaterialCode VARCHAR(30))
+    BEGIN CALL Rp_Sp_QuoteQuery(pBillDate, pMaterialSortCode, pMaterialCode); END //
+CREATE PROCEDURE Rp_Sp_SellReProfitQueryAction(pBillDate VARCHAR(30), pMaterialSortCode VARCHAR(30), pMaterialCode VARCHAR(30))
+    BEGIN CALL Rp_Sp_QuoteQuery(pBillDate, pMaterialSortCode, pMaterialCode); END //
 DELIMITER ;

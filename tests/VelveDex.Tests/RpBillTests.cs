@@ -44,7 +44,7 @@ namespace VelveDex.Tests
             return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? 0 : Convert.ToDecimal(table.Rows[0][0]);
         }
 
-        static decimal BankBalance(string bankCode)
+        internal static decimal BankBalance(string bankCode)
         {
             return Value("SELECT MoneyBalance FROM Gy_Bank WHERE BankCode = '" + bankCode + "'");
         }
@@ -68,7 +68,7 @@ namespace VelveDex.Tests
         /// <summary>
         /// The bank split as the client makes it: the empty bank list with the money filled in per bank
         /// </summary>
-        static DataTable Banks(params object[] codeMoney)
+        internal static DataTable Banks(params object[] codeMoney)
         {
             DataTable banks = Run("Gy_Bank_QueryEmptyBankInfo").Tables["BankInfo"].Copy();
             for (int i = 0; i < codeMoney.Length; i += 2)
@@ -99,7 +99,7 @@ namespace VelveDex.Tests
             return Service.Run(operationCode, tables.Select(t => t.Copy()).ToArray());
         }
 
-        static void Refused(string operationCode, string message, params DataTable[] tables)
+        internal static void Refused(string operationCode, string message, params DataTable[] tables)
         {
             DataSet outDataSet;
             Assert.False(Service.Call(operationCode, out outDataSet, tables.Select(t => t.Copy()).ToArray()));
@@ -209,7 +209,7 @@ namespace VelveDex.Tests
         public void ACheckedSellPriceIsQuotedIntoTheMaterials()
         {
             Func<decimal> quoted = () => Convert.ToDecimal(Run("Rp_SellPrice_QuoteMaterialQuery",
-                Service.NameValue("QueryCondition", "MaterialCode", "RPM1")).Tables["ReturnTable"].Rows[0]["SellPrice"]);
+                Service.NameValue("QueryCondition", "MaterialCode", "RPM1")).Tables["ReturnTable"].Select("MaterialCode = 'RPM1'")[0]["SellPrice"]);
             Assert.Equal(10m, quoted());
             int id = (int) Run("Rp_SellPrice_Insert", Main("EffictDate", "2026/2/1 0:00:00"),
                 Sub("PriceSubID", "1", "MaterialCode", "RPM1", "FixPrice", "12.5", "RemarkSub", "")).Tables["BillIdCode"].Rows[0]["BillId"];
