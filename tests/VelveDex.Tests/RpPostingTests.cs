@@ -161,6 +161,12 @@ namespace VelveDex.Tests
             DataTable detail = Service.Run("Rp_GPDetailInfo_ConditionQuery", Period()).Tables["ReturnTable"];
             Assert.Equal(new[] { "1341", "1351", "1340" }, detail.Rows.Cast<DataRow>().Select(r => r["BillCode"].ToString()));
 
+            DataSet type = Service.Run("Rp_GPTypeStatInfo_ConditionQuery", Period());
+            DataRow partner = type.Tables["ReturnTable"].Rows.Cast<DataRow>().Single();
+            string column = type.Tables["GPTypeTable"].Rows[0]["ColumnName"].ToString().Trim();
+            Assert.Equal(new[] { 25m, 30m, 45m }, new[] { "ARNeedMoney", "APNeedMoney", "EndMoney" }.Select(c => (decimal) partner[column + c]));
+            Assert.Contains(type.Tables["GridList"].Rows.Cast<DataRow>(), r => r["FieldsName"].ToString() == column + "EndMoney");
+
             DataRow income = Service.Run("Rp_BusinessIncomeStatInfo_ConditionQuery", Period()).Tables["ReturnTable"].Rows[0];
             Assert.Equal(new[] { 30m, 20m, 5m, 5m }, new[] { "SellMoney", "CostMoney", "OutReProfit", "GrossProfit" }.Select(c => (decimal) income[c]));
             DataRow rebates = Service.Run("Rp_StockReProfitStatInfo_ConditionQuery", Field("BaccCode", "RQ1", "IsBacc", "1"))
