@@ -200,6 +200,7 @@ namespace VelveDex.Tests
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.5" }).ToArray()), null, () => 0, 0);
             Lifecycle("Rp_StockReProfit", "ReProfitMainID", "ReProfitCode", Main("EffictDate", "2026/1/1 0:00:00"),
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.3" }).ToArray()), null, () => 0, 0);
+            Sql("UPDATE Gy_Material SET CostPrice = 7 WHERE MatInCode = 'RPM1'");
             Lifecycle("Rp_StockPriceAdJust", "AdjustMainID", "AdjustCode", Main("AdjustCode", "TJ-1", "CountermanCode", "RPP1"),
                 Sub("AdjustSubID", "1", "MatInCode", "RPM1", "AdjustPrice", "9", "CostPrice", "7", "RemarkSub", ""), null,
                 () => Value("SELECT CostPrice FROM Gy_Material WHERE MatInCode = 'RPM1'"), 2);
