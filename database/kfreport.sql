@@ -3,12 +3,16 @@
 -- bills 1010 always count as opening balance, transfers 1080 count out of one warehouse and into the other.
 -- Codes arriving as the text 'null' (or empty) mean no filter; warehouse lists are comma-separated codes ('' = all).
 
--- Every stock movement, one row per bill line and warehouse
-CREATE VIEW Kf_V_StockFlow AS
+-- Every stock movement, one row per bill line and warehouse, with money at cost as Kf_V_StockFlow has it;
+-- FactMoney is the line's own amount (the sales amount of a sales bill)
+CREATE VIEW Kf_V_ReportFlow AS
 SELECT M.WareHouseCode, M.BillCode, B.BillName, M.InOutMainID, S.InOutSubID, M.InOutCode, M.BillDate,
        M.KjYear * 100 + M.Period AS YearPeriod, IFNULL(M.OperationTypeCode, M.BillCode) AS OperationTypeCode,
        IFNULL(T.OperationTypeName, B.BillName) AS OperationTypeName, M.InOutFlag, M.BaccCode, M.CountermanCode,
-       M.Checker, S.MatInCode, S.InQuantity, S.InMoney, S.InReProfit, S.OutQuantity, S.OutMoney, S.OutReProfit
+       M.Checker, S.MatInCode, IFNULL(S.InQuantity, 0) AS InQuantity, IFNULL(S.InMoney, 0) AS InMoney,
+       IFNULL(S.InReProfit, 0) AS InReProfit, IFNULL(S.OutQuantity, 0) AS OutQuantity,
+       IFNULL(ROUND(S.OutQuantity * S.CostPrice, 4), 0) AS OutMoney, IFNULL(S.OutReProfit, 0) AS OutReProfit,
+       IFNULL(S.OutMoney, 0) AS FactMoney
 FROM Gy_InOutMain M JOIN Gy_InOutSub S ON S.InOutMainID = M.InOutMainID
 LEFT JOIN Gy_Bill B ON B.BillCode = M.BillCode
 LEFT JOIN Gy_OperationType T ON T.OperationTypeCode = M.OperationTypeCode
@@ -16,19 +20,16 @@ UNION ALL
 SELECT IF(D.InFlag = 1, M.WareHouseInCode, M.WareHouseOutCode), '1080', '调拨单', M.MoveMainID, S.MoveSubID, M.MoveCode,
        M.BillDate, M.KjYear * 100 + M.Period, IF(D.InFlag = 1, 'MoveIn', 'MoveOut'),
        IF(D.InFlag = 1, '调拨入库', '调拨出库'), D.InFlag, NULL, NULL, M.Checker, S.MatInCode,
-       IF(D.InFlag = 1, S.Quantity, 0), IF(D.InFlag = 1, S.FMoney, 0), 0,
-       IF(D.InFlag = 1, 0, S.Quantity), IF(D.InFlag = 1, 0, S.FMoney), 0
+       IF(D.InFlag = 1, S.Quantity, 0), IF(D.InFlag = 1, IFNULL(S.FMoney, 0), 0), 0,
+       IF(D.InFlag = 1, 0, S.Quantity), IF(D.InFlag = 1, 0, IFNULL(S.FMoney, 0)), 0, IFNULL(S.FMoney, 0)
 FROM Kf_MoveMain M JOIN Kf_MoveSub S ON S.MoveMainID = M.MoveMainID
 CROSS JOIN (SELECT 1 AS InFlag UNION ALL SELECT 0) D;
 
 -- Stock items with the names the reports show
 CREATE VIEW Kf_V_ReportMaterial AS
-SELECT G.MatInCode, CONCAT_WS(' ', I.MaterialName, C.ColorName) AS MatInName, I.MaterialSortCode, S.MaterialSortName,
-       G.MaterialCode, I.MaterialName, I.Model, I.UnitCode, U.UnitName, G.ColorCode, C.ColorName
-FROM Gy_Material G JOIN Gy_MaterialInfo I ON I.MaterialCode = G.MaterialCode
-LEFT JOIN Gy_MaterialSort S ON S.MaterialSortCode = I.MaterialSortCode
-LEFT JOIN Gy_Unit U ON U.UnitCode = I.UnitCode
-LEFT JOIN Gy_Color C ON C.ColorCode = G.ColorCode;
+SELECT T.MatInCode, CONCAT_WS(' ', T.MaterialName, T.ColorName) AS MatInName, T.MaterialSortCode, S.MaterialSortName,
+       T.MaterialCode, T.MaterialName, T.Model, T.UnitCode, T.UnitName, T.ColorCode, T.ColorName
+FROM Kf_V_MatIn T LEFT JOIN Gy_MaterialSort S ON S.MaterialSortCode = T.MaterialSortCode;
 
 -- Stock of each item against its safety quantity and upper and lower limits
 CREATE VIEW Kf_V_EarlyWarning AS
@@ -42,7 +43,7 @@ CREATE VIEW Kf_V_WasteBookInfo AS
 SELECT F.WareHouseCode, W.WareHouseName, F.BillDate, F.BillCode, F.BillName, F.InOutMainID, F.InOutSubID, F.InOutCode,
        F.OperationTypeName, F.BaccCode, B.BaccName, R.MaterialSortCode, R.MaterialSortName, F.MatInCode, R.MaterialCode,
        R.MaterialName, R.Model, R.UnitName, R.ColorCode, R.ColorName, F.InQuantity, F.InMoney, F.OutQuantity, F.OutMoney
-FROM Kf_V_StockFlow F JOIN Kf_V_ReportMaterial R ON R.MatInCode = F.MatInCode
+FROM Kf_V_ReportFlow F JOIN Kf_V_ReportMaterial R ON R.MatInCode = F.MatInCode
 LEFT JOIN Gy_WareHouse W ON W.WareHouseCode = F.WareHouseCode
 LEFT JOIN Gy_Bacc B ON B.BaccCode = F.BaccCode
 WHERE F.Checker IS NOT NULL;
@@ -83,7 +84,7 @@ BEGIN
     CREATE OR REPLACE TEMPORARY TABLE tmp_ReportFlow AS
     SELECT F.WareHouseCode AS BillWareHouseCode, F.BillCode, F.BillName, F.InOutMainID, F.InOutSubID, F.InOutCode,
            F.BillDate, F.YearPeriod, F.OperationTypeCode, F.OperationTypeName, F.InOutFlag, F.BaccCode, F.CountermanCode,
-           F.MatInCode, F.InQuantity, F.InMoney, F.InReProfit, F.OutQuantity, F.OutMoney, F.OutReProfit,
+           F.MatInCode, F.InQuantity, F.InMoney, F.InReProfit, F.OutQuantity, F.OutMoney, F.OutReProfit, F.FactMoney,
            CASE WHEN F.BillCode = '1010' OR F.BillDate < pDateBegin OR F.YearPeriod < pPeriodBegin THEN 0
                 WHEN F.BillDate >= pDateEnd + INTERVAL 1 DAY OR F.YearPeriod > pPeriodEnd THEN 2 ELSE 1 END AS Phase,
            IF(pIsWareHouse = 1, F.WareHouseCode, NULL) AS WareHouseCode, IF(pIsWareHouse = 1, W.WareHouseName, NULL) AS WareHouseName,
@@ -92,10 +93,10 @@ BEGIN
            IF(pIsMaterial = 1, R.MaterialCode, NULL) AS MaterialCode, IF(pIsMaterial = 1, R.MaterialName, NULL) AS MaterialName,
            IF(pIsMaterial = 1, R.Model, NULL) AS Model, IF(pIsMaterial = 1, R.UnitName, NULL) AS UnitName,
            IF(pIsColor = 1, R.ColorCode, NULL) AS ColorCode, IF(pIsColor = 1, R.ColorName, NULL) AS ColorName
-    FROM (SELECT * FROM Kf_V_StockFlow WHERE IFNULL(pNow, 0) = 0
+    FROM (SELECT * FROM Kf_V_ReportFlow WHERE IFNULL(pNow, 0) = 0
           UNION ALL
           SELECT WareHouseCode, '1010', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, NULL, NULL, 'Now', MatInCode,
-                 NowQuantity, NowMoney, 0, 0, 0, 0
+                 NowQuantity, NowMoney, 0, 0, 0, 0, 0
           FROM Kf_NowQuantity WHERE pNow = 1) F
     JOIN Kf_V_ReportMaterial R ON R.MatInCode = F.MatInCode
     LEFT JOIN Gy_WareHouse W ON W.WareHouseCode = F.WareHouseCode
@@ -294,7 +295,7 @@ BEGIN
     SELECT IF(pIsBacc = 1, F.BaccCode, NULL) AS BaccCode, IF(pIsBacc = 1, B.BaccName, NULL) AS BaccName,
            IF(pIsCounterman = 1, F.CountermanCode, NULL) AS CountermanCode, IF(pIsCounterman = 1, P.PersonName, NULL) AS CountermanName,
            F.MaterialSortCode, F.MaterialSortName, F.MaterialCode, F.MaterialName, F.Model, F.ColorCode, F.ColorName, F.UnitName,
-           SUM(F.OutQuantity) AS OutQuantity, SUM(F.OutMoney) / NULLIF(SUM(F.OutQuantity), 0) AS FactPrice, SUM(F.OutMoney) AS OutMoney
+           SUM(F.OutQuantity) AS OutQuantity, SUM(F.FactMoney) / NULLIF(SUM(F.OutQuantity), 0) AS FactPrice, SUM(F.FactMoney) AS OutMoney
     FROM tmp_ReportFlow F LEFT JOIN Gy_Bacc B ON B.BaccCode = F.BaccCode LEFT JOIN Gy_Person P ON P.PersonCode = F.CountermanCode
     WHERE F.Phase = 1 AND F.BillCode IN ('1030', '1031')
       AND (pBaccCode IS NULL OR F.BaccCode = pBaccCode) AND (pCountermanCode IS NULL OR F.CountermanCode = pCountermanCode)

@@ -12,9 +12,9 @@ namespace VelveDex.Tests
     /// </summary>
     public class KfBillTests
     {
-        const string InOutMain = "InOutMainID,InOutCode,BillDate,KjYear,Period,WareHouseCode,OperationTypeCode,BaccCode,PersonCode,CountermanCode,Remark,Maker,MakeDate,OrderCode,";
-        const string InOutSub = "InOutSubID,MatInCode,InQuantity,InMoney,OutQuantity,OutMoney,FactPrice,InReProfit,InReProfitRate,BoxQuantity,UnitWeight,RemarkSub,OrderCode,OrderMainID,OrderSubID,";
-        const string MDefine = "MDefineItem1,MDefineItem2,MDefineItem3,MDefineItem4,MDefineItem5,MDefineItem6,MDefineItem7,MDefineItem8,MDefineItem9,MDefineItem10";
+        internal const string InOutMain = "InOutMainID,InOutCode,BillDate,KjYear,Period,WareHouseCode,OperationTypeCode,BaccCode,PersonCode,CountermanCode,Remark,Maker,MakeDate,OrderCode,";
+        internal const string InOutSub = "InOutSubID,MatInCode,InQuantity,InMoney,OutQuantity,OutMoney,FactPrice,InReProfit,InReProfitRate,BoxQuantity,UnitWeight,RemarkSub,OrderCode,OrderMainID,OrderSubID,";
+        internal const string MDefine = "MDefineItem1,MDefineItem2,MDefineItem3,MDefineItem4,MDefineItem5,MDefineItem6,MDefineItem7,MDefineItem8,MDefineItem9,MDefineItem10";
         const string BillDate = "2026/1/15 0:00:00";
 
         static KfBillTests()
@@ -30,7 +30,13 @@ namespace VelveDex.Tests
             StaticVariable.OperationUserCode = "Admin";
         }
 
-        static DataTable Sql(string text)
+        public KfBillTests()
+        {
+            // 程序的启动 (StartTests) 会重读设定里的用户
+            StaticVariable.OperationUserCode = "Admin";
+        }
+
+        internal static DataTable Sql(string text)
         {
             DataAccessParameter parameter = new DataAccessParameter(Service.ConnectionString);
             parameter.Tables["DataAccessSub"].Rows.Add(text, "ReturnTable");
@@ -47,7 +53,7 @@ namespace VelveDex.Tests
         /// <summary>
         /// A one-row table with every given column, empty unless a value is given
         /// </summary>
-        static DataTable Table(string name, string columns, params string[] values)
+        internal static DataTable Table(string name, string columns, params string[] values)
         {
             DataTable table = new DataTable(name);
             foreach (string column in columns.Split(',')) table.Columns.Add(column);
@@ -58,7 +64,7 @@ namespace VelveDex.Tests
             return table;
         }
 
-        static DataTable Key(string idName, int id, bool check = false)
+        internal static DataTable Key(string idName, int id, bool check = false)
         {
             return check ? Service.NameValue("QueryCondition", idName, id.ToString(), "Checker", "Admin", "CheckDate", "2026/1/31 10:00:00")
                          : Service.NameValue("QueryCondition", idName, id.ToString());
