@@ -13,7 +13,7 @@ namespace VelveDex.Tests
     public class KfBillTests
     {
         internal const string InOutMain = "InOutMainID,InOutCode,BillDate,KjYear,Period,WareHouseCode,OperationTypeCode,BaccCode,PersonCode,CountermanCode,Remark,Maker,MakeDate,OrderCode,";
-        const string InOutSub = "InOutSubID,MatInCode,InQuantity,InMoney,OutQuantity,OutMoney,FactPrice,InReProfit,InReProfitRate,BoxQuantity,UnitWeight,RemarkSub,OrderCode,OrderMainID,OrderSubID,";
+        internal const string InOutSub = "InOutSubID,MatInCode,InQuantity,InMoney,OutQuantity,OutMoney,FactPrice,InReProfit,InReProfitRate,BoxQuantity,UnitWeight,RemarkSub,OrderCode,OrderMainID,OrderSubID,";
         internal const string MDefine = "MDefineItem1,MDefineItem2,MDefineItem3,MDefineItem4,MDefineItem5,MDefineItem6,MDefineItem7,MDefineItem8,MDefineItem9,MDefineItem10";
         internal const string BillDate = "2026/1/15 0:00:00";
 
