@@ -153,7 +153,8 @@ namespace VelveDex.Win.Frm
                 Control parent = CommonFunction.FindControl(Container, row["ParentId"].ToString().Trim()) ?? Container;
                 if (parent is XtraTabControl && control is XtraTabPage) ((XtraTabControl)parent).TabPages.Add((XtraTabPage)control);
                 else parent.Controls.Add(control);
-                control.BringToFront();
+                // 选项卡页保持加入的顺序 (其顺序即页序)
+                if (!(control is XtraTabPage)) control.BringToFront();
                 InputControls.Add(control);
             }
             ResumeInputControls();
