@@ -191,3 +191,154 @@ JOIN (SELECT 'MaterialSortName' AS ColumnId, 1 AS ColumnOrder, '物料分类' AS
             UNION ALL SELECT 'End', 4, '结存') P
       CROSS JOIN (SELECT 'Quantity' AS Name, 1 AS N, '数量' AS Header UNION ALL SELECT 'Price', 2, '单价'
                   UNION ALL SELECT 'Money', 3, '金额' UNION ALL SELECT 'ReProfit', 4, '返利') I) C ON C.Fund <= G.Fund;
+
+-- Kf: stock bills and period close. The bills: header (B begin, M transfer, I stocktaking), hidden fields the server
+-- stores, the line grid and its buttons
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DefaultValue, IsNotNull, IsReadOnly, IsVisible, IsCopy,
+    ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT B.Code, REPLACE(C.ControlId, '#', B.Bill), C.ControlOrder, C.ControlType, C.Caption, C.DefaultValue, C.IsNotNull, C.IsReadOnly, C.IsVisible, C.IsCopy,
+       C.ControlLeft, C.ControlTop, C.ControlWidth, C.ControlHeight, C.ItemSource
+FROM (SELECT 'Kf_BeginBill' AS Code, 'B' AS Kind, 'InOut' AS Bill UNION ALL SELECT 'Kf_MoveBill', 'M', 'Move'
+      UNION ALL SELECT 'Kf_InventoryBill', 'I', 'Inventory') B
+JOIN (SELECT 'BMI' AS Kinds, '#Code' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, '' AS DefaultValue, 0 AS IsNotNull,
+             1 AS IsReadOnly, 1 AS IsVisible, 0 AS IsCopy, 8 AS ControlLeft, 8 AS ControlTop, 210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'BMI', 'BillDate', 2, 0, '日期', '@Today', 1, 0, 1, 1, 228, 8, 210, 24, ''
+      UNION ALL SELECT 'BI', 'WareHouseCode', 3, 0, '仓库', '', 1, 0, 1, 1, 448, 8, 210, 24, ''
+      UNION ALL SELECT 'M', 'WareHouseOutCode', 3, 0, '调出仓库', '', 1, 0, 1, 1, 448, 8, 210, 24, ''
+      UNION ALL SELECT 'M', 'PersonOutCode', 4, 0, '调出人', '', 0, 0, 1, 1, 668, 8, 210, 24, ''
+      UNION ALL SELECT 'M', 'WareHouseInCode', 5, 0, '调入仓库', '', 1, 0, 1, 1, 448, 36, 210, 24, ''
+      UNION ALL SELECT 'M', 'PersonInCode', 6, 0, '调入人', '', 0, 0, 1, 1, 668, 36, 210, 24, ''
+      UNION ALL SELECT 'BMI', 'PersonCode', 7, 0, '经手人', '', 0, 0, 1, 1, 8, 36, 210, 24, ''
+      UNION ALL SELECT 'BMI', 'Remark', 8, 0, '备注', '', 0, 0, 1, 1, 228, 36, 210, 24, ''
+      UNION ALL SELECT 'BMI', 'Checker', 9, 0, '审核人', '', 0, 1, 1, 0, 8, 64, 210, 24, ''
+      UNION ALL SELECT 'BMI', 'CheckerName', 10, 0, '审核人名', '', 0, 1, 1, 0, 228, 64, 210, 24, ''
+      UNION ALL SELECT 'BMI', 'CheckDate', 11, 0, '审核日期', '', 0, 1, 1, 0, 448, 64, 210, 24, ''
+      UNION ALL SELECT 'BMI', '#MainID', 12, 0, '内码', '', 0, 1, 0, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BMI', 'KjYear', 13, 0, '年度', '', 0, 1, 0, 1, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BMI', 'Period', 14, 0, '期间', '', 0, 1, 0, 1, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BMI', 'Maker', 15, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BMI', 'MakeDate', 16, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BMI', 'BillGrid', 30, 4, '', '', 0, 0, 1, 1, 8, 96, 870, 196, ''
+      UNION ALL SELECT 'MI', 'FindMatButton', 31, 3, '选货', '', 0, 0, 1, 1, 8, 330, 75, 26, '110'
+      UNION ALL SELECT 'BM', 'Collect1Button', 32, 3, '物料汇总', '', 0, 0, 1, 1, 90, 330, 75, 26, '001'
+      UNION ALL SELECT 'BM', 'Collect2Button', 33, 3, '存货汇总', '', 0, 0, 1, 1, 172, 330, 75, 26, '001'
+      UNION ALL SELECT 'B', 'Collect3Button', 34, 3, '金额汇总', '', 0, 0, 1, 1, 254, 330, 75, 26, '001'
+      UNION ALL SELECT 'BM', 'BoxButton', 35, 3, '箱数', '', 0, 0, 1, 1, 336, 330, 75, 26, '111'
+      UNION ALL SELECT 'BMI', 'IsCopyRow', 36, 1, '复制行', '0', 0, 0, 1, 1, 420, 331, 80, 24, '') C ON INSTR(C.Kinds, B.Kind) > 0;
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsVisible, IsCopy, ControlLeft, ControlTop, ControlWidth)
+SELECT B.Code, CONCAT('MDefineItem', seq), 16 + seq, 0, CONCAT('自定义', seq), 0, 1, 0, 0, 10
+FROM (SELECT 'Kf_BeginBill' AS Code UNION ALL SELECT 'Kf_MoveBill' UNION ALL SELECT 'Kf_InventoryBill') B, seq_1_to_10;
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit, AllowNull)
+SELECT B.Code, REPLACE(G.ColumnId, '#', B.Bill), G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, G.AllowEdit, G.AllowNull
+FROM (SELECT 'Kf_BeginBill' AS Code, 'B' AS Kind, 'InOut' AS Bill UNION ALL SELECT 'Kf_MoveBill', 'M', 'Move'
+      UNION ALL SELECT 'Kf_InventoryBill', 'I', 'Inventory' UNION ALL SELECT 'Kf_MoveBillDsc', 'X', '' UNION ALL SELECT 'Kf_InventoryBillDsc', 'Y', '') B
+JOIN (SELECT 'BMI' AS Kinds, '#SubID' AS ColumnId, 1 AS ColumnOrder, '行号' AS HeaderText1, 5 AS DataType, 40 AS ColumnWidth, 1 AS ColumnHidden,
+             0 AS IsSubTotal, 0 AS AllowEdit, 1 AS AllowNull
+      UNION ALL SELECT 'B', 'MatInCode', 2, '存货编码', 0, 80, 0, 0, 1, 0
+      UNION ALL SELECT 'MIXY', 'MatInCode', 2, '存货编码', 0, 80, 1, 0, 0, 0
+      UNION ALL SELECT 'B', 'MaterialCode', 3, '货号', 0, 80, 0, 0, 1, 1
+      UNION ALL SELECT 'MIXY', 'MaterialCode', 3, '货号', 0, 80, 0, 0, 0, 1
+      UNION ALL SELECT 'BMIXY', 'MaterialName', 4, '品名', 0, 110, 0, 0, 0, 1
+      UNION ALL SELECT 'BMIXY', 'ColorCode', 5, '色号', 0, 50, 0, 0, 0, 1
+      UNION ALL SELECT 'BMIXY', 'ColorName', 6, '色名', 0, 60, 0, 0, 0, 1
+      UNION ALL SELECT 'BMIXY', 'IsColor', 7, '色号管理', 3, 40, 1, 0, 0, 1
+      UNION ALL SELECT 'BMIXY', 'UnitName', 8, '单位', 0, 40, 0, 0, 0, 1
+      UNION ALL SELECT 'MX', 'NowQuantity', 9, '现存量', 1, 70, 0, 0, 0, 1
+      UNION ALL SELECT 'IY', 'AccQuantity', 9, '账面数量', 1, 70, 0, 1, 0, 1
+      UNION ALL SELECT 'I', 'InveQuantity', 10, '盘点数量', 1, 70, 0, 1, 1, 0
+      UNION ALL SELECT 'I', 'DiffQuantity', 11, '差异数量', 1, 70, 0, 1, 0, 1
+      UNION ALL SELECT 'I', 'Cause', 12, '原因', 0, 100, 0, 0, 1, 1
+      UNION ALL SELECT 'B', 'InQuantity', 10, '数量', 1, 70, 0, 1, 1, 0
+      UNION ALL SELECT 'B', 'FactPrice', 11, '单价', 1, 70, 0, 0, 1, 1
+      UNION ALL SELECT 'B', 'InMoney', 12, '金额', 1, 80, 0, 1, 1, 1
+      UNION ALL SELECT 'B', 'InReProfitRate', 13, '返利率', 1, 60, 0, 0, 1, 1
+      UNION ALL SELECT 'B', 'InReProfit', 14, '返利', 1, 70, 0, 1, 1, 1
+      UNION ALL SELECT 'M', 'Quantity', 10, '数量', 1, 70, 0, 1, 1, 0
+      UNION ALL SELECT 'MX', 'Price', 11, '单价', 1, 70, 0, 0, 1, 1
+      UNION ALL SELECT 'M', 'FMoney', 12, '金额', 1, 80, 0, 1, 1, 1
+      UNION ALL SELECT 'BMX', 'UnitWeight', 15, '件重', 1, 50, 1, 0, 1, 1
+      UNION ALL SELECT 'BM', 'BoxQuantity', 16, '箱数', 4, 50, 1, 1, 1, 1
+      UNION ALL SELECT 'BMI', 'RemarkSub', 17, '备注', 0, 100, 0, 0, 1, 1) G ON INSTR(G.Kinds, B.Kind) > 0;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, ColumnHidden, AllowEdit)
+SELECT B.Code, CONCAT('SDefineItem', seq), 20 + seq, CONCAT('自定义', seq), 1, 0
+FROM (SELECT 'Kf_BeginBill' AS Code UNION ALL SELECT 'Kf_MoveBill' UNION ALL SELECT 'Kf_InventoryBill') B, seq_1_to_10;
+
+-- The pick views of transfers and stocktaking: the warehouse (set by the bill), a material filter, the stock grid
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, QueryConnectionType, DefaultValue, IsReadOnly,
+    ControlLeft, ControlTop, ControlWidth, ControlHeight, ParentId)
+SELECT D.Code, C.ControlId, C.ControlOrder, C.ControlType, C.Caption, C.FieldName, C.QueryConnectionType, C.DefaultValue, C.IsReadOnly,
+       C.ControlLeft, C.ControlTop, C.ControlWidth, C.ControlHeight, C.ParentId
+FROM (SELECT 'Kf_MoveBillDsc' AS Code UNION ALL SELECT 'Kf_InventoryBillDsc') D,
+     (SELECT 'QueryConditionGroupBox' AS ControlId, 1 AS ControlOrder, 10 AS ControlType, '查询条件' AS Caption, '' AS FieldName,
+             0 AS QueryConnectionType, '' AS DefaultValue, 0 AS IsReadOnly, 8 AS ControlLeft, 4 AS ControlTop, 578 AS ControlWidth,
+             62 AS ControlHeight, '' AS ParentId
+      UNION ALL SELECT 'WareHouseCode', 2, 0, '仓库', 'WareHouseCode', 0, '', 1, 10, 24, 180, 24, 'QueryConditionGroupBox'
+      UNION ALL SELECT 'MaterialCode', 3, 0, '货号', 'MaterialCode', 3, '', 0, 200, 24, 180, 24, 'QueryConditionGroupBox'
+      UNION ALL SELECT 'MaterialName', 4, 0, '品名', 'MaterialName', 3, '', 0, 390, 24, 180, 24, 'QueryConditionGroupBox'
+      UNION ALL SELECT 'DscGrid', 5, 4, '', '', 0, 'Select', 0, 8, 72, 578, 186, '') C;
+
+-- The collect views of opening stock (1 by material, 2 by stock item, 3 money) and transfers (1, 2)
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT B.Code, C.ControlId, C.ControlOrder, C.ControlType, C.Caption, 1, C.ControlLeft, C.ControlTop, C.ControlWidth, C.ControlHeight, C.ItemSource
+FROM (SELECT 'Kf_BeginCollect1Bill' AS Code, 'B' AS Kind UNION ALL SELECT 'Kf_BeginCollect2Bill', 'B' UNION ALL SELECT 'Kf_BeginCollect3Bill', 'B'
+      UNION ALL SELECT 'Kf_MoveCollect1Bill', 'M' UNION ALL SELECT 'Kf_MoveCollect2Bill', 'M') B
+JOIN (SELECT 'B' AS Kinds, 'InOutCode' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, 8 AS ControlLeft, 8 AS ControlTop,
+             210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'M', 'MoveCode', 1, 0, '单据号', 8, 8, 210, 24, ''
+      UNION ALL SELECT 'BM', 'BillDate', 2, 0, '日期', 228, 8, 210, 24, ''
+      UNION ALL SELECT 'B', 'WareHouseName', 3, 0, '仓库', 448, 8, 210, 24, ''
+      UNION ALL SELECT 'M', 'WareHouseOutName', 3, 0, '调出仓库', 448, 8, 210, 24, ''
+      UNION ALL SELECT 'M', 'WareHouseInName', 4, 0, '调入仓库', 448, 36, 210, 24, ''
+      UNION ALL SELECT 'BM', 'CollectGrid', 5, 4, '', 8, 68, 660, 224, ''
+      UNION ALL SELECT 'BM', 'BoxButton', 6, 3, '箱数', 8, 330, 75, 26, '111') C ON INSTR(C.Kinds, B.Kind) > 0;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT C.Code, G.ColumnId, G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, 0
+FROM (SELECT 'Kf_BeginCollect1Bill' AS Code, 'B1' AS Cols UNION ALL SELECT 'Kf_BeginCollect2Bill', 'B2' UNION ALL SELECT 'Kf_BeginCollect3Bill', 'B3'
+      UNION ALL SELECT 'Kf_MoveCollect1Bill', 'M1' UNION ALL SELECT 'Kf_MoveCollect2Bill', 'M2') C
+JOIN (SELECT 'B1B2B3M1M2' AS Cols, 'MaterialCode' AS ColumnId, 1 AS ColumnOrder, '货号' AS HeaderText1, 0 AS DataType, 80 AS ColumnWidth,
+             0 AS ColumnHidden, 0 AS IsSubTotal
+      UNION ALL SELECT 'B1B2B3M1M2', 'MaterialName', 2, '品名', 0, 110, 0, 0
+      UNION ALL SELECT 'B2M2', 'ColorName', 3, '色名', 0, 60, 0, 0
+      UNION ALL SELECT 'B1B2B3M1M2', 'UnitName', 4, '单位', 0, 40, 0, 0
+      UNION ALL SELECT 'B1B2B3', 'InQuantity', 5, '数量', 1, 70, 0, 1
+      UNION ALL SELECT 'M1M2', 'Quantity', 5, '数量', 1, 70, 0, 1
+      UNION ALL SELECT 'B3', 'FactPrice', 6, '单价', 1, 70, 0, 0
+      UNION ALL SELECT 'B3', 'InMoney', 7, '金额', 1, 80, 0, 1
+      UNION ALL SELECT 'B3', 'InReProfit', 8, '返利', 1, 70, 0, 1
+      UNION ALL SELECT 'M1M2', 'FMoney', 7, '金额', 1, 80, 0, 1
+      UNION ALL SELECT 'B1B2M1M2', 'BoxQuantity', 9, '箱数', 1, 50, 1, 1) G ON INSTR(G.Cols, C.Cols) > 0;
+
+-- Stocktaking list and its condition, and the conditions of the receiving and issue lists
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal) VALUES
+('Kf_InventoryList', 'InventoryMainID', 1, '内码', 4, 60, 1, 0), ('Kf_InventoryList', 'InventoryCode', 2, '单据号', 0, 110, 0, 0),
+('Kf_InventoryList', 'BillDate', 3, '日期', 2, 80, 0, 0), ('Kf_InventoryList', 'WareHouseName', 4, '仓库', 0, 80, 0, 0),
+('Kf_InventoryList', 'MaterialCode', 5, '货号', 0, 80, 0, 0), ('Kf_InventoryList', 'MaterialName', 6, '品名', 0, 120, 0, 0),
+('Kf_InventoryList', 'ColorName', 7, '色名', 0, 60, 0, 0), ('Kf_InventoryList', 'AccQuantity', 8, '账面数量', 1, 70, 0, 1),
+('Kf_InventoryList', 'InveQuantity', 9, '盘点数量', 1, 70, 0, 1), ('Kf_InventoryList', 'DiffQuantity', 10, '差异数量', 1, 70, 0, 1),
+('Kf_InventoryList', 'Checker', 11, '审核人', 0, 60, 0, 0);
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue, ControlLeft, ControlTop, ControlWidth)
+SELECT Q.Code, REPLACE(C.ControlId, '#', Q.Bill), C.ControlOrder, 0, C.Caption, REPLACE(C.FieldName, '#', Q.Bill), C.DataType, C.QueryConnectionType, C.DefaultValue, 20, C.ControlTop, 300
+FROM (SELECT 'Kf_InventoryQc' AS Code, 'Inventory' AS Bill UNION ALL SELECT 'Kf_StockInQc', 'InOut' UNION ALL SELECT 'Kf_StockExitQc', 'InOut') Q,
+     (SELECT 'BeginBillDate' AS ControlId, 1 AS ControlOrder, '开始日期' AS Caption, 'BillDate' AS FieldName, 2 AS DataType, 1 AS QueryConnectionType,
+             '@MonthBegin' AS DefaultValue, 16 AS ControlTop
+      UNION ALL SELECT 'EndBillDate', 2, '结束日期', 'BillDate', 2, 2, '@Today', 44
+      UNION ALL SELECT '#Code', 3, '单据号', '#Code', 0, 3, '', 72
+      UNION ALL SELECT 'WareHouseCode', 4, '仓库', 'WareHouseCode', 0, 0, '', 100
+      UNION ALL SELECT 'MaterialCode', 5, '货号', 'MaterialCode', 0, 0, '', 128) C;
+
+-- Opening-balance and month-end close: the warehouses still open and those closed, on two tab pages; the period
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DefaultValue, IsReadOnly, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource, ParentId)
+SELECT K.Code, C.ControlId, C.ControlOrder, C.ControlType, C.Caption, C.DefaultValue, C.IsReadOnly, C.ControlLeft, C.ControlTop + IF(C.ParentId = '', K.Top, 0),
+       C.ControlWidth, C.ControlHeight, C.ItemSource, C.ParentId
+FROM (SELECT 'Kf_StartCheck' AS Code, 0 AS Top, 0 AS EndCheck UNION ALL SELECT 'Kf_EndCheck', 24, 1) K
+JOIN (SELECT 0 AS EndCheck, 'Dispose_Tab' AS ControlId, 1 AS ControlOrder, 6 AS ControlType, '' AS Caption, '' AS DefaultValue, 0 AS IsReadOnly,
+             8 AS ControlLeft, 8 AS ControlTop, 330 AS ControlWidth, 152 AS ControlHeight, '' AS ItemSource, '' AS ParentId
+      UNION ALL SELECT 0, 'Dispose_TabPage1', 2, 7, '未结帐仓库', '', 0, 0, 0, 320, 120, '', 'Dispose_Tab'
+      UNION ALL SELECT 0, 'Dispose_TabPage2', 3, 7, '已结帐仓库', '', 0, 0, 0, 320, 120, '', 'Dispose_Tab'
+      UNION ALL SELECT 0, 'DisposeWareHouseNo', 4, 4, '', 'Select', 0, 0, 0, 320, 120, 'Kf_CheckWareHouse', 'Dispose_TabPage1'
+      UNION ALL SELECT 0, 'DisposeWareHouseYes', 5, 4, '', 'Select', 0, 0, 0, 320, 120, 'Kf_CheckWareHouse', 'Dispose_TabPage2'
+      UNION ALL SELECT 1, 'lab', 6, 8, '会计期间', '', 0, 8, -20, 70, 20, '', ''
+      UNION ALL SELECT 1, 'KjYearPeriod', 7, 0, '', '', 1, 80, -22, 120, 24, '', '') C ON C.EndCheck <= K.EndCheck;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, ColumnWidth, AllowEdit) VALUES
+('Kf_CheckWareHouse', 'WareHouseCode', 1, '仓库编码', 80, 0), ('Kf_CheckWareHouse', 'WareHouseName', 2, '仓库名称', 150, 0);
