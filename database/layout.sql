@@ -342,3 +342,119 @@ JOIN (SELECT 0 AS EndCheck, 'Dispose_Tab' AS ControlId, 1 AS ControlOrder, 6 AS 
       UNION ALL SELECT 1, 'KjYearPeriod', 7, 0, '', '', 1, 80, -22, 120, 24, '', '') C ON C.EndCheck <= K.EndCheck;
 INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, ColumnWidth, AllowEdit) VALUES
 ('Kf_CheckWareHouse', 'WareHouseCode', 1, '仓库编码', 80, 0), ('Kf_CheckWareHouse', 'WareHouseName', 2, '仓库名称', 150, 0);
+
+-- Kf: stock reports. Lists (A historical stock, C receipts and issues, F with money and rebates, D detail ledger, O day
+-- reports, S sales issues, P stock card): the condition in the title bar, and the grid where the report has no layout yet
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth)
+SELECT L.Code, C.ControlId, C.ControlOrder, 0, C.Caption, 1, C.ControlLeft, C.ControlTop, C.ControlWidth
+FROM (SELECT 'Kf_AgoQuanQueryList' AS Code, 'A' AS Kind UNION ALL SELECT 'Kf_InOutCollectInfoList', 'C'
+      UNION ALL SELECT 'Kf_InOutCollectFundInfoList', 'F' UNION ALL SELECT 'Kf_InOutDetailFundInfoList', 'D'
+      UNION ALL SELECT 'Kf_OperationDayInfoList', 'O' UNION ALL SELECT 'Kf_OperationDayFundInfoList', 'O'
+      UNION ALL SELECT 'Kf_StockOutInfoList', 'S' UNION ALL SELECT 'Kf_StockPageInfoList', 'P') L
+JOIN (SELECT 'ACFDOSP' AS Kinds, 'QueryCondition' AS ControlId, 1 AS ControlOrder, '查询条件' AS Caption, 8 AS ControlLeft, 4 AS ControlTop,
+             560 AS ControlWidth
+      UNION ALL SELECT 'CFDOSP', 'WareHouseName', 2, '仓库', 8, 28, 280
+      UNION ALL SELECT 'P', 'MaterialCode', 3, '货号', 296, 28, 140 UNION ALL SELECT 'P', 'MaterialName', 4, '品名', 444, 28, 160
+      UNION ALL SELECT 'P', 'ColorName', 5, '色名', 612, 28, 120 UNION ALL SELECT 'P', 'Model', 6, '规格', 740, 28, 120
+      UNION ALL SELECT 'P', 'UnitName', 7, '单位', 868, 28, 100 UNION ALL SELECT 'P', 'TotalPage', 8, '', 576, 4, 200) C
+  ON INSTR(C.Kinds, L.Kind) > 0;
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, HeaderText2, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT L.Code, C.ColumnId, C.ColumnOrder, C.Header1, IFNULL(C.Header2, C.Header1), C.DataType, C.ColumnWidth, C.ColumnHidden,
+       C.DataType = 1 AND C.ColumnId NOT LIKE '%Price', 0
+FROM (SELECT 'Kf_AgoQuanQueryList' AS Code, 'A' AS Kind UNION ALL SELECT 'Kf_InOutCollectInfoList', 'C'
+      UNION ALL SELECT 'Kf_InOutCollectFundInfoList', 'F' UNION ALL SELECT 'Kf_InOutDetailFundInfoList', 'D'
+      UNION ALL SELECT 'Kf_StockOutInfoList', 'S' UNION ALL SELECT 'Kf_StockPageInfoList', 'P') L
+JOIN (SELECT 'CF' AS Kinds, 'KjYear' AS ColumnId, 1 AS ColumnOrder, '年度' AS Header1, NULL AS Header2, 4 AS DataType, 50 AS ColumnWidth,
+             0 AS ColumnHidden
+      UNION ALL SELECT 'CF', 'Period', 2, '期间', NULL, 4, 40, 0
+      UNION ALL SELECT 'DP', 'BillDate', 3, '日期', NULL, 2, 80, 0
+      UNION ALL SELECT 'DP', 'BillName', 4, '单据', NULL, 0, 80, 0
+      UNION ALL SELECT 'DP', 'InOutCode', 5, '单据号', NULL, 0, 110, 0
+      UNION ALL SELECT 'DP', 'BillCode', 6, '单据类型', NULL, 0, 40, 1
+      UNION ALL SELECT 'DP', 'InOutMainID', 7, '单据内码', NULL, 4, 40, 1
+      UNION ALL SELECT 'DP', 'OperationTypeName', 8, '业务类型', NULL, 0, 80, 0
+      UNION ALL SELECT 'AP', 'WareHouseName', 9, '仓库', NULL, 0, 80, 0
+      UNION ALL SELECT 'S', 'BaccCode', 10, '客户编码', NULL, 0, 70, 0
+      UNION ALL SELECT 'DS', 'BaccName', 11, '往来单位', NULL, 0, 120, 0
+      UNION ALL SELECT 'S', 'CountermanCode', 12, '业务员编码', NULL, 0, 70, 0
+      UNION ALL SELECT 'S', 'CountermanName', 13, '业务员', NULL, 0, 70, 0
+      UNION ALL SELECT 'S', 'MaterialSortCode', 14, '分类编码', NULL, 0, 70, 0
+      UNION ALL SELECT 'ACFS', 'MaterialSortName', 15, '物料分类', NULL, 0, 80, 0
+      UNION ALL SELECT 'ACFDS', 'MaterialCode', 16, '货号', NULL, 0, 80, 0
+      UNION ALL SELECT 'ACFDS', 'MaterialName', 17, '品名', NULL, 0, 110, 0
+      UNION ALL SELECT 'ACFDS', 'Model', 18, '规格', NULL, 0, 70, 0
+      UNION ALL SELECT 'ACFDS', 'ColorName', 19, '色名', NULL, 0, 60, 0
+      UNION ALL SELECT 'ACFDS', 'UnitName', 20, '单位', NULL, 0, 40, 0
+      UNION ALL SELECT 'A', 'NowQuantity', 21, '数量', NULL, 1, 80, 0
+      UNION ALL SELECT 'A', 'NowMoney', 22, '金额', NULL, 1, 90, 0
+      UNION ALL SELECT 'S', 'OutQuantity', 23, '数量', NULL, 1, 80, 0
+      UNION ALL SELECT 'S', 'FactPrice', 24, '单价', NULL, 1, 80, 0
+      UNION ALL SELECT 'S', 'OutMoney', 25, '金额', NULL, 1, 90, 0
+      UNION ALL SELECT IF(P.Name = 'Start', 'CFD', 'CFDP'), CONCAT(P.Name, I.Name), 20 + P.N * 4 + I.N, P.Header, I.Header, 1, 80, 0
+      FROM (SELECT 'Start' AS Name, 1 AS N, '期初' AS Header UNION ALL SELECT 'In', 2, '入库' UNION ALL SELECT 'Out', 3, '出库'
+            UNION ALL SELECT 'End', 4, '结存') P
+      CROSS JOIN (SELECT 'Quantity' AS Name, 1 AS N, '数量' AS Header UNION ALL SELECT 'Price', 2, '单价' UNION ALL SELECT 'Money', 3, '金额') I
+      UNION ALL SELECT 'FD', CONCAT(P.Name, 'ReProfit'), 24 + P.N * 4, P.Header, '返利', 1, 80, 0
+      FROM (SELECT 'Start' AS Name, 1 AS N, '期初' AS Header UNION ALL SELECT 'In', 2, '入库' UNION ALL SELECT 'Out', 3, '出库'
+            UNION ALL SELECT 'End', 4, '结存') P) C
+  ON INSTR(C.Kinds, L.Kind) > 0;
+
+-- Their conditions (A as of a date; R, D, P over periods; T, O over dates), placed in order: boxes in two columns,
+-- check boxes in rows of four, then the warehouses to tick (Table1)
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DataType, DefaultValue, ControlLeft, ControlTop, ControlWidth,
+    ControlHeight, ItemSource)
+SELECT Code, ControlId, ControlOrder, ControlType, Caption, DataType, DefaultValue,
+       CASE ControlType WHEN 0 THEN 8 + 168 * MOD(N, 2) WHEN 1 THEN 8 + 84 * MOD(N, 4) ELSE 8 END,
+       CASE ControlType WHEN 0 THEN 8 + 24 * (N DIV 2) WHEN 1 THEN 112 + 20 * (N DIV 4) ELSE 152 END,
+       CASE ControlType WHEN 0 THEN 164 WHEN 1 THEN 82 ELSE 330 END, IF(ControlType = 4, 38, 22), ItemSource
+FROM (SELECT Q.Code, C.ControlId, C.ControlOrder, C.ControlType, C.Caption, C.DataType, C.DefaultValue, IF(C.ControlType = 4, 'Kf_ReportWareHouse', '') AS ItemSource,
+             ROW_NUMBER() OVER (PARTITION BY Q.Code, C.ControlType ORDER BY C.ControlOrder) - 1 AS N
+      FROM (SELECT 'Kf_AgoQuanQueryQc' AS Code, 'A' AS Kind UNION ALL SELECT 'Kf_InOutCollectInfoQc', 'R'
+            UNION ALL SELECT 'Kf_InOutCollectFundInfoQc', 'R' UNION ALL SELECT 'Kf_InOutDetailFundInfoQc', 'D'
+            UNION ALL SELECT 'Kf_StockPageInfoQc', 'P' UNION ALL SELECT 'Kf_OperationDayInfoQc', 'T'
+            UNION ALL SELECT 'Kf_OperationDayFundInfoQc', 'T' UNION ALL SELECT 'Kf_StockInFundInfoQc', 'T' UNION ALL SELECT 'Kf_StockOutInfoQc', 'O') Q
+      JOIN (SELECT 'A' AS Kinds, 'QueryDate' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '日期' AS Caption, 2 AS DataType, '@Today' AS DefaultValue
+            UNION ALL SELECT 'A', 'WareHouseCode', 2, 0, '仓库', 0, ''
+            UNION ALL SELECT 'RDP', 'KjYearBegin', 3, 0, '起始年度', 1, '' UNION ALL SELECT 'RDP', 'PeriodBegin', 4, 0, '起始期间', 1, ''
+            UNION ALL SELECT 'RDP', 'KjYearEnd', 5, 0, '截止年度', 1, '' UNION ALL SELECT 'RDP', 'PeriodEnd', 6, 0, '截止期间', 1, ''
+            UNION ALL SELECT 'TO', 'StartDate', 7, 0, '开始日期', 2, '@MonthBegin' UNION ALL SELECT 'TO', 'EndDate', 8, 0, '结束日期', 2, '@Today'
+            UNION ALL SELECT 'O', 'BaccCode', 9, 0, '客户', 0, '' UNION ALL SELECT 'O', 'CountermanCode', 10, 0, '业务员', 0, ''
+            UNION ALL SELECT 'ARDPTO', 'MaterialSortCode', 11, 0, '物料分类', 0, '' UNION ALL SELECT 'ARDPTO', 'MaterialCode', 12, 0, '货号', 0, ''
+            UNION ALL SELECT 'ARDPTO', 'ColorCode', 13, 0, '色号', 0, '' UNION ALL SELECT 'A', 'Operation', 14, 0, '数量条件', 0, ''
+            UNION ALL SELECT 'A', 'IsWareHouse', 15, 1, '按仓库', 0, '0' UNION ALL SELECT 'O', 'IsBacc', 16, 1, '按客户', 0, '0'
+            UNION ALL SELECT 'O', 'IsCounterman', 17, 1, '按业务员', 0, '0' UNION ALL SELECT 'ARO', 'IsMaterialSort', 18, 1, '按分类', 0, '0'
+            UNION ALL SELECT 'ARDTO', 'IsMaterial', 19, 1, '按物料', 0, '1' UNION ALL SELECT 'ARDTO', 'IsColor', 20, 1, '按颜色', 0, '0'
+            UNION ALL SELECT 'RDTO', 'IncludeNoCheckBill', 21, 1, '含未审核', 0, '0'
+            UNION ALL SELECT 'RDPTO', 'Grid', 22, 4, '', 0, 'Select') C ON INSTR(C.Kinds, Q.Kind) > 0) X;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, ColumnWidth, AllowEdit) VALUES
+('Kf_ReportWareHouse', 'WareHouseCode', 1, '仓库编码', 80, 0), ('Kf_ReportWareHouse', 'WareHouseName', 2, '仓库名称', 180, 0);
+
+-- The bills a report opens (Kf_TempBill): the stock bills of the stock card and the posted documents of the detail ledger
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, IsVisible, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT CONCAT(IF(T.Rp, 'Rp_', 'Kf_'), B.Code, IF(T.Rp, 'TransferDetailBill', 'Bill')), C.ControlId, C.ControlOrder, C.ControlType, C.Caption, 1, C.IsVisible,
+       C.ControlLeft, C.ControlTop, C.ControlWidth, C.ControlHeight, C.ItemSource
+FROM (SELECT 'StockIn' AS Code UNION ALL SELECT 'StockExit' UNION ALL SELECT 'SellOut' UNION ALL SELECT 'SellExit'
+      UNION ALL SELECT 'OtherIn' UNION ALL SELECT 'OtherOut') B
+CROSS JOIN (SELECT 0 AS Rp UNION ALL SELECT 1) T
+JOIN (SELECT 'InOutCode' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, 1 AS IsVisible, 8 AS ControlLeft, 8 AS ControlTop,
+             210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'BillDate', 2, 0, '日期', 1, 228, 8, 210, 24, '' UNION ALL SELECT 'WareHouseName', 3, 0, '仓库', 1, 448, 8, 210, 24, ''
+      UNION ALL SELECT 'OperationTypeName', 4, 0, '业务类型', 1, 8, 36, 210, 24, '' UNION ALL SELECT 'BaccName', 5, 0, '往来单位', 1, 228, 36, 210, 24, ''
+      UNION ALL SELECT 'Remark', 6, 0, '备注', 1, 448, 36, 210, 24, '' UNION ALL SELECT 'CheckerName', 7, 0, '审核人', 1, 8, 64, 210, 24, ''
+      UNION ALL SELECT 'CheckDate', 8, 0, '审核日期', 1, 228, 64, 210, 24, '' UNION ALL SELECT 'CWCheckerName', 9, 0, '财务审核', 1, 448, 64, 210, 24, ''
+      UNION ALL SELECT 'InOutMainID', 10, 0, '内码', 0, 0, 0, 10, 24, '' UNION ALL SELECT 'CWChecker', 11, 0, '财务审核人', 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'BillGrid', 12, 4, '', 1, 8, 96, 660, 224, '' UNION ALL SELECT 'BoxButton', 13, 3, '箱数', 1, 8, 330, 75, 26, '111') C;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT CONCAT(IF(T.Rp, 'Rp_', 'Kf_'), B.Code, IF(T.Rp, 'TransferDetailBill', 'Bill')), REPLACE(G.ColumnId, '#', B.Way), G.ColumnOrder, G.HeaderText1, G.DataType,
+       G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, 0
+FROM (SELECT 'StockIn' AS Code, 'In' AS Way UNION ALL SELECT 'StockExit', 'In' UNION ALL SELECT 'SellOut', 'Out'
+      UNION ALL SELECT 'SellExit', 'Out' UNION ALL SELECT 'OtherIn', 'In' UNION ALL SELECT 'OtherOut', 'Out') B
+CROSS JOIN (SELECT 0 AS Rp UNION ALL SELECT 1) T
+JOIN (SELECT 'MaterialCode' AS ColumnId, 1 AS ColumnOrder, '货号' AS HeaderText1, 0 AS DataType, 80 AS ColumnWidth, 0 AS ColumnHidden, 0 AS IsSubTotal
+      UNION ALL SELECT 'MaterialName', 2, '品名', 0, 110, 0, 0 UNION ALL SELECT 'ColorName', 3, '色名', 0, 60, 0, 0
+      UNION ALL SELECT 'UnitName', 4, '单位', 0, 40, 0, 0 UNION ALL SELECT '#Quantity', 5, '数量', 1, 70, 0, 1
+      UNION ALL SELECT 'FactPrice', 6, '单价', 1, 70, 0, 0 UNION ALL SELECT '#Money', 7, '金额', 1, 80, 0, 1
+      UNION ALL SELECT '#ReProfitRate', 8, '返利率', 1, 60, 0, 0 UNION ALL SELECT '#ReProfit', 9, '返利', 1, 70, 0, 1
+      UNION ALL SELECT 'UnitWeight', 10, '件重', 1, 50, 1, 0 UNION ALL SELECT 'BoxQuantity', 11, '箱数', 1, 50, 1, 1
+      UNION ALL SELECT 'RemarkSub', 12, '备注', 0, 100, 0, 0) G;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraTab;
 using VelveDex.Client.Kf;
@@ -13,7 +15,8 @@ using Xunit;
 namespace VelveDex.Tests
 {
     /// <summary>
-    /// The Kf forms driven from the main window's menu, on warehouses F1-F4, FB, FS, FC and stock item KM1 of KfBillTests
+    /// The Kf forms driven from the main window's menu, on warehouses F1-F4, FB, FS, FC and stock item KM1 of KfBillTests;
+    /// the reports on warehouse FR: KM1 10 in (other receipt, 20) on 2026-02-03, 4 sold (cost 8) on 2026-02-05
     /// </summary>
     public class KfFormTests : IDisposable
     {
@@ -22,9 +25,16 @@ namespace VelveDex.Tests
         static KfFormTests()
         {
             VelveDex.Program.Start();
+            StaticVariable.OperationUserCode = "Admin";
             KfBillTests.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('F1','表一库'),('F2','表二库'),('F3','表三库'),"
-                          + "('F4','表四库'),('FB','表期初库'),('FS','表建账库'),('FC','表结账库')");
+                          + "('F4','表四库'),('FB','表期初库'),('FS','表建账库'),('FC','表结账库'),('FR','表报表库')");
+            OtherIn = KfBillTests.InOutBill("OtherIn", "FR", "104002", "InQuantity", 10, "2026/2/3 0:00:00");
+            Service.Run("Kf_OtherIn_Check", KfBillTests.Key("InOutMainID", OtherIn, true));
+            Service.Run("Kf_SellOut_Check", KfBillTests.Key("InOutMainID", KfBillTests.InOutBill("SellOut", "FR", "103001", "OutQuantity", 4, "2026/2/5 0:00:00"), true));
         }
+
+        static readonly int OtherIn;
+        const string Periods = "KjYearBegin=2026,PeriodBegin=2,KjYearEnd=2026,PeriodEnd=2", Days = "StartDate=2026-02-01,EndDate=2026-02-28";
 
         public KfFormTests()
         {
@@ -39,8 +49,8 @@ namespace VelveDex.Tests
 
         T Open<T>(string entrance) where T : Form
         {
-            main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.Cast<ToolStripMenuItem>())
-                .SelectMany(m => m.DropDownItems.Cast<ToolStripMenuItem>()).Single(e => e.Name == entrance).PerformClick();
+            main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.OfType<ToolStripMenuItem>())
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(e => e.Name == entrance).PerformClick();
             return main.MdiChildren.OfType<T>().Last();
         }
 
@@ -49,10 +59,6 @@ namespace VelveDex.Tests
             return (GridInput)form.FindControl(name);
         }
 
-        static int Row(GridInput grid, string column, string value)
-        {
-            return Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).First(r => (grid[r, column] ?? "").ToString() == value);
-        }
 
         static decimal Number(GridInput grid, int row, string column)
         {
@@ -107,6 +113,58 @@ namespace VelveDex.Tests
         {
             GridInput grid = Grid(form, gridName);
             return Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Any(r => (grid[r, "WareHouseCode"] ?? "").ToString() == wareHouse);
+        }
+
+        static void Pump(Func<bool> done)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < end; Thread.Sleep(10)) Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Opens a report from its entrance: its condition dialog comes up by itself, gets the conditions ("Name=Value,…")
+        /// and warehouse FR ticked, and the report fills
+        /// </summary>
+        FrmList Report(string entrance, string conditions)
+        {
+            FrmList list = null;
+            Ui.Run(() => { list = Open<FrmList>(entrance); Pump(() => list.gridQuery1.Rows.Count > list.gridQuery1.Rows.Fixed); }, f =>
+            {
+                FrmQueryConditionInput qc = (FrmQueryConditionInput)f;
+                foreach (string[] pair in conditions.Split(',').Select(c => c.Split('=')))
+                    if (qc.FindControl(pair[0]) is InputCheckBox) ((InputCheckBox)qc.FindControl(pair[0])).Checked = pair[1] == "1";
+                    else qc.FindControl(pair[0]).Text = pair[1];
+                GridInput wareHouses = qc.FindControl("Grid") as GridInput;
+                if (wareHouses != null) wareHouses[Row(wareHouses, "WareHouseCode", "FR"), "Select"] = true;
+                Ui.Click(qc.OkButton);
+            });
+            return list;
+        }
+
+        static string[] Figures(C1.Win.C1FlexGrid.C1FlexGrid grid, string columns)
+        {
+            return Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Select(r => string.Join(" ", columns.Split(',').Select(c =>
+                grid[r, c] is decimal ? ((decimal)grid[r, c]).ToString("0.##") : (grid[r, c] ?? "").ToString()))).ToArray();
+        }
+
+        /// <summary>
+        /// Moves to the report's row of the bill and opens it as the given action does; returns its number and lines
+        /// </summary>
+        static string OpenBill(FrmList list, Action open)
+        {
+            list.gridQuery1.Row = Row(list.gridQuery1, "BillCode", "1040");
+            string bill = null;
+            Ui.Run(open, f =>
+            {
+                Kf_TempBill temp = (Kf_TempBill)f;
+                bill = temp.FindControl("InOutCode").Text + " " + string.Join("|", Figures(Grid(temp, "BillGrid"), "MaterialCode,InQuantity,FactPrice,InMoney"));
+                temp.Close();
+            });
+            return bill;
+        }
+
+        static int Row(C1.Win.C1FlexGrid.C1FlexGrid grid, string column, string value)
+        {
+            return Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).First(r => (grid[r, column] ?? "").ToString() == value);
         }
 
         [Fact]
@@ -209,7 +267,7 @@ namespace VelveDex.Tests
             Assert.Equal(new[] { "是否需要保存现有数据并刷新数量？" }, messages);
 
             Ui.Run(() => Ui.Click(list.toolBarBase, "QueryButton"), f => Ui.Click(((Kf_InventoryQc)f).OkButton));
-            Assert.Contains(list.QueryReturnTable.Rows.Cast<System.Data.DataRow>(), r => r["WareHouseCode"].ToString() == "F4" && (decimal)r["DiffQuantity"] == -2);
+            Assert.Contains(list.QueryReturnTable.Rows.Cast<DataRow>(), r => r["WareHouseCode"].ToString() == "F4" && (decimal)r["DiffQuantity"] == -2);
         }
 
         [Fact]
@@ -236,6 +294,51 @@ namespace VelveDex.Tests
             ((XtraTabControl)form.FindControl("Dispose_Tab")).SelectedIndex = 1;
             Assert.Equal("恢复结帐完毕！", Close(form, "DisposeWareHouseYes", "FC", form.DefaultButton));
             Assert.Equal(0L, KfBillTests.Sql("SELECT COUNT(*) FROM Kf_MonthBalance WHERE WareHouseCode='FC'").Rows[0][0]);
+        }
+
+        [Theory]
+        [InlineData("Kf0301", "QueryDate=2026-02-28,WareHouseCode=FR", "MaterialCode,NowQuantity,NowMoney", "KM1 6 12|合计 6 12")]
+        [InlineData("Kf0302", Periods, "Period,MaterialCode,StartQuantity,InQuantity,OutQuantity,EndQuantity", "2 KM1 0 10 4 6")]
+        [InlineData("Kf0303", Periods, "Period,MaterialCode,InMoney,OutMoney,EndPrice,EndMoney,EndReProfit", "2 KM1 20 8 2 12 0")]
+        [InlineData("Kf0304", Periods, "BillCode,InQuantity,OutQuantity,EndQuantity,EndMoney", "1040 10 0 10 20|1030 0 4 6 12")]
+        [InlineData("Kf0305", Days, "T104002Quantity,T103001Quantity,EndQuantity", "10 4 6")]
+        [InlineData("Kf0306", Days, "T104002Money,T103001Money,EndMoney", "20 8 12")]
+        [InlineData("Kf0307", Days + ",IsBacc=1", "BaccCode,OutQuantity,FactPrice,OutMoney", "KS 4 2 8|合计 4  8")]
+        [InlineData("Kf0308", "KjYearBegin=2026,PeriodBegin=2", "BillCode,InQuantity,OutQuantity,EndQuantity", "   0|1040 10 0 10|1030 0 4 6")]
+        public void ReportWithItsConditionShowsTheFiguresOfTheBills(string entrance, string conditions, string columns, string figures)
+        {
+            Assert.Equal(figures.Split('|'), Figures(Report(entrance, conditions).gridQuery1, columns));
+        }
+
+        [Fact]
+        public void DetailLedgerAndStockCardOpenTheSourceBill()
+        {
+            string code = KfBillTests.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID=" + OtherIn).Rows[0][0] + " KM1 10 2 20";
+            FrmList ledger = Report("Kf0304", Periods);
+            Assert.Equal(code, OpenBill(ledger, () => Ui.Click(ledger.toolBarBase, "BrowseButton")));
+            FrmList card = Report("Kf0308", "KjYearBegin=2026,PeriodBegin=2");
+            Assert.Equal(code, OpenBill(card, () => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(card.gridQuery1, new object[] { EventArgs.Empty })));
+        }
+
+        [Fact]
+        public void PriceAndRebateColumnsHideWhenTheAccountParametersSaySo()
+        {
+            FieldInfo cache = typeof(StaticVariable).GetField("accInformation", BindingFlags.NonPublic | BindingFlags.Static);
+            string parameters = "ItemCode IN ('Gy_PriceView','Gy_InReProfit','Gy_OutReProfit')";
+            DataTable saved = KfBillTests.Sql("SELECT ItemCode, ItemValue FROM Gy_AccInformation WHERE " + parameters);
+            KfBillTests.Sql("UPDATE Gy_AccInformation SET ItemValue='0' WHERE " + parameters);
+            cache.SetValue(null, null);
+            try
+            {
+                FrmList quantities = Report("Kf0302", Periods), funds = Report("Kf0303", Periods);
+                Assert.Equal(new[] { false, false, true }, new[] { "InPrice", "EndMoney", "EndQuantity" }.Select(c => quantities.gridQuery1.Cols[c].Visible));
+                Assert.Equal(new[] { false, false, true }, new[] { "InReProfit", "OutReProfit", "InMoney" }.Select(c => funds.gridQuery1.Cols[c].Visible));
+            }
+            finally
+            {
+                foreach (DataRow row in saved.Rows) KfBillTests.Sql("UPDATE Gy_AccInformation SET ItemValue='" + row[1] + "' WHERE ItemCode='" + row[0] + "'");
+                cache.SetValue(null, null);
+            }
         }
     }
 }
