@@ -44,7 +44,7 @@ namespace VelveDex.Tests
             return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? 0 : Convert.ToDecimal(table.Rows[0][0]);
         }
 
-        static decimal BankBalance(string bankCode)
+        internal static decimal BankBalance(string bankCode)
         {
             return Value("SELECT MoneyBalance FROM Gy_Bank WHERE BankCode = '" + bankCode + "'");
         }
@@ -68,7 +68,7 @@ namespace VelveDex.Tests
         /// <summary>
         /// The bank split as the client makes it: the empty bank list with the money filled in per bank
         /// </summary>
-        static DataTable Banks(params object[] codeMoney)
+        internal static DataTable Banks(params object[] codeMoney)
         {
             DataTable banks = Run("Gy_Bank_QueryEmptyBankInfo").Tables["BankInfo"].Copy();
             for (int i = 0; i < codeMoney.Length; i += 2)
@@ -99,7 +99,7 @@ namespace VelveDex.Tests
             return Service.Run(operationCode, tables.Select(t => t.Copy()).ToArray());
         }
 
-        static void Refused(string operationCode, string message, params DataTable[] tables)
+        internal static void Refused(string operationCode, string message, params DataTable[] tables)
         {
             DataSet outDataSet;
             Assert.False(Service.Call(operationCode, out outDataSet, tables.Select(t => t.Copy()).ToArray()));
@@ -200,6 +200,7 @@ namespace VelveDex.Tests
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.5" }).ToArray()), null, () => 0, 0);
             Lifecycle("Rp_StockReProfit", "ReProfitMainID", "ReProfitCode", Main("EffictDate", "2026/1/1 0:00:00"),
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.3" }).ToArray()), null, () => 0, 0);
+            Sql("UPDATE Gy_Material SET CostPrice = 7 WHERE MatInCode = 'RPM1'");
             Lifecycle("Rp_StockPriceAdJust", "AdjustMainID", "AdjustCode", Main("AdjustCode", "TJ-1", "CountermanCode", "RPP1"),
                 Sub("AdjustSubID", "1", "MatInCode", "RPM1", "AdjustPrice", "9", "CostPrice", "7", "RemarkSub", ""), null,
                 () => Value("SELECT CostPrice FROM Gy_Material WHERE MatInCode = 'RPM1'"), 2);
