@@ -14,12 +14,15 @@ namespace VelveDex.Tests
     /// </summary>
     public static class Ui
     {
+        private static int depth;
+
         /// <summary>
         /// Runs the action; each modal form that opens meanwhile is handed to the next answer. A dialog that
-        /// no answer is left for is closed and fails the test with its text.
+        /// no answer is left for is closed and fails the test with its text. Runs nest: the innermost one answers.
         /// </summary>
         public static void Run(Action action, params Action<Form>[] answers)
         {
+            int level = ++depth;
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
             HashSet<Form> seen = new HashSet<Form>();
             List<string> unexpected = new List<string>();
@@ -28,7 +31,7 @@ namespace VelveDex.Tests
             timer.Tick += delegate
             {
                 Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !seen.Contains(f));
-                if (dialog == null) return;
+                if (dialog == null || level != depth) return;
                 seen.Add(dialog);
                 Action<Form> answer = queue.Count > 0 ? queue.Dequeue()
                     : f => { unexpected.Add(f is MessageWindow ? ((MessageWindow)f).Message : f.Name); f.Close(); };
@@ -53,6 +56,7 @@ namespace VelveDex.Tests
             finally
             {
                 timer.Dispose();
+                depth--;
             }
             if (failures.Count > 0) throw new Exception("An answer failed", failures[0]);
             Assert.Empty(unexpected);
