@@ -16,6 +16,7 @@ namespace VelveDex
         {
             this.Text = "VelveDex";
             this.IsMdiContainer = true;
+            this.Bounds = Screen.PrimaryScreen.WorkingArea;
             this.WindowState = FormWindowState.Maximized;
             this.Font = new Font("WenQuanYi Zen Hei", 9F);
             this.MainMenuStrip = new MenuStrip();
