@@ -57,17 +57,17 @@ namespace VelveDex.Client.Gy
         #region 窗体初始化
         private void InitializeComponent()
         {
-            AllSelectButton.Location = new System.Drawing.Point(7, -264);
+            AllSelectButton.Location = new System.Drawing.Point(7, 290);
             AllSelectButton.Name = "AllSelectButton";
             AllSelectButton.Size = new System.Drawing.Size(64, 26);
-            AllClearButton.Location = new System.Drawing.Point(95, -264);
+            AllClearButton.Location = new System.Drawing.Point(95, 290);
             AllClearButton.Name = "AllClearButton";
             AllClearButton.Size = new System.Drawing.Size(64, 26);
-            OkButton.Location = new System.Drawing.Point(383, -264);
+            OkButton.Location = new System.Drawing.Point(383, 290);
             OkButton.Name = "OkButton";
             OkButton.Size = new System.Drawing.Size(80, 26);
             OkButton.Click += new System.EventHandler(this.OkButton_Click);
-            CancelOperationButton.Location = new System.Drawing.Point(487, -264);
+            CancelOperationButton.Location = new System.Drawing.Point(487, 290);
             CancelOperationButton.Name = "CancelOperationButton";
             CancelOperationButton.Size = new System.Drawing.Size(80, 26);
             QueryButton.Name = "QueryButton";

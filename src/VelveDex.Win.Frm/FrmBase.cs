@@ -152,8 +152,11 @@ namespace VelveDex.Win.Frm
                 Control control = CreateInputControl(row, gridList, StylesCode);
                 Control parent = CommonFunction.FindControl(Container, row["ParentId"].ToString().Trim()) ?? Container;
                 if (parent is XtraTabControl && control is XtraTabPage) ((XtraTabControl)parent).TabPages.Add((XtraTabPage)control);
-                else parent.Controls.Add(control);
-                control.BringToFront();
+                else
+                {
+                    parent.Controls.Add(control);
+                    control.BringToFront();
+                }
                 InputControls.Add(control);
             }
             ResumeInputControls();

@@ -52,6 +52,12 @@ namespace VelveDex.Win.Frm
 
         protected override void OnLoad(EventArgs e)
         {
+            // 窗体没有给按钮定位时放在右上角
+            if (SaveButton.Location == Point.Empty && CancelOperationButton.Location == Point.Empty)
+            {
+                SaveButton.Location = new Point(ClientSize.Width - 171, 14);
+                CancelOperationButton.Location = new Point(ClientSize.Width - 89, 14);
+            }
             LoadStyles(InputControlsStylesCode, this);
             ApplyOperationState();
             SaveButton.Enabled = isAllowOperation && OperationState != StaticVariable.OperationState.Browse;
@@ -68,9 +74,18 @@ namespace VelveDex.Win.Frm
         /// </summary>
         public void CommonlyInputGetData(DataSet Data)
         {
-            Data.Tables.Add(GetInputData("BaseSetDataTable"));
+            DataTable main = GetInputData("BaseSetDataTable");
+            Data.Tables.Add(main);
             foreach (Control control in InputControls)
-                if (control is GridInput) Data.Tables.Add(((GridInput)control).GridDataSource);
+                if (control is GridInput)
+                {
+                    // 表格行属于当前记录: 其编码列 (QueryConditionObjectCode) 取录入的编码
+                    DataTable rows = ((GridInput)control).GridDataSource;
+                    string key = QueryConditionObjectCode;
+                    if (!string.IsNullOrEmpty(key) && rows.Columns.Contains(key) && main.Columns.Contains(key))
+                        foreach (DataRow row in rows.Rows) row[key] = main.Rows[0][key];
+                    Data.Tables.Add(rows);
+                }
         }
 
         /// <summary>

@@ -111,7 +111,15 @@ namespace C1.Win.C1FlexGrid
 		internal Row(C1FlexGrid grid) { this.grid = grid; }
 
 		internal object Get(Column c) { object v; return c != null && cells.TryGetValue(c, out v) ? v : null; }
-		internal void Set(Column c, object v) { cells[c] = v; grid.Invalidate(); }
+		internal void Set(Column c, object v) { cells[c] = Coerce(c, v); grid.Invalidate(); }
+
+		// Like C1, a value is stored as the column's DataType where it converts (1 in a bool column is true).
+		static object Coerce(Column c, object v)
+		{
+			if (c == null || c.DataType == null || v == null || v is DBNull || c.DataType.IsInstanceOfType(v) || !(v is IConvertible)) return v;
+			try { return Convert.ChangeType(v, c.DataType, System.Globalization.CultureInfo.InvariantCulture); }
+			catch (Exception) { return v; }
+		}
 
 		public object this[string col]
 		{
