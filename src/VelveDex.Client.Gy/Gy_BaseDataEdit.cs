@@ -14,6 +14,7 @@ namespace VelveDex.Client.Gy
 	{
 		public Gy_BaseDataEdit()
 		{
+			this.ClientSize = new System.Drawing.Size(392, 81);
 			this.SaveButton.Click += new System.EventHandler(this.SaveButton_Click);
 			this.CancelOperationButton.Click += delegate { Close(); };
 			this.Load += new System.EventHandler(this.Gy_BaseDataEdit_Load);
@@ -92,6 +93,7 @@ namespace VelveDex.Client.Gy
 			this.InputControlsStylesCode = "Gy_CustomerEdit";
 			this.Name = "Gy_CustomerEdit";
 			this.Text = "客户资料";
+			this.ClientSize = new System.Drawing.Size(460, 240);
 			this.QueryConditionObjectCode = "BaccCode";
 			this.ServerInsertOperationObjectCode = "Gy_Customer_Insert";
 			this.ServerQueryOperationObjectCode = "Gy_Customer_QueryOne";
