@@ -191,3 +191,167 @@ JOIN (SELECT 'MaterialSortName' AS ColumnId, 1 AS ColumnOrder, '物料分类' AS
             UNION ALL SELECT 'End', 4, '结存') P
       CROSS JOIN (SELECT 'Quantity' AS Name, 1 AS N, '数量' AS Header UNION ALL SELECT 'Price', 2, '单价'
                   UNION ALL SELECT 'Money', 3, '金额' UNION ALL SELECT 'ReProfit', 4, '返利') I) C ON C.Fund <= G.Fund;
+
+-- Rp: sales price bills, the financial posting (过帐) of stock documents, receivable bills, and the document views
+-- of Rp_TempBill. List title bars and the conditions of the query forms:
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue,
+    IsReadOnly, ControlLeft, ControlTop, ControlWidth) VALUES
+('Rp_SellPriceList', 'QueryCondition', 1, 0, '查询条件', '', 0, 0, '', 1, 8, 14, 560),
+('Rp_OtherInTransferList', 'QueryCondition', 1, 0, '查询条件', '', 0, 0, '', 1, 8, 14, 560),
+('Rp_SellPriceQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 0, 20, 16, 300),
+('Rp_SellPriceQc', 'EndBillDate', 2, 0, '结束日期', 'BillDate', 2, 2, '@Today', 0, 20, 44, 300),
+('Rp_SellPriceQc', 'PriceCode', 3, 0, '单据号', 'PriceCode', 0, 3, '', 0, 20, 72, 300),
+('Rp_SellPriceQc', 'MaterialCode', 4, 0, '货号', 'MaterialCode', 0, 0, '', 0, 20, 100, 300),
+('Rp_DueFromCloseMoney', 'BillDate', 1, 0, '结算日期', '', 2, 0, '@Today', 0, 20, 16, 300),
+('Rp_DueFromCloseMoney', 'AccountmanCode', 2, 0, '经手人', '', 0, 0, '', 0, 20, 44, 300),
+('Rp_DueFromCloseMoney', 'CloseMoneyLabel', 3, 8, '结算金额', '', 0, 0, '', 0, 20, 72, 100);
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue, ControlLeft, ControlTop, ControlWidth)
+SELECT C.Code, I.ControlId, I.ControlOrder, 0, I.Caption, I.FieldName, I.DataType, I.Connection, I.DefaultValue, 20, I.ControlOrder * 28 - 12, 300
+FROM (SELECT 'Rp_OtherInTransferQc' AS Code UNION ALL SELECT 'Rp_StockExitTransferQc') C,
+     (SELECT 'BeginBillDate' AS ControlId, 1 AS ControlOrder, '开始日期' AS Caption, 'BillDate' AS FieldName, 2 AS DataType, 1 AS Connection, '@MonthBegin' AS DefaultValue
+      UNION ALL SELECT 'EndBillDate', 2, '结束日期', 'BillDate', 2, 2, '@Today'
+      UNION ALL SELECT 'InOutCode', 3, '单据号', 'InOutCode', 0, 3, ''
+      UNION ALL SELECT 'WareHouseCode', 4, '仓库', 'WareHouseCode', 0, 0, ''
+      UNION ALL SELECT 'BaccCode', 5, '往来单位', 'BaccCode', 0, 0, ''
+      UNION ALL SELECT 'MaterialCode', 6, '货号', 'MaterialCode', 0, 0, '') I;
+
+-- Bills: the price bill and its material picker, the receivable bill
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DefaultValue, IsNotNull, IsReadOnly, IsVisible, IsCopy,
+    ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource) VALUES
+('Rp_SellPriceBill', 'PriceCode', 1, 0, '单据号', '', 0, 1, 1, 0, 8, 8, 210, 24, ''),
+('Rp_SellPriceBill', 'BillDate', 2, 0, '日期', '@Today', 1, 0, 1, 1, 228, 8, 210, 24, ''),
+('Rp_SellPriceBill', 'EffictDate', 3, 0, '生效日期', '@Today', 1, 0, 1, 1, 448, 8, 210, 24, ''),
+('Rp_SellPriceBill', 'Remark', 4, 0, '备注', '', 0, 0, 1, 1, 8, 36, 430, 24, ''),
+('Rp_SellPriceBill', 'Checker', 5, 0, '审核人', '', 0, 1, 1, 0, 8, 64, 210, 24, ''),
+('Rp_SellPriceBill', 'CheckerName', 6, 0, '审核人名', '', 0, 1, 1, 0, 228, 64, 210, 24, ''),
+('Rp_SellPriceBill', 'CheckDate', 7, 0, '审核日期', '', 0, 1, 1, 0, 448, 64, 210, 24, ''),
+('Rp_SellPriceBill', 'PriceMainID', 8, 0, '内码', '', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_SellPriceBill', 'Maker', 9, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_SellPriceBill', 'MakeDate', 10, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_SellPriceBill', 'BillGrid', 11, 4, '', '', 0, 0, 1, 1, 8, 96, 660, 196, ''),
+('Rp_SellPriceBill', 'DscButton', 12, 3, '选物料', '', 0, 0, 1, 1, 8, 330, 75, 26, '110'),
+('Rp_SellPriceBill', 'IsCopyRow', 13, 1, '复制行', '0', 0, 0, 1, 1, 90, 331, 80, 24, ''),
+('Rp_SellPriceBillDsc', 'QueryConditionGroupBox', 1, 10, '查询条件', '', 0, 0, 1, 1, 8, 4, 578, 62, ''),
+('Rp_SellPriceBillDsc', 'DscGrid', 4, 4, '', 'Select', 0, 0, 1, 1, 8, 72, 578, 186, ''),
+('Rp_DueFromBill', 'NeedBillCode', 1, 0, '单据号', '', 0, 1, 1, 0, 8, 8, 210, 24, ''),
+('Rp_DueFromBill', 'BillDate', 2, 0, '日期', '@Today', 1, 0, 1, 1, 228, 8, 210, 24, ''),
+('Rp_DueFromBill', 'BaccCode', 3, 0, '客户', '', 1, 0, 1, 1, 448, 8, 210, 24, ''),
+('Rp_DueFromBill', 'BaccName', 4, 0, '客户名称', '', 0, 1, 1, 1, 8, 36, 210, 24, ''),
+('Rp_DueFromBill', 'GPSortCode', 5, 0, '往来分类', '', 1, 0, 1, 1, 228, 36, 210, 24, ''),
+('Rp_DueFromBill', 'PersonCode', 6, 0, '业务员', '', 0, 0, 1, 1, 448, 36, 210, 24, ''),
+('Rp_DueFromBill', 'APMoney', 7, 0, '应收金额', '', 1, 0, 1, 1, 8, 64, 210, 24, ''),
+('Rp_DueFromBill', 'NoCloseMoney', 8, 0, '未结算', '', 0, 1, 1, 0, 228, 64, 210, 24, ''),
+('Rp_DueFromBill', 'Remark', 9, 0, '备注', '', 0, 0, 1, 1, 448, 64, 210, 24, ''),
+('Rp_DueFromBill', 'Checker', 10, 0, '审核人', '', 0, 1, 1, 0, 8, 92, 210, 24, ''),
+('Rp_DueFromBill', 'CheckerName', 11, 0, '审核人名', '', 0, 1, 1, 0, 228, 92, 210, 24, ''),
+('Rp_DueFromBill', 'CheckDate', 12, 0, '审核日期', '', 0, 1, 1, 0, 448, 92, 210, 24, ''),
+('Rp_DueFromBill', 'IsHang', 13, 1, '挂账', '0', 0, 1, 1, 0, 8, 122, 80, 24, ''),
+('Rp_DueFromBill', 'IsClose', 14, 1, '结清', '0', 0, 1, 1, 0, 90, 122, 80, 24, ''),
+('Rp_DueFromBill', 'NeedBillID', 15, 0, '内码', '', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'KjYear', 16, 0, '年度', '', 0, 1, 0, 1, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'Period', 17, 0, '期间', '', 0, 1, 0, 1, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'Maker', 18, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'MakeDate', 19, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'InOutMainID', 20, 0, '源单内码', '', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'DscBillCode', 21, 0, '源单类型', '', 0, 1, 0, 0, 0, 0, 10, 24, ''),
+('Rp_DueFromBill', 'DscButton', 22, 3, '源单', '', 0, 0, 1, 1, 8, 330, 75, 26, '001'),
+('Rp_DueFromBill', 'HangButton', 23, 3, '挂账', '', 0, 0, 1, 1, 90, 330, 75, 26, '001'),
+('Rp_DueFromBill', 'DueButton', 24, 3, '结算', '', 0, 0, 1, 1, 172, 330, 75, 26, '001'),
+('Rp_DueFromBill', 'CloseButton', 25, 3, '结清', '', 0, 0, 1, 1, 254, 330, 75, 26, '001');
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, QueryConnectionType, ControlLeft, ControlTop, ControlWidth, ParentId) VALUES
+('Rp_SellPriceBillDsc', 'MaterialCode', 2, 0, '货号', 'MaterialCode', 3, 10, 24, 260, 'QueryConditionGroupBox'),
+('Rp_SellPriceBillDsc', 'MaterialName', 3, 0, '品名', 'MaterialName', 3, 290, 24, 260, 'QueryConditionGroupBox');
+
+-- The posting bills (sum by material, Detail variant by line) and the Rp_TempBill views of the stock documents:
+-- one header, and the in or out columns of the line grid after the document's direction
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, IsVisible, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT C.Code, I.ControlId, I.ControlOrder, I.ControlType, I.Caption, I.IsReadOnly, I.IsVisible, I.ControlLeft, I.ControlTop, I.ControlWidth, I.ControlHeight, I.ItemSource
+FROM (SELECT 'Rp_OtherInTransferBill' AS Code, 'S' AS Kind UNION ALL SELECT 'Rp_SellExitTransferBill', 'S'
+      UNION ALL SELECT 'Rp_OtherInTransferDetailBill', 'D' UNION ALL SELECT 'Rp_SellExitTransferDetailBill', 'D'
+      UNION ALL SELECT 'Rp_SellOutTransferDetailBill', 'D' UNION ALL SELECT 'Rp_StockInTransferDetailBill', 'D'
+      UNION ALL SELECT 'Rp_StockExitTransferDetailBill', 'D' UNION ALL SELECT 'Rp_OtherOutTransferDetailBill', 'D') C
+JOIN (SELECT 'SD' AS Kinds, 'InOutCode' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, 1 AS IsReadOnly, 1 AS IsVisible,
+             8 AS ControlLeft, 8 AS ControlTop, 210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'SD', 'BillDate', 2, 0, '日期', 1, 1, 228, 8, 210, 24, ''
+      UNION ALL SELECT 'SD', 'WareHouseName', 3, 0, '仓库', 1, 1, 448, 8, 210, 24, ''
+      UNION ALL SELECT 'SD', 'BaccName', 4, 0, '往来单位', 1, 1, 8, 36, 210, 24, ''
+      UNION ALL SELECT 'SD', 'OperationTypeName', 5, 0, '业务类型', 1, 1, 228, 36, 210, 24, ''
+      UNION ALL SELECT 'SD', 'AccountmanCode', 6, 0, '经手人', 0, 1, 448, 36, 210, 24, ''
+      UNION ALL SELECT 'SD', 'Remark', 7, 0, '备注', 0, 1, 8, 64, 210, 24, ''
+      UNION ALL SELECT 'SD', 'CWChecker', 8, 0, '过帐人', 1, 1, 228, 64, 100, 24, ''
+      UNION ALL SELECT 'SD', 'CWCheckerName', 9, 0, '过帐人名', 1, 1, 338, 64, 100, 24, ''
+      UNION ALL SELECT 'SD', 'CWCheckDate', 10, 0, '过帐日期', 1, 1, 448, 64, 210, 24, ''
+      UNION ALL SELECT 'SD', 'InOutMainID', 11, 0, '内码', 1, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'SD', 'SellMode', 12, 0, '销售方式', 1, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'SD', 'Checker', 13, 0, '审核人', 1, 0, 0, 0, 10, 24, ''
+      UNION ALL SELECT 'SD', 'BillGrid', 20, 4, '', 0, 1, 8, 96, 660, 196, ''
+      UNION ALL SELECT 'S', 'Collect1Button', 21, 3, '物料汇总', 0, 1, 8, 330, 75, 26, '011'
+      UNION ALL SELECT 'S', 'Collect2Button', 22, 3, '数量汇总', 0, 1, 90, 330, 75, 26, '011'
+      UNION ALL SELECT 'S', 'Collect3Button', 23, 3, '金额汇总', 0, 1, 172, 330, 75, 26, '011'
+      UNION ALL SELECT 'S', 'DetailButton', 24, 3, '明细', 0, 1, 254, 330, 75, 26, '011'
+      UNION ALL SELECT 'SD', 'BoxButton', 25, 3, '箱数', 0, 1, 336, 330, 75, 26, '111') I ON INSTR(I.Kinds, C.Kind) > 0;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT C.Code, G.ColumnId, G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, G.AllowEdit
+FROM (SELECT 'Rp_OtherInTransferBill' AS Code, 'SI' AS Kind UNION ALL SELECT 'Rp_SellExitTransferBill', 'SO'
+      UNION ALL SELECT 'Rp_OtherInTransferDetailBill', 'DI' UNION ALL SELECT 'Rp_SellExitTransferDetailBill', 'DO'
+      UNION ALL SELECT 'Rp_SellOutTransferDetailBill', 'DO' UNION ALL SELECT 'Rp_StockInTransferDetailBill', 'DI'
+      UNION ALL SELECT 'Rp_StockExitTransferDetailBill', 'DI' UNION ALL SELECT 'Rp_OtherOutTransferDetailBill', 'DO') C
+JOIN (SELECT 'SD' AS Kinds, 'InOutMainID' AS ColumnId, 0 AS ColumnOrder, '内码' AS HeaderText1, 4 AS DataType, 40 AS ColumnWidth, 1 AS ColumnHidden, 0 AS IsSubTotal, 0 AS AllowEdit
+      UNION ALL SELECT 'D', 'InOutSubID', 1, '行号', 4, 40, 1, 0, 0
+      UNION ALL SELECT 'SD', 'MaterialCode', 2, '货号', 0, 80, 0, 0, 0
+      UNION ALL SELECT 'SD', 'MaterialName', 3, '品名', 0, 110, 0, 0, 0
+      UNION ALL SELECT 'D', 'ColorName', 4, '色名', 0, 60, 0, 0, 0
+      UNION ALL SELECT 'SD', 'UnitName', 5, '单位', 0, 40, 0, 0, 0
+      UNION ALL SELECT 'I', 'InQuantity', 6, '数量', 1, 70, 0, 1, 0
+      UNION ALL SELECT 'O', 'OutQuantity', 6, '数量', 1, 70, 0, 1, 0
+      UNION ALL SELECT 'SD', 'FactPrice', 7, '单价', 1, 70, 0, 0, 1
+      UNION ALL SELECT 'I', 'InMoney', 8, '金额', 1, 80, 0, 1, 1
+      UNION ALL SELECT 'O', 'OutMoney', 8, '金额', 1, 80, 0, 1, 1
+      UNION ALL SELECT 'I', 'InReProfitRate', 9, '返利率', 1, 60, 0, 0, 1
+      UNION ALL SELECT 'I', 'InReProfit', 10, '返利', 1, 70, 0, 1, 1
+      UNION ALL SELECT 'O', 'OutReProfitRate', 9, '返利率', 1, 60, 0, 0, 1
+      UNION ALL SELECT 'O', 'OutReProfit', 10, '返利', 1, 70, 0, 1, 1
+      UNION ALL SELECT 'SD', 'UnitWeight', 11, '件重', 1, 50, 1, 0, 0
+      UNION ALL SELECT 'SD', 'BoxQuantity', 12, '箱数', 1, 50, 1, 1, 0
+      UNION ALL SELECT 'D', 'IsLookOver', 13, '复核', 3, 40, 0, 0, 0
+      UNION ALL SELECT 'D', 'RemarkSub', 14, '备注', 0, 100, 0, 0, 1) G
+  ON INSTR(G.Kinds, LEFT(C.Kind, 1)) > 0 OR G.Kinds = RIGHT(C.Kind, 1);
+
+-- Their collect views (Rp_OtherInTransferCollectBill, Rp_SellExitTransferCollectBill): by material, by stock item, money
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
+SELECT CONCAT(B.Bill, 'Collect', N.N, 'Bill'), I.ControlId, I.ControlOrder, I.ControlType, I.Caption, 1, I.ControlLeft, I.ControlTop, I.ControlWidth, I.ControlHeight, I.ItemSource
+FROM (SELECT 'Rp_OtherInTransfer' AS Bill UNION ALL SELECT 'Rp_SellExitTransfer') B CROSS JOIN (SELECT 1 AS N UNION ALL SELECT 2 UNION ALL SELECT 3) N,
+     (SELECT 'InOutCode' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, 8 AS ControlLeft, 8 AS ControlTop, 210 AS ControlWidth, 24 AS ControlHeight, '' AS ItemSource
+      UNION ALL SELECT 'BillDate', 2, 0, '日期', 228, 8, 210, 24, ''
+      UNION ALL SELECT 'BaccName', 3, 0, '往来单位', 448, 8, 210, 24, ''
+      UNION ALL SELECT 'CollectGrid', 4, 4, '', 8, 40, 660, 252, ''
+      UNION ALL SELECT 'BoxButton', 5, 3, '箱数', 8, 330, 75, 26, '111') I;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT CONCAT(B.Bill, 'Collect', N.N, 'Bill'), CONCAT(IF(G.Dir, B.Dir, ''), G.ColumnId), G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, 0
+FROM (SELECT 'Rp_OtherInTransfer' AS Bill, 'In' AS Dir UNION ALL SELECT 'Rp_SellExitTransfer', 'Out') B
+     CROSS JOIN (SELECT 1 AS N UNION ALL SELECT 2 UNION ALL SELECT 3) N
+JOIN (SELECT '123' AS Ns, 'MaterialCode' AS ColumnId, 0 AS Dir, 1 AS ColumnOrder, '货号' AS HeaderText1, 0 AS DataType, 80 AS ColumnWidth, 0 AS ColumnHidden, 0 AS IsSubTotal
+      UNION ALL SELECT '123', 'MaterialName', 0, 2, '品名', 0, 110, 0, 0
+      UNION ALL SELECT '2', 'ColorName', 0, 3, '色名', 0, 60, 0, 0
+      UNION ALL SELECT '123', 'Quantity', 1, 4, '数量', 1, 70, 0, 1
+      UNION ALL SELECT '3', 'Money', 1, 5, '金额', 1, 80, 0, 1
+      UNION ALL SELECT '3', 'ReProfit', 1, 6, '返利', 1, 70, 0, 1
+      UNION ALL SELECT '12', 'BoxQuantity', 0, 7, '箱数', 1, 50, 1, 1) G ON INSTR(G.Ns, N.N) > 0;
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, FieldsName, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit, AllowNull) VALUES
+('Rp_SellPriceList', 'PriceMainID', 1, '内码', NULL, 4, 60, 1, 0, 0, 1), ('Rp_SellPriceList', 'PriceCode', 2, '单据号', NULL, 0, 110, 0, 0, 0, 1),
+('Rp_SellPriceList', 'BillDate', 3, '日期', NULL, 2, 80, 0, 0, 0, 1), ('Rp_SellPriceList', 'EffictDate', 4, '生效日期', NULL, 2, 80, 0, 0, 0, 1),
+('Rp_SellPriceList', 'MaterialCode', 5, '货号', NULL, 0, 80, 0, 0, 0, 1), ('Rp_SellPriceList', 'MaterialName', 6, '品名', NULL, 0, 120, 0, 0, 0, 1),
+('Rp_SellPriceList', 'FixPrice', 7, '售价', NULL, 1, 70, 0, 0, 0, 1), ('Rp_SellPriceList', 'Checker', 8, '审核人', NULL, 0, 60, 0, 0, 0, 1),
+('Rp_SellPriceBill', 'PriceSubID', 1, '行号', NULL, 5, 40, 1, 0, 0, 1), ('Rp_SellPriceBill', 'MaterialCode', 2, '货号', NULL, 0, 80, 0, 0, 0, 0),
+('Rp_SellPriceBill', 'MaterialName', 3, '品名', NULL, 0, 120, 0, 0, 0, 1), ('Rp_SellPriceBill', 'Model', 4, '规格', NULL, 0, 80, 0, 0, 0, 1),
+('Rp_SellPriceBill', 'UnitName', 5, '单位', NULL, 0, 40, 0, 0, 0, 1), ('Rp_SellPriceBill', 'FixPrice', 6, '售价', NULL, 1, 70, 0, 0, 1, 0),
+('Rp_SellPriceBill', 'RemarkSub', 7, '备注', NULL, 0, 120, 0, 0, 1, 1),
+('Rp_SellPriceBillDsc', 'MaterialCode', 1, '货号', NULL, 0, 80, 0, 0, 0, 1), ('Rp_SellPriceBillDsc', 'MaterialName', 2, '品名', NULL, 0, 120, 0, 0, 0, 1),
+('Rp_SellPriceBillDsc', 'Model', 3, '规格', NULL, 0, 80, 0, 0, 0, 1), ('Rp_SellPriceBillDsc', 'UnitName', 4, '单位', NULL, 0, 40, 0, 0, 0, 1),
+('Rp_SellPriceBillDsc', 'FixPrice', 5, '现售价', 'SellPrice', 1, 70, 0, 0, 0, 1),
+('Rp_OtherInTransferList', 'InOutMainID', 1, '内码', NULL, 4, 60, 1, 0, 0, 1), ('Rp_OtherInTransferList', 'InOutCode', 2, '单据号', NULL, 0, 110, 0, 0, 0, 1),
+('Rp_OtherInTransferList', 'BillDate', 3, '日期', NULL, 2, 80, 0, 0, 0, 1), ('Rp_OtherInTransferList', 'WareHouseName', 4, '仓库', NULL, 0, 80, 0, 0, 0, 1),
+('Rp_OtherInTransferList', 'MaterialCode', 5, '货号', NULL, 0, 80, 0, 0, 0, 1), ('Rp_OtherInTransferList', 'MaterialName', 6, '品名', NULL, 0, 120, 0, 0, 0, 1),
+('Rp_OtherInTransferList', 'InQuantity', 7, '数量', NULL, 1, 70, 0, 1, 0, 1), ('Rp_OtherInTransferList', 'InMoney', 8, '金额', NULL, 1, 80, 0, 1, 0, 1),
+('Rp_OtherInTransferList', 'CWChecker', 9, '过帐人', NULL, 0, 60, 0, 0, 0, 1);

@@ -39,7 +39,7 @@ namespace VelveDex.Win.Frm
         public DataSet QueryCondition { get; set; }
 
         /// <summary>
-        /// 显示用的条件: 表 QueryCondition 的 Name/Value 行, 其中 "QueryCondition" 为条件说明
+        /// 显示用的条件: 表 QueryCondition (列同查询条件) 的各行, 其中 "QueryCondition" 为条件说明
         /// </summary>
         public DataSet TitleCondition { get; set; }
 
@@ -71,9 +71,9 @@ namespace VelveDex.Win.Frm
                     rows.TableName = "";
                     condition.Tables.Add(rows);
                 }
-            QueryParameter titleTable = new QueryParameter("QueryCondition");
+            DataTable titleTable = condition.Tables[0].Clone();
             titleTable.Rows.Add("QueryCondition", title);
-            foreach (DataRow row in condition.Tables[0].Rows) titleTable.Rows.Add(row["Name"], row["Value"]);
+            foreach (DataRow row in condition.Tables[0].Rows) titleTable.ImportRow(row);
             TitleCondition = new DataSet();
             TitleCondition.Tables.Add(titleTable);
             QueryCondition = condition;

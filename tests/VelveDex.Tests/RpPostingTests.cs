@@ -28,7 +28,7 @@ namespace VelveDex.Tests
         /// <summary>
         /// A checked Kf document of 10 (money 20), then its financial check at price 3 (rebate rate given) with the bank split
         /// </summary>
-        static int Post(string entity, string operationType, string quantityColumn, string wareHouse, string date, string reProfitColumn,
+        internal static int Post(string entity, string operationType, string quantityColumn, string wareHouse, string date, string reProfitColumn,
                         decimal rate, params object[] banks)
         {
             KfBillTests.StockIn(wareHouse, 50);

@@ -17,12 +17,12 @@ namespace VelveDex.Tests
             VelveDex.Program.Start();
         }
 
-        static int Rows(GridQuery grid)
+        internal static int Rows(GridQuery grid)
         {
             return grid.Rows.Count - grid.Rows.Fixed;
         }
 
-        static T Open<T>(FrmMain main, string entrance) where T : Form
+        internal static T Open<T>(FrmMain main, string entrance) where T : Form
         {
             ToolStripMenuItem item = main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.Cast<ToolStripMenuItem>())
                 .SelectMany(m => m.DropDownItems.Cast<ToolStripMenuItem>()).Single(e => e.Name == entrance);

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using VelveDex.Client.Rp;
+using VelveDex.Win.Common;
+using VelveDex.Win.Frm;
+using VelveDex.Win.UserControl;
+using Xunit;
+
+namespace VelveDex.Tests
+{
+    /// <summary>
+    /// The Rp forms driven as a user would: price bills, posting of stock documents, receivable bills, and the reports
+    /// </summary>
+    public class RpFormTests
+    {
+        static RpFormTests()
+        {
+            KfBillTests.Sql("INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName) VALUES ('RFM1', '报价物料')");
+            RpBillTests.BankBalance("RPB1");
+        }
+
+        static GridInput Grid(Form form, string name = "BillGrid")
+        {
+            return (GridInput)CommonFunction.FindControl(form, name);
+        }
+
+        static decimal Cell(C1.Win.C1FlexGrid.C1FlexGrid grid, string column, int row = 0)
+        {
+            return Convert.ToDecimal(grid[grid.Rows.Fixed + row, column]);
+        }
+
+        static string Text(Form form, string name)
+        {
+            return CommonFunction.FindControl(form, name).Text.Trim();
+        }
+
+        /// <summary>
+        /// The bank split as the user enters it into a bank amount control
+        /// </summary>
+        static void Split(Form form, string control, params object[] codeMoney)
+        {
+            ((XtraBankInfoControl)CommonFunction.FindControl(form, control)).DtBankInfo = RpBillTests.Banks(codeMoney);
+        }
+
+        /// <summary>
+        /// Opens a report or list from its entrance; it asks for its condition at once, and the answer gives it
+        /// </summary>
+        static T Open<T>(FrmMain main, string entrance, Action<Form> condition) where T : FrmList
+        {
+            T list = null;
+            DateTime until = DateTime.Now.AddSeconds(20);
+            Ui.Run(() => { list = XsFormTests.Open<T>(main, entrance); while (list.QueryCondition == null && DateTime.Now < until) Application.DoEvents(); }, condition);
+            return list;
+        }
+
+        /// <summary>
+        /// An answer to a condition form: the given inputs, then OK
+        /// </summary>
+        static Action<Form> Condition(params string[] nameValues)
+        {
+            return f =>
+            {
+                for (int i = 0; i < nameValues.Length; i += 2) CommonFunction.FindControl(f, nameValues[i]).Text = nameValues[i + 1];
+                Ui.Click(((FrmQueryConditionInput)f).OkButton);
+            };
+        }
+
+        static DataTable Key(string name, int id)
+        {
+            QueryParameter key = new QueryParameter("QueryCondition");
+            key.Rows.Add(name, id.ToString());
+            return key;
+        }
+
+        [Fact]
+        public void ASellPriceBillIsMadeFromPickedMaterialsCheckedAndUnchecked()
+        {
+            Func<decimal> quoted = () => Convert.ToDecimal(Service.Run("Rp_SellPrice_QuoteMaterialQuery", Service.NameValue("QueryCondition", "MaterialCode", "RFM1"))
+                .Tables["ReturnTable"].Select("MaterialCode = 'RFM1'")[0]["SellPrice"]);
+            using (Rp_SellPriceBill bill = new Rp_SellPriceBill())
+            {
+                bill.OperationState = StaticVariable.OperationState.Add;
+                bill.Show();
+                Ui.Run(() => Ui.Click(bill.FindControl("DscButton")), d =>
+                {
+                    CommonFunction.FindControl(d, "MaterialCode").Text = "RFM1";
+                    Ui.Click(((FrmBillDataSourceConsult)d).QueryButton);
+                    Grid(d, "DscGrid")[Grid(d, "DscGrid").Rows.Fixed, "Select"] = true;
+                    Ui.Click(((FrmBillDataSourceConsult)d).OkButton);
+                });
+                Ui.Type(Grid(bill), Grid(bill).Rows.Fixed, "FixPrice", "12.5");
+                Ui.Click(bill.toolBarBase, "SaveButton");
+                Ui.Click(bill.toolBarBase, "CheckButton");
+                Assert.Equal(12.5m, quoted());
+                Ui.Click(bill.toolBarBase, "AbandonCheckButton");
+                Assert.Equal(new[] { "", "RFM1" }, new[] { Text(bill, "Checker"), Grid(bill)[Grid(bill).Rows.Fixed, "MaterialCode"].ToString() });
+                Assert.Equal(0m, quoted());
+                using (FrmMain main = new FrmMain())
+                {
+                    main.Show();
+                    Rp_SellPriceList list = XsFormTests.Open<Rp_SellPriceList>(main, "Rp0101");
+                    Ui.Run(() => Ui.Click(list.toolBarBase, "QueryButton"), Condition("BeginBillDate", "2026-01-01"));
+                    Assert.Contains(list.QueryReturnTable.Rows.Cast<DataRow>(), r => r["PriceCode"].ToString() == Text(bill, "PriceCode") && r["MaterialCode"].ToString() == "RFM1");
+                }
+            }
+        }
+
+        [Fact]
+        public void ACheckedOtherInDocumentIsPostedWithItsSummariesAndUnposted()
+        {
+            int id = KfBillTests.InOutBill("OtherIn", "K2", "104002", "InQuantity", 10);
+            Service.Run("Kf_OtherIn_Check", KfBillTests.Key("InOutMainID", id, true));
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Rp_OtherInTransferList list = Open<Rp_OtherInTransferList>(main, "Rp0102", Condition("BeginBillDate", "2026-01-01"));
+                list.gridQuery1.Row = Enumerable.Range(list.gridQuery1.Rows.Fixed, XsFormTests.Rows(list.gridQuery1)).First(r => list.gridQuery1[r, "InOutMainID"].ToString() == id.ToString());
+                decimal collected = 0;
+                Ui.Run(() => Ui.Click(list.toolBarBase, "BrowseButton"), f =>
+                {
+                    FrmBill bill = (FrmBill)f;
+                    Ui.Type(Grid(bill), Grid(bill).Rows.Fixed, "FactPrice", "3");
+                    Assert.Equal(30m, Cell(Grid(bill), "InMoney"));
+                    Ui.Click(bill.toolBarBase, "CheckButton");
+                    Assert.Equal("Admin", Text(bill, "CWChecker"));
+                    Ui.Click(bill.FindControl("Collect3Button"));
+                    Ui.Click(bill.FindControl("DetailButton"));
+                    Ui.Click(bill.toolBarBase, "AbandonCheckButton");
+                    Assert.Equal("", Text(bill, "CWChecker"));
+                    bill.Close();
+                }, c => { collected = Cell(Grid(c, "CollectGrid"), "InMoney"); c.Close(); },
+                   d => { Assert.Equal(new[] { 10m, 3m, 30m }, new[] { "InQuantity", "FactPrice", "InMoney" }.Select(n => Cell(Grid(d), n))); d.Close(); });
+                Assert.Equal(30m, collected);
+            }
+            Assert.True(KfBillTests.Sql("SELECT CWChecker FROM Gy_InOutMain WHERE InOutMainID = " + id).Rows[0][0] is DBNull);
+        }
+
+        [Fact]
+        public void ASellExitDocumentIsPostedWithItsAmountSplitOverTwoBanks()
+        {
+            int id = KfBillTests.InOutBill("SellExit", "K1", "103101", "OutQuantity", 10);
+            Service.Run("Kf_SellExit_Check", KfBillTests.Key("InOutMainID", id, true));
+            decimal b1 = RpBillTests.BankBalance("RPB1"), b2 = RpBillTests.BankBalance("RPB2");
+            using (Rp_SellExitTransferBill bill = new Rp_SellExitTransferBill())
+            {
+                bill.QueryCondition = Key("InOutMainID", id);
+                bill.OperationState = FrmBase.OperationStates.OperationBrowse;
+                bill.Show();
+                Ui.Type(Grid(bill), Grid(bill).Rows.Fixed, "FactPrice", "3");
+                Split(bill, "APMoney", "RPB1", 10, "RPB2", 20);
+                Ui.Click(bill.toolBarBase, "CheckButton");
+                Assert.Equal(new[] { b1 - 10, b2 - 20 }, new[] { RpBillTests.BankBalance("RPB1"), RpBillTests.BankBalance("RPB2") });
+                DataTable split = Service.Run("Gy_Bank_QueryBankInfo", Service.NameValue("InParameter", "InOutMainID", id.ToString())).Tables["BankInfo"];
+                Assert.Equal(new[] { 10m, 20m }, new[] { "RPB1", "RPB2" }.Select(b => (decimal)split.Select("BankCode = '" + b + "'")[0]["TradeMoney"]));
+                Ui.Run(() => Ui.Click(bill.FindControl("Collect3Button")), c => { Assert.Equal(30m, Cell(Grid(c, "CollectGrid"), "OutMoney")); c.Close(); });
+                Ui.Run(() => Ui.Click(bill.FindControl("DetailButton")), d => { Assert.Equal("Admin", Text(d, "CWChecker")); d.Close(); });
+                Ui.Click(bill.toolBarBase, "AbandonCheckButton");
+                Assert.Equal(new[] { b1, b2 }, new[] { RpBillTests.BankBalance("RPB1"), RpBillTests.BankBalance("RPB2") });
+            }
+        }
+
+        [Fact]
+        public void AReceivableIsCheckedHungSettledInPartAndClosedAndAPostedOneOpensItsDocument()
+        {
+            decimal b1 = RpBillTests.BankBalance("RPB1");
+            List<string> messages = new List<string>();
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                FrmBill bill = XsFormTests.Open<Rp_DueFromBill>(main, "Rp0201");
+                foreach (string[] input in new[] { new[] { "BaccCode", "RPC1" }, new[] { "GPSortCode", "RPG1" }, new[] { "APMoney", "100" } })
+                    bill.FindControl(input[0]).Text = input[1];
+                Ui.Click(bill.toolBarBase, "SaveButton");
+                Ui.Click(bill.toolBarBase, "CheckButton");
+                Ui.Click(bill.FindControl("HangButton"));
+                Assert.True(((InputCheckBox)bill.FindControl("IsHang")).Checked);
+                Ui.Run(() => Ui.Click(bill.FindControl("DueButton")), m => { Split(m, "CloseMoney", "RPB1", 30, "RPB2", 20); Ui.Click(((FrmQueryConditionInput)m).OkButton); });
+                Assert.Equal("50", decimal.Parse(Text(bill, "NoCloseMoney")).ToString("0"));
+                Assert.Equal(b1 + 30, RpBillTests.BankBalance("RPB1"));
+                Ui.Run(() => Ui.Click(bill.FindControl("DueButton")), m => { Split(m, "CloseMoney", "RPB2", 60); Ui.Click(((FrmQueryConditionInput)m).OkButton); },
+                       Ui.Message(messages));
+                Ui.Run(() => Ui.Click(bill.FindControl("CloseButton")), Ui.Message(messages, DialogResult.No));
+                Assert.Contains("结算金额不能大于未结算金额", messages[0]);
+                Assert.True(((InputCheckBox)bill.FindControl("IsClose")).Checked);
+            }
+            int sold = RpPostingTests.Post("SellOut", "103001", "OutQuantity", "K1", KfBillTests.BillDate, "OutReProfitRate", 0.5m, "RPB1", 10);
+            using (Rp_DueFromBill bill = new Rp_DueFromBill())
+            {
+                bill.QueryCondition = Key("NeedBillID", (int)KfBillTests.Sql("SELECT NeedBillID FROM Rp_NeedBill WHERE InOutMainID = " + sold).Rows[0][0]);
+                bill.OperationState = FrmBase.OperationStateType.Browse;
+                bill.Show();
+                Ui.Run(() => Ui.Click(bill.FindControl("DscButton")), t =>
+                {
+                    Assert.Equal(KfBillTests.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID = " + sold).Rows[0][0], Text(t, "InOutCode"));
+                    Assert.Equal(10m, Cell(Grid(t), "OutQuantity"));
+                    t.Close();
+                });
+            }
+        }
+    }
+}
