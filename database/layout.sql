@@ -355,3 +355,98 @@ INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, Field
 ('Rp_OtherInTransferList', 'MaterialCode', 5, '货号', NULL, 0, 80, 0, 0, 0, 1), ('Rp_OtherInTransferList', 'MaterialName', 6, '品名', NULL, 0, 120, 0, 0, 0, 1),
 ('Rp_OtherInTransferList', 'InQuantity', 7, '数量', NULL, 1, 70, 0, 1, 0, 1), ('Rp_OtherInTransferList', 'InMoney', 8, '金额', NULL, 1, 80, 0, 1, 0, 1),
 ('Rp_OtherInTransferList', 'CWChecker', 9, '过帐人', NULL, 0, 60, 0, 0, 0, 1);
+
+-- Rp reports: title bars, the condition forms (the receivable/payable reports take their conditions by name, the
+-- others by the report views' fields), the grids, and the Rp_TempBill views of the bills they drill into
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth)
+SELECT C.Code, 'QueryCondition', 1, 0, '查询条件', 1, 8, 14, 560
+FROM (SELECT 'Rp_GPSumInfoList' AS Code UNION ALL SELECT 'Rp_GPCollectInfoList' UNION ALL SELECT 'Rp_GPDetailInfoList'
+      UNION ALL SELECT 'Rp_BackrollDetailInfoList' UNION ALL SELECT 'Rp_DayChargeCollectInfoList' UNION ALL SELECT 'Rp_StockReProfitStatInfoList') C;
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue,
+    ControlLeft, ControlTop, ControlWidth, ItemSource)
+SELECT C.Code, I.ControlId, I.ControlOrder, I.ControlType, I.Caption, '', 0, 0, I.DefaultValue, I.ControlLeft, I.ControlTop, I.ControlWidth, I.ItemSource
+FROM (SELECT 'Rp_GPSumInfoQc' AS Code, 1 AS Rad UNION ALL SELECT 'Rp_GPCollectInfoQc', 1 UNION ALL SELECT 'Rp_GPTypeStatInfoQc', 0
+      UNION ALL SELECT 'Rp_DueToFromCheckInfoQc', 0) C
+JOIN (SELECT 0 AS Rad, 'KjYearStart' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '开始年度' AS Caption, '2026' AS DefaultValue,
+             20 AS ControlLeft, 16 AS ControlTop, 150 AS ControlWidth, '' AS ItemSource
+      UNION ALL SELECT 0, 'PeriodStart', 2, 0, '期间', '1', 180, 16, 140, ''
+      UNION ALL SELECT 0, 'KjYearEnd', 3, 0, '结束年度', '2026', 20, 44, 150, ''
+      UNION ALL SELECT 0, 'PeriodEnd', 4, 0, '期间', '12', 180, 44, 140, ''
+      UNION ALL SELECT 0, 'BaccCode', 5, 0, '往来单位', '', 20, 72, 300, ''
+      UNION ALL SELECT 0, 'GPSortCode', 6, 0, '往来分类', '', 20, 100, 300, ''
+      UNION ALL SELECT 1, 'RadCheck', 7, 2, '汇总方式', '0', 20, 128, 300, '0:往来单位;1:往来分类;2:单位和分类'
+      UNION ALL SELECT 0, 'IncludeNoCheckBill', 8, 1, '含未审核', '0', 20, 158, 100, '') I ON I.Rad <= C.Rad;
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, FieldName, DataType, QueryConnectionType, DefaultValue,
+    ControlLeft, ControlTop, ControlWidth) VALUES
+('Rp_DueToFromCheckInfoQc', 'MDefineItem1', 9, 0, '对帐密码', '', 0, 0, '', 20, 186, 300),
+('Rp_BackrollDetailInfoQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 20, 16, 300),
+('Rp_BackrollDetailInfoQc', 'EndBillDate', 2, 0, '结束日期', 'BillDate', 2, 2, '@Today', 20, 44, 300),
+('Rp_BackrollDetailInfoQc', 'BankCode', 3, 0, '银行', 'BankCode', 0, 0, '', 20, 72, 300),
+('Rp_DayChargeCollectInfoQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 20, 16, 300),
+('Rp_DayChargeCollectInfoQc', 'EndBillDate', 2, 0, '结束日期', 'BillDate', 2, 2, '@Today', 20, 44, 300),
+('Rp_DayChargeCollectInfoQc', 'ChargeSortCode', 3, 0, '费用类别', 'ChargeSortCode', 0, 0, '', 20, 72, 300),
+('Rp_DayChargeCollectInfoQc', 'PersonCode', 4, 0, '经手人', 'PersonCode', 0, 0, '', 20, 100, 300),
+('Rp_DayChargeCollectInfoQc', 'StatType', 5, 1, '按经手人', '', 0, 0, '0', 20, 130, 100),
+('Rp_StockReProfitStatInfoQc', 'BeginBillDate', 1, 0, '开始日期', 'BillDate', 2, 1, '@MonthBegin', 20, 8, 300),
+('Rp_StockReProfitStatInfoQc', 'EndBillDate', 2, 0, '结束日期', 'BillDate', 2, 2, '@Today', 20, 34, 300),
+('Rp_StockReProfitStatInfoQc', 'BaccCode', 3, 0, '供应商', 'BaccCode', 0, 0, '', 20, 60, 300),
+('Rp_StockReProfitStatInfoQc', 'MaterialCode', 4, 0, '货号', 'MaterialCode', 0, 0, '', 20, 86, 300),
+('Rp_StockReProfitStatInfoQc', 'IsBacc', 5, 1, '供应商', '', 0, 0, '1', 20, 116, 100),
+('Rp_StockReProfitStatInfoQc', 'IsCounterman', 6, 1, '业务员', '', 0, 0, '0', 120, 116, 100),
+('Rp_StockReProfitStatInfoQc', 'IsMaterialSort', 7, 1, '物料分类', '', 0, 0, '0', 220, 116, 100),
+('Rp_StockReProfitStatInfoQc', 'IsMaterial', 8, 1, '物料', '', 0, 0, '0', 20, 142, 100),
+('Rp_StockReProfitStatInfoQc', 'IsColor', 9, 1, '颜色', '', 0, 0, '0', 120, 142, 100),
+('Rp_StockReProfitStatInfoQc', 'IsModel', 10, 1, '规格', '', 0, 0, '0', 220, 142, 100);
+
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit)
+SELECT C.Code, G.ColumnId, G.ColumnOrder, G.HeaderText1, G.DataType, G.ColumnWidth, G.ColumnHidden, G.IsSubTotal, 0
+FROM (SELECT 'Rp_GPSumInfoList' AS Code, 'S' AS Kind UNION ALL SELECT 'Rp_GPCollectInfoList', 'S' UNION ALL SELECT 'Rp_GPDetailInfoList', 'D') C
+JOIN (SELECT 'SD' AS Kinds, 'KjYear' AS ColumnId, 1 AS ColumnOrder, '年度' AS HeaderText1, 4 AS DataType, 50 AS ColumnWidth, 0 AS ColumnHidden, 0 AS IsSubTotal
+      UNION ALL SELECT 'SD', 'Period', 2, '期间', 4, 40, 0, 0
+      UNION ALL SELECT 'D', 'BillCode', 3, '单据类型', 0, 60, 1, 0
+      UNION ALL SELECT 'D', 'BillID', 4, '单据内码', 4, 60, 1, 0
+      UNION ALL SELECT 'D', 'BillNo', 5, '单据号', 0, 110, 0, 0
+      UNION ALL SELECT 'D', 'BillDate', 6, '日期', 2, 80, 0, 0
+      UNION ALL SELECT 'SD', 'BaccCode', 7, '往来单位编码', 0, 90, 0, 0
+      UNION ALL SELECT 'SD', 'BaccName', 8, '往来单位', 0, 140, 0, 0
+      UNION ALL SELECT 'SD', 'GPSortCode', 9, '往来分类编码', 0, 80, 1, 0
+      UNION ALL SELECT 'SD', 'GPSortName', 10, '往来分类', 0, 90, 0, 0
+      UNION ALL SELECT 'SD', 'StartMoney', 11, '期初余额', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'APNeedMoney', 12, '应付', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'APCloseMoney', 13, '付款', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'APEraseMoney', 14, '应付销帐', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'ARNeedMoney', 15, '应收', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'ARCloseMoney', 16, '收款', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'AREraseMoney', 17, '应收销帐', 1, 90, 0, 1
+      UNION ALL SELECT 'SD', 'EndMoney', 18, '期末余额', 1, 90, 0, 1) G ON INSTR(G.Kinds, C.Kind) > 0;
+INSERT INTO System_GridList (GridCode, ColumnId, ColumnOrder, HeaderText1, DataType, ColumnWidth, ColumnHidden, IsSubTotal, AllowEdit) VALUES
+('Rp_BackrollDetailInfoList', 'BillCode', 1, '单据类型', 0, 60, 1, 0, 0), ('Rp_BackrollDetailInfoList', 'BillID', 2, '单据内码', 4, 60, 1, 0, 0),
+('Rp_BackrollDetailInfoList', 'BankCode', 3, '银行', 0, 60, 0, 0, 0), ('Rp_BackrollDetailInfoList', 'BankName', 4, '银行名称', 0, 100, 0, 0, 0),
+('Rp_BackrollDetailInfoList', 'BillDate', 5, '日期', 2, 80, 0, 0, 0), ('Rp_BackrollDetailInfoList', 'BackrollCode', 6, '单据号', 0, 110, 0, 0, 0),
+('Rp_BackrollDetailInfoList', 'InFundMoney', 7, '收入', 1, 90, 0, 1, 0), ('Rp_BackrollDetailInfoList', 'OutFundMoney', 8, '支出', 1, 90, 0, 1, 0),
+('Rp_BackrollDetailInfoList', 'Remark', 9, '摘要', 0, 140, 0, 0, 0),
+('Rp_DayChargeCollectInfoList', 'ChargeSortCode', 1, '费用类别', 0, 80, 0, 0, 0), ('Rp_DayChargeCollectInfoList', 'ChargeSortName', 2, '类别名称', 0, 120, 0, 0, 0),
+('Rp_DayChargeCollectInfoList', 'PersonCode', 3, '经手人', 0, 80, 0, 0, 0), ('Rp_DayChargeCollectInfoList', 'PersonName', 4, '经手人名', 0, 100, 0, 0, 0),
+('Rp_DayChargeCollectInfoList', 'ChargeMoney', 5, '费用', 1, 90, 0, 1, 0),
+('Rp_StockReProfitStatInfoList', 'BaccCode', 1, '供应商', 0, 80, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'BaccName', 2, '供应商名称', 0, 120, 0, 0, 0),
+('Rp_StockReProfitStatInfoList', 'CountermanCode', 3, '业务员', 0, 70, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'CountermanName', 4, '业务员名', 0, 80, 0, 0, 0),
+('Rp_StockReProfitStatInfoList', 'MaterialSortCode', 5, '物料分类', 0, 70, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'MaterialSortName', 6, '分类名称', 0, 90, 0, 0, 0),
+('Rp_StockReProfitStatInfoList', 'MaterialCode', 7, '货号', 0, 80, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'MaterialName', 8, '品名', 0, 110, 0, 0, 0),
+('Rp_StockReProfitStatInfoList', 'ModelName', 9, '规格', 0, 70, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'ColorName', 10, '颜色', 0, 60, 0, 0, 0),
+('Rp_StockReProfitStatInfoList', 'UnitName', 11, '单位', 0, 40, 0, 0, 0), ('Rp_StockReProfitStatInfoList', 'InQuantity', 12, '数量', 1, 80, 0, 1, 0),
+('Rp_StockReProfitStatInfoList', 'InMoney', 13, '金额', 1, 90, 0, 1, 0), ('Rp_StockReProfitStatInfoList', 'InReProfit', 14, '返利', 1, 90, 0, 1, 0);
+
+-- The bills the reports open in Rp_TempBill: one header (the money field after the bill) and no lines
+INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, IsVisible, ControlLeft, ControlTop, ControlWidth)
+SELECT C.Code, IF(I.ControlId = 'Code', C.CodeField, IF(I.ControlId = 'ID', C.IDField, IF(I.ControlId = 'Money', C.MoneyField, I.ControlId))),
+       I.ControlOrder, 0, IF(I.ControlId = 'Money', C.MoneyCaption, I.Caption), 1, I.IsVisible, I.ControlLeft, I.ControlTop, 210
+FROM (SELECT 'Rp_DueToBill' AS Code, 'NeedBillCode' AS CodeField, 'NeedBillID' AS IDField, 'ARMoney' AS MoneyField, '应付金额' AS MoneyCaption
+      UNION ALL SELECT 'Rp_EraseBill', 'NeedBillCode', 'NeedBillID', 'EraseMoney', '销帐金额'
+      UNION ALL SELECT 'Rp_PaymentBill', 'CloseBillCode', 'CloseBillID', 'CloseMoney', '付款金额'
+      UNION ALL SELECT 'Rp_GatheringBill', 'CloseBillCode', 'CloseBillID', 'CloseMoney', '收款金额'
+      UNION ALL SELECT 'Rp_DayChargeBill', 'DayChargeBillCode', 'DayChargeBillID', 'ChargeMoney', '费用'
+      UNION ALL SELECT 'Rp_BackTradeBill', 'BackTradeCode', 'BackTradeID', 'TradeMoney', '转帐金额') C,
+     (SELECT 'Code' AS ControlId, 1 AS ControlOrder, '单据号' AS Caption, 1 AS IsVisible, 8 AS ControlLeft, 8 AS ControlTop
+      UNION ALL SELECT 'BillDate', 2, '日期', 1, 228, 8 UNION ALL SELECT 'BaccName', 3, '往来单位', 1, 448, 8
+      UNION ALL SELECT 'Money', 4, '', 1, 8, 36 UNION ALL SELECT 'Remark', 5, '备注', 1, 228, 36
+      UNION ALL SELECT 'Checker', 6, '审核人', 1, 448, 36 UNION ALL SELECT 'ID', 7, '内码', 0, 0, 0) I;

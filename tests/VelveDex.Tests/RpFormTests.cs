@@ -63,7 +63,11 @@ namespace VelveDex.Tests
         {
             return f =>
             {
-                for (int i = 0; i < nameValues.Length; i += 2) CommonFunction.FindControl(f, nameValues[i]).Text = nameValues[i + 1];
+                for (int i = 0; i < nameValues.Length; i += 2)
+                {
+                    Control input = CommonFunction.FindControl(f, nameValues[i]);
+                    if (input is InputComboBox) ((InputComboBox)input).Value = nameValues[i + 1]; else input.Text = nameValues[i + 1];
+                }
                 Ui.Click(((FrmQueryConditionInput)f).OkButton);
             };
         }
@@ -198,6 +202,33 @@ namespace VelveDex.Tests
                     Assert.Equal(10m, Cell(Grid(t), "OutQuantity"));
                     t.Close();
                 });
+            }
+        }
+
+        [Fact]
+        public void TheReceivableReportsShowTheBillGroupedAsAskedAndDrillIntoIt()
+        {
+            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('RFC', '报表客户', 'C')");
+            int id = (int)Service.Run("Rp_DueFrom_Insert", Service.Row("BillMainDataTable", "BillDate", "2026/6/5 0:00:00", "KjYear", "2026", "Period", "6",
+                "BaccCode", "RFC", "GPSortCode", "RPG1", "PersonCode", "", "APMoney", "80", "Remark", "", "Maker", "Admin", "MakeDate", "2026/6/5 0:00:00")).Tables["BillIdCode"].Rows[0]["BillId"];
+            Service.Run("Rp_DueFrom_Check", Service.NameValue("QueryCondition", "NeedBillID", id.ToString(), "Checker", "Admin", "CheckDate", "2026/6/5 0:00:00"));
+            string[] june = { "PeriodStart", "6", "PeriodEnd", "6", "BaccCode", "RFC" };
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Rp_GPSumInfoList sum = Open<Rp_GPSumInfoList>(main, "Rp0301", Condition(june));
+                Assert.Equal(80m, Cell(sum.gridQuery1, "EndMoney"));
+                Rp_GPCollectInfoList collect = Open<Rp_GPCollectInfoList>(main, "Rp0302", Condition(june.Concat(new[] { "RadCheck", "1" }).ToArray()));
+                Assert.Equal(new object[] { false, true, 80m }, new object[] { collect.gridQuery1.Cols["BaccName"].Visible, collect.gridQuery1.Cols["GPSortName"].Visible, Cell(collect.gridQuery1, "EndMoney") });
+                Ui.Run(() => Ui.Click(collect.toolBarBase, "QueryButton"), Condition(june));
+                Assert.Equal(new object[] { true, false, "RFC" }, new object[] { collect.gridQuery1.Cols["BaccName"].Visible, collect.gridQuery1.Cols["GPSortName"].Visible, collect.gridQuery1[collect.gridQuery1.Rows.Fixed, "BaccCode"] });
+                collect.gridQuery1.Row = collect.gridQuery1.Rows.Fixed;
+                Ui.Click(collect.toolBarBase, "DetailButton");
+                Rp_GPDetailInfoList detail = main.MdiChildren.OfType<Rp_GPDetailInfoList>().Last();
+                detail.gridQuery1.Row = Enumerable.Range(detail.gridQuery1.Rows.Fixed, XsFormTests.Rows(detail.gridQuery1)).First(r => (detail.gridQuery1[r, "BillID"] ?? "").ToString() == id.ToString());
+                string code = Service.Run("Rp_DueFrom_QueryOne", Key("NeedBillID", id)).Tables["BillMainDataTable"].Rows[0]["NeedBillCode"].ToString();
+                Ui.Run(() => typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(detail.gridQuery1, new object[] { EventArgs.Empty }), t => { Assert.Equal(code, Text(t, "NeedBillCode")); t.Close(); });
             }
         }
     }

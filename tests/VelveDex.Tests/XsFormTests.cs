@@ -24,8 +24,8 @@ namespace VelveDex.Tests
 
         internal static T Open<T>(FrmMain main, string entrance) where T : Form
         {
-            ToolStripMenuItem item = main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.Cast<ToolStripMenuItem>())
-                .SelectMany(m => m.DropDownItems.Cast<ToolStripMenuItem>()).Single(e => e.Name == entrance);
+            ToolStripMenuItem item = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.OfType<ToolStripMenuItem>())
+                .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(e => e.Name == entrance);
             item.PerformClick();
             return main.MdiChildren.OfType<T>().Last();
         }
