@@ -96,6 +96,15 @@ namespace VelveDex.Win.Frm
             }
         }
 
+        // 控件按样式的像素位置建立, 窗体不随字体缩放
+        protected override void ScaleCore(float x, float y)
+        {
+        }
+
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+        }
+
         protected void ApplyOperationState()
         {
             if (operationState == StaticVariable.OperationState.Add) ResumeInputControls();
@@ -153,7 +162,8 @@ namespace VelveDex.Win.Frm
                 Control parent = CommonFunction.FindControl(Container, row["ParentId"].ToString().Trim()) ?? Container;
                 if (parent is XtraTabControl && control is XtraTabPage) ((XtraTabControl)parent).TabPages.Add((XtraTabPage)control);
                 else parent.Controls.Add(control);
-                control.BringToFront();
+                // 选项卡页保持加入的顺序 (其顺序即页序)
+                if (!(control is XtraTabPage)) control.BringToFront();
                 InputControls.Add(control);
             }
             ResumeInputControls();
