@@ -393,14 +393,19 @@ BEGIN
     END IF;
 END //
 
--- System initialisation: InitType 1 clears the stock documents, the current stock and the numbering and reopens
--- warehouses and periods; 2 also clears the base data (materials, sorts, customers and suppliers, warehouses, persons)
+-- System initialisation: InitType 1 clears the documents (stock, receivables and payables, prices, sales orders), the
+-- current stock and the numbering and reopens warehouses and periods; 2 also clears the base data (materials, sorts,
+-- customers and suppliers, warehouses, persons)
 CREATE PROCEDURE Gy_Sp_ClearTable(pInitType VARCHAR(10))
 BEGIN
     DELETE FROM Gy_InOutSub; DELETE FROM Gy_InOutMain;
     DELETE FROM Kf_MoveSub; DELETE FROM Kf_MoveMain;
     DELETE FROM Kf_InventorySub; DELETE FROM Kf_InventoryMain;
     DELETE FROM Kf_NowQuantity; DELETE FROM Kf_MonthBalance;
+    DELETE FROM Rp_NeedBill; DELETE FROM Rp_CloseBill; DELETE FROM Rp_BackrollBill; DELETE FROM Rp_DayChargeBill;
+    DELETE FROM Rp_BackTradeBill; DELETE FROM Rp_StartSub; DELETE FROM Rp_StartMain; DELETE FROM Rp_PriceSub;
+    DELETE FROM Rp_PriceMain; DELETE FROM Rp_ReProfitSub; DELETE FROM Rp_ReProfitMain; DELETE FROM Rp_AdjustSub;
+    DELETE FROM Rp_AdjustMain; DELETE FROM Xs_OrderSub; DELETE FROM Xs_OrderMain;
     DELETE FROM Gy_BillSerial; UPDATE Gy_BillId SET LastID = 0;
     UPDATE Gy_Material SET NowStorage = 0, CostPrice = 0, IsUse = 0;
     UPDATE Gy_MaterialInfo SET IsUse = 0;

@@ -256,6 +256,7 @@ namespace VelveDex.Tests
             Assert.Equal("供应商分类的分级编码方案已使用，不能修改！", Refusal("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "333")));
             Service.Run("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "2222"));
             Service.Run("Gy_SupSort_Delete", Key("BaccSortCode", "84"));
+            Sql("DELETE FROM Gy_BaccSort WHERE BaccType = 'S'");
             Service.Run("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "2-2-2"));
             Assert.Equal("222", Table(Service.Run("Gy_SysSetting_GetAllInfo"), "CodeSchemeInfo").Select("ItemCode = 'Gy_SupSort'")[0]["CodeScheme"]);
         }
@@ -333,8 +334,11 @@ namespace VelveDex.Tests
             Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period) VALUES (99002, 'T2', '1040', '2026-12-05', 2026, 12)");
             Sql("UPDATE Gy_Kjrlb SET KfFlag = 1 WHERE KjYear = 2026 AND Period = 12");
             Assert.Equal("1", Table(Service.Run("Gy_SysInit_GetAllInfo"), "SysInfo").Rows[0]["SystemIsUse"].ToString());
+            Sql("INSERT INTO Rp_NeedBill (NeedBillID, NeedBillCode, BillCode, BillDate) VALUES (99003, 'T3', '1341', '2026-12-05')");
             Service.Run("Gy_SysInit_Init", Parameter("InitType", "1"));
             Assert.Equal("0", Table(Service.Run("Gy_SysInit_GetAllInfo"), "SysInfo").Rows[0]["SystemIsUse"].ToString());
+            // the numbering starts again, so no document may keep an ID
+            Assert.Equal(0, KfBillTests.Sql("SELECT * FROM Rp_NeedBill").Rows.Count);
         }
 
         [Fact]

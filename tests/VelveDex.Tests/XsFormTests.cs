@@ -25,12 +25,12 @@ namespace VelveDex.Tests
             Service.Run("Gy_Material_Insert", material, colors);
         }
 
-        static int Rows(GridQuery grid)
+        internal static int Rows(GridQuery grid)
         {
             return grid.Rows.Count - grid.Rows.Fixed;
         }
 
-        static T Open<T>(FrmMain main, string entrance) where T : Form
+        internal static T Open<T>(FrmMain main, string entrance) where T : Form
         {
             ToolStripMenuItem item = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(c => c.DropDownItems.OfType<ToolStripMenuItem>())
                 .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(e => e.Name == entrance);
