@@ -22,7 +22,8 @@ namespace VelveDex.BusinessRules.Rp
 			{
 				strText = strText + " WHERE " + strConditionOnWhere;
 			}
-			strText = strText + " GROUP BY ChargeSortCode" + (bPerson ? ", PersonCode" : "") + " ORDER BY ChargeSortCode" + (bPerson ? ", PersonCode" : "");
+			//按经手人时经手人列在前,行也按经手人排
+			strText = strText + " GROUP BY ChargeSortCode" + (bPerson ? ", PersonCode ORDER BY PersonCode, ChargeSortCode" : " ORDER BY ChargeSortCode");
 			return Rp_Command.Execute(InDataSet, out OutDataSet, false, strText, "ReturnTable");
 		}
 	}

@@ -15,6 +15,8 @@ namespace VelveDex.BusinessRules.Rp
 			string strConditionOnWhere = CreateQueryConditionString.Create(dtQueryCondition);
 			bool bMaterial = Rp_Command.Condition(dtQueryCondition, "IsMaterial") == "1" || Rp_Command.Condition(dtQueryCondition, "IsColor") == "1"
 				|| Rp_Command.Condition(dtQueryCondition, "IsModel") == "1";
+			//没有选物料项目时按物料,规格,颜色统计(列表此时显示这些列)
+			bool bDetail = !bMaterial && Rp_Command.Condition(dtQueryCondition, "IsMaterialSort") != "1";
 			//项目:条件名,列
 			string[,] strItems = {{"IsBacc", "BaccCode"}, {"IsBacc", "BaccName"}, {"IsCounterman", "CountermanCode"}, {"IsCounterman", "CountermanName"},
 				{"IsMaterialSort", "MaterialSortCode"}, {"IsMaterialSort", "MaterialSortName"}, {"IsMaterial", "MaterialCode"}, {"IsMaterial", "MaterialName"},
@@ -23,7 +25,8 @@ namespace VelveDex.BusinessRules.Rp
 			string strGroup = "";
 			for (int i = 0; i < strItems.GetLength(0); i++)
 			{
-				if (Rp_Command.Condition(dtQueryCondition, strItems[i, 0]) == "1" || (strItems[i, 0] == "IsMaterial" && bMaterial))
+				if (Rp_Command.Condition(dtQueryCondition, strItems[i, 0]) == "1" || (strItems[i, 0] == "IsMaterial" && bMaterial)
+					|| (bDetail && (strItems[i, 0] == "IsMaterial" || strItems[i, 0] == "IsModel" || strItems[i, 0] == "IsColor")))
 				{
 					strColumns = strColumns + strItems[i, 1] + ", ";
 					strGroup = strGroup + (strGroup == "" ? " GROUP BY " : ", ") + strItems[i, 1];

@@ -54,7 +54,7 @@ namespace VelveDex.Tests
             return Value("SELECT SUM(OweMoney) FROM Rp_V_BaccOwe WHERE BaccCode = '" + baccCode + "'");
         }
 
-        static DataTable Main(params string[] columnValues)
+        internal static DataTable Main(params string[] columnValues)
         {
             return Service.Row("BillMainDataTable", new[] { "BillDate", Date, "KjYear", "2026", "Period", "3", "Remark", "新单",
                 "Maker", "Admin", "MakeDate", Date, "Checker", "", "CheckDate", "" }.Concat(columnValues).ToArray());

@@ -66,7 +66,9 @@ namespace VelveDex.Tests
                 for (int i = 0; i < nameValues.Length; i += 2)
                 {
                     Control input = CommonFunction.FindControl(f, nameValues[i]);
-                    if (input is InputComboBox) ((InputComboBox)input).Value = nameValues[i + 1]; else input.Text = nameValues[i + 1];
+                    if (input is InputComboBox) ((InputComboBox)input).Value = nameValues[i + 1];
+                    else if (input is CheckBox) ((CheckBox)input).Checked = nameValues[i + 1] == "1";
+                    else input.Text = nameValues[i + 1];
                 }
                 Ui.Click(((FrmQueryConditionInput)f).OkButton);
             };
@@ -77,6 +79,52 @@ namespace VelveDex.Tests
             QueryParameter key = new QueryParameter("QueryCondition");
             key.Rows.Add(name, id.ToString());
             return key;
+        }
+
+        /// <summary>
+        /// A checked receivable of the partner in June, GP sort RPG1
+        /// </summary>
+        static int Receivable(string baccCode, decimal money)
+        {
+            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('" + baccCode + "', '报表客户', 'C')");
+            int id = (int)Service.Run("Rp_DueFrom_Insert", Service.Row("BillMainDataTable", "BillDate", "2026/6/5 0:00:00", "KjYear", "2026", "Period", "6",
+                "BaccCode", baccCode, "GPSortCode", "RPG1", "PersonCode", "", "APMoney", money.ToString(), "Remark", "", "Maker", "Admin", "MakeDate", "2026/6/5 0:00:00")).Tables["BillIdCode"].Rows[0]["BillId"];
+            Service.Run("Rp_DueFrom_Check", Service.NameValue("QueryCondition", "NeedBillID", id.ToString(), "Checker", "Admin", "CheckDate", "2026/6/5 0:00:00"));
+            return id;
+        }
+
+        /// <summary>
+        /// Double-clicks the report's row of the bill, as the user opens it; the bill opens as a dialog for the answer
+        /// </summary>
+        static void Drill(GridQuery grid, object id, Action<Form> answer)
+        {
+            grid.Row = Enumerable.Range(grid.Rows.Fixed, XsFormTests.Rows(grid)).First(r => (grid[r, "BillID"] ?? "").ToString() == id.ToString());
+            Ui.Run(() => typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { EventArgs.Empty }), answer);
+        }
+
+        /// <summary>
+        /// The detail report that the report's Detail button opens on its current row
+        /// </summary>
+        static Rp_GPDetailInfoList Detail(FrmMain main, FrmList report)
+        {
+            report.gridQuery1.Row = report.gridQuery1.Rows.Fixed;
+            Ui.Click(report.toolBarBase, "DetailButton");
+            return main.MdiChildren.OfType<Rp_GPDetailInfoList>().Last();
+        }
+
+        /// <summary>
+        /// The grid's rows as text: the cells of the columns, numbers plainly, "-" for a hidden column
+        /// </summary>
+        static string[] Lines(GridQuery grid, params string[] columns)
+        {
+            return Enumerable.Range(grid.Rows.Fixed, XsFormTests.Rows(grid)).Select(r => string.Join(" ", columns.Select(c => !grid.Cols[c].Visible ? "-"
+                : grid[r, c] is decimal ? ((decimal)grid[r, c]).ToString("0.##") : Convert.ToString(grid[r, c])))).ToArray();
+        }
+
+        static Action<Form> Shows(string name, object value)
+        {
+            return t => { Assert.Equal(value.ToString(), Text(t, name)); t.Close(); };
         }
 
         [Fact]
@@ -208,10 +256,7 @@ namespace VelveDex.Tests
         [Fact]
         public void TheReceivableReportsShowTheBillGroupedAsAskedAndDrillIntoIt()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('RFC', '报表客户', 'C')");
-            int id = (int)Service.Run("Rp_DueFrom_Insert", Service.Row("BillMainDataTable", "BillDate", "2026/6/5 0:00:00", "KjYear", "2026", "Period", "6",
-                "BaccCode", "RFC", "GPSortCode", "RPG1", "PersonCode", "", "APMoney", "80", "Remark", "", "Maker", "Admin", "MakeDate", "2026/6/5 0:00:00")).Tables["BillIdCode"].Rows[0]["BillId"];
-            Service.Run("Rp_DueFrom_Check", Service.NameValue("QueryCondition", "NeedBillID", id.ToString(), "Checker", "Admin", "CheckDate", "2026/6/5 0:00:00"));
+            int id = Receivable("RFC", 80);
             string[] june = { "PeriodStart", "6", "PeriodEnd", "6", "BaccCode", "RFC" };
             using (FrmMain main = new FrmMain())
             {
@@ -222,13 +267,85 @@ namespace VelveDex.Tests
                 Assert.Equal(new object[] { false, true, 80m }, new object[] { collect.gridQuery1.Cols["BaccName"].Visible, collect.gridQuery1.Cols["GPSortName"].Visible, Cell(collect.gridQuery1, "EndMoney") });
                 Ui.Run(() => Ui.Click(collect.toolBarBase, "QueryButton"), Condition(june));
                 Assert.Equal(new object[] { true, false, "RFC" }, new object[] { collect.gridQuery1.Cols["BaccName"].Visible, collect.gridQuery1.Cols["GPSortName"].Visible, collect.gridQuery1[collect.gridQuery1.Rows.Fixed, "BaccCode"] });
-                collect.gridQuery1.Row = collect.gridQuery1.Rows.Fixed;
-                Ui.Click(collect.toolBarBase, "DetailButton");
-                Rp_GPDetailInfoList detail = main.MdiChildren.OfType<Rp_GPDetailInfoList>().Last();
-                detail.gridQuery1.Row = Enumerable.Range(detail.gridQuery1.Rows.Fixed, XsFormTests.Rows(detail.gridQuery1)).First(r => (detail.gridQuery1[r, "BillID"] ?? "").ToString() == id.ToString());
                 string code = Service.Run("Rp_DueFrom_QueryOne", Key("NeedBillID", id)).Tables["BillMainDataTable"].Rows[0]["NeedBillCode"].ToString();
-                Ui.Run(() => typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(detail.gridQuery1, new object[] { EventArgs.Empty }), t => { Assert.Equal(code, Text(t, "NeedBillCode")); t.Close(); });
+                Drill(Detail(main, collect).gridQuery1, id, Shows("NeedBillCode", code));
+            }
+        }
+
+        [Fact]
+        public void TheCategoryStatisticsShowAPartnersBillsPerCategoryAndDrillIntoThem()
+        {
+            int id = Receivable("RFT", 60);
+            Receivable("RFT", 15);
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Rp_GPTypeStatInfoList type = Open<Rp_GPTypeStatInfoList>(main, "Rp0303", Condition("PeriodStart", "6", "PeriodEnd", "6", "BaccCode", "RFT"));
+                Assert.Equal(new object[] { "RFT", 75m, 75m }, new object[] { type.gridQuery1[type.gridQuery1.Rows.Fixed, "BaccCode"],
+                    Cell(type.gridQuery1, "GRPG1ARNeedMoney"), Cell(type.gridQuery1, "GRPG1EndMoney") });
+                Rp_GPDetailInfoList detail = Detail(main, type);
+                Assert.Equal(new[] { "RFT 60", "RFT 15" }, Lines(detail.gridQuery1, "BaccCode", "ARNeedMoney"));
+                string code = Service.Run("Rp_DueFrom_QueryOne", Key("NeedBillID", id)).Tables["BillMainDataTable"].Rows[0]["NeedBillCode"].ToString();
+                Drill(detail.gridQuery1, id, Shows("NeedBillCode", code));
+            }
+        }
+
+        [Fact]
+        public void TheFundJournalShowsABanksMoneyBillsAndOpensThem()
+        {
+            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RFB', '流水银行', '009')");
+            string partner = "GPSortCode,RPG1,PersonCode,,InOutMainID,,NeedBillID,,BaccCode,";
+            // the bills and the code field of each: a gathering and a payment, a day charge, and a transfer out of the bank
+            DataSet[] bills = { Service.Run("Rp_Gathering_Insert", RpBillTests.Main((partner + "RPC1").Split(',')), RpBillTests.Banks("RFB", 30)),
+                Service.Run("Rp_DayCharge_Insert", RpBillTests.Main("ChargeSortCode", "RPF1", "PersonCode", "RPP1"), RpBillTests.Banks("RFB", 25)),
+                Service.Run("Rp_Payment_Insert", RpBillTests.Main((partner + "RPS1").Split(',')), RpBillTests.Banks("RFB", 8)),
+                Service.Run("Rp_BackTrade_Insert", RpBillTests.Main("PersonCode", "RPP1", "InBankCode", "RPB2", "OutBankCode", "RFB", "TradeMoney", "5")) };
+            string[] codes = { "CloseBillCode", "DayChargeBillCode", "CloseBillCode", "BackTradeCode" };
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                GridQuery journal = Open<Rp_BackrollDetailInfoList>(main, "Rp0304",
+                    Condition("BeginBillDate", "2026-01-01", "EndBillDate", "2026-12-31", "BankCode", "RFB")).gridQuery1;
+                Assert.Equal(new[] { "RFB 30 0", "RFB 0 25", "RFB 0 8", "RFB 0 5" }, Lines(journal, "BankCode", "InFundMoney", "OutFundMoney"));
+                for (int i = 0; i < bills.Length; i++)
+                    Drill(journal, bills[i].Tables["BillIdCode"].Rows[0]["BillId"], Shows(codes[i], bills[i].Tables["BillIdCode"].Rows[0]["BillCode"]));
+            }
+        }
+
+        [Fact]
+        public void TheDayChargeReportSumsPerCategoryOrPerPersonAndCategory()
+        {
+            KfBillTests.Sql("INSERT IGNORE INTO Gy_ChargeSort (ChargeSortCode, ChargeSortName) VALUES ('RFF1', '房租'), ('RFF2', '水电');"
+                + "INSERT IGNORE INTO Gy_Person (PersonCode, PersonName) VALUES ('RFP1', '李四'), ('RFP2', '王五')");
+            foreach (string[] charge in new[] { new[] { "RFF1", "RFP1", "10" }, new[] { "RFF1", "RFP2", "20" }, new[] { "RFF2", "RFP1", "40" } })
+                Service.Run("Rp_DayCharge_Insert", RpBillTests.Main("BillDate", "2026/8/5 0:00:00", "Period", "8", "ChargeSortCode", charge[0], "PersonCode", charge[1]),
+                    RpBillTests.Banks("RPB1", charge[2]));
+            string[] august = { "BeginBillDate", "2026-08-01", "EndBillDate", "2026-08-31" };
+            string[] columns = { "PersonCode", "ChargeSortCode", "ChargeMoney" };
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Rp_DayChargeCollectInfoList report = Open<Rp_DayChargeCollectInfoList>(main, "Rp0305", Condition(august));
+                Assert.Equal(new[] { "- RFF1 30", "- RFF2 40", "- 合计 70" }, Lines(report.gridQuery1, columns));
+                Ui.Run(() => Ui.Click(report.toolBarBase, "QueryButton"), Condition(august.Concat(new[] { "StatType", "1" }).ToArray()));
+                Assert.Equal(new[] { "RFP1 RFF1 10", "RFP1 RFF2 40", "RFP2 RFF1 20", "合计  70" }, Lines(report.gridQuery1, columns));
+            }
+        }
+
+        [Fact]
+        public void ThePurchaseRebateReportSumsThePostedPurchasesLessReturns()
+        {
+            foreach (string entity in new[] { "StockIn", "StockIn", "StockExit" })
+                RpPostingTests.Post(entity, entity == "StockIn" ? "102001" : "102101", "InQuantity", "K1", "2026/9/15 0:00:00", "InReProfitRate", 0.5m);
+            string[] september = { "BeginBillDate", "2026-09-01", "EndBillDate", "2026-09-30" };
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Rp_StockReProfitStatInfoList report = Open<Rp_StockReProfitStatInfoList>(main, "Rp0306", Condition(september));
+                Assert.Equal(new[] { "KS KM1 毛线   10 30 5", "合计     10 30 5" },
+                    Lines(report.gridQuery1, "BaccCode", "MaterialCode", "MaterialName", "ModelName", "ColorName", "InQuantity", "InMoney", "InReProfit"));
+                Ui.Run(() => Ui.Click(report.toolBarBase, "QueryButton"), Condition(september.Concat(new[] { "IsBacc", "0", "IsMaterialSort", "1" }).ToArray()));
+                Assert.Equal(new[] { "- -  30", "- - 合计 30" }, Lines(report.gridQuery1, "BaccCode", "MaterialCode", "MaterialSortCode", "InMoney"));
             }
         }
     }

@@ -62,12 +62,12 @@ namespace VelveDex.Tests
         }
 
         /// <summary>
-        /// A one-row table with the given columns and values
+        /// A one-row table with the given columns and values (a column given again takes the later value)
         /// </summary>
         public static DataTable Row(string tableName, params string[] columnValues)
         {
             DataTable table = new DataTable(tableName);
-            for (int i = 0; i < columnValues.Length; i += 2) table.Columns.Add(columnValues[i]);
+            for (int i = 0; i < columnValues.Length; i += 2) if (!table.Columns.Contains(columnValues[i])) table.Columns.Add(columnValues[i]);
             DataRow row = table.NewRow();
             for (int i = 0; i < columnValues.Length; i += 2) row[columnValues[i]] = columnValues[i + 1];
             table.Rows.Add(row);
