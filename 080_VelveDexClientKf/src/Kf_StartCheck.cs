@@ -139,7 +139,7 @@ namespace VelveDex.Client.Kf
 			QCondition.Columns.Add("Name",System.Type.GetType("System.String"));
 			QCondition.Columns.Add("Value",System.Type.GetType("System.String"));
 			QCondition.Rows.Add(new object[]{"WareHouse",strWareHouse});
-			// "Kf_StartCheck_NoCheck" picks the reopen operation. The rest of the request matches
+			// "Kf_StartCheck_StartNoCheck" picks the reopen operation. The rest of the request matches
 			// the close handler.
 			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_StartNoCheck");
 			queryCondition.Tables.Add(QCondition);
@@ -207,7 +207,7 @@ namespace VelveDex.Client.Kf
 			QCondition.Columns.Add("Name",System.Type.GetType("System.String"));
 			QCondition.Columns.Add("Value",System.Type.GetType("System.String"));
 			QCondition.Rows.Add(new object[]{"WareHouse",strWareHouse});
-			// "Kf_StartCheck_Check" picks the close operation. The condition table is the same as
+			// "Kf_StartCheck_StartCheck" picks the close operation. The condition table is the same as
 			// for reopening.
 			DataSet queryCondition = new AccessDataSet().CreatInDataSet("Kf_StartCheck_StartCheck");
 			queryCondition.Tables.Add(QCondition);
