@@ -124,8 +124,10 @@ namespace VelveDex.Win.Frm
                 DataRow[] found = QueryData.Columns.Contains(key) && Table.Columns.Contains(key)
                     ? QueryData.Select(key + "='" + source[key].ToString().Replace("'", "''") + "'") : new DataRow[0];
                 DataRow target = found.Length > 0 ? found[0] : QueryData.NewRow();
+                if (found.Length > 0) target.BeginEdit();
                 foreach (DataColumn column in Table.Columns)
                     if (QueryData.Columns.Contains(column.ColumnName)) target[column.ColumnName] = source[column];
+                target.EndEdit();
                 if (found.Length == 0) QueryData.Rows.Add(target);
             }
         }

@@ -82,6 +82,15 @@ namespace VelveDex.Win.Frm
                 gridQuery1.StylesInitialize();
             }
             QueryReturnTable = Result.Tables[QueryReturnTableName] ?? new DataTable(QueryReturnTableName);
+            QueryReturnTable.RowChanged += delegate { QueryDataChanged(); };
+            gridQuery1.DataInitialize(QueryReturnTable);
+        }
+
+        /// <summary>
+        /// 编辑窗体把保存的记录并入 QueryReturnTable (QueryData) 后重新显示
+        /// </summary>
+        protected virtual void QueryDataChanged()
+        {
             gridQuery1.DataInitialize(QueryReturnTable);
         }
 
@@ -178,6 +187,12 @@ namespace VelveDex.Win.Frm
             treeView1.EndUpdate();
         }
 
+        protected override void QueryDataChanged()
+        {
+            BuildTree(QueryReturnTable);
+            base.QueryDataChanged();
+        }
+
         protected virtual void TreeSelect(TreeNode Node)
         {
             if (QueryReturnTable == null || string.IsNullOrEmpty(TreeGridConnectCode) || !QueryReturnTable.Columns.Contains(TreeGridConnectCode)) return;
@@ -220,6 +235,11 @@ namespace VelveDex.Win.Frm
 
         protected override void TreeSelect(TreeNode Node)
         {
+        }
+
+        protected override void QueryDataChanged()
+        {
+            gridQuery1.DataInitialize(QueryReturnTable);
         }
     }
 }

@@ -103,7 +103,6 @@ namespace VelveDex.Tests
                 Save("BaccSortCode", "91")(f);
             }, Message(), Message());
             Ui.Run(() => Ui.Click(list.toolBarBase, "AddButton"), Save("BaccSortCode", "9101", "BaccSortName", "绒布"), Message());
-            Ui.Click(list.toolBarBase, "RefreshButton");
             Assert.Equal("绒布(9101)", list.treeView1.Nodes[0].Nodes.Find("91", false).Single().Nodes[0].Text);
             Ui.Run(() => Click(list, "BaccSortCode", "91", "UpdateButton"), Save("BaccSortName", "布料"), Message());
             Ui.Run(() => Click(list, "BaccSortCode", "9101", "CopyButton"), Save("BaccSortCode", "9102"), Message());
@@ -124,7 +123,6 @@ namespace VelveDex.Tests
             Action<Form> all = f => Ui.Click(((FrmQueryConditionInput)f).OkButton);
             Ui.Run(() => { list = Open<Gy_CustomerList>("Gy0102"); Pump(() => list.QueryCondition != null); }, all);
             Ui.Run(() => Ui.Click(list.toolBarBase, "AddButton"), Save("BaccCode", "C91", "BaccName", "甲公司", "LinkMan", "张"), Message());
-            Ui.Click(list.toolBarBase, "RefreshButton");
             Ui.Run(() => Click(list, "BaccCode", "C91", "UpdateButton"), Save("BaccName", "甲乙公司"), Message());
             Ui.Run(() => Click(list, "BaccCode", "C91", "CopyButton"), Save("BaccCode", "C92"), Message());
             Ui.Run(() => Ui.Click(list.toolBarBase, "QueryButton"), f => { Fill(f, "BaccName", "乙"); all(f); });
