@@ -213,9 +213,38 @@ namespace VelveDex.Win.UserControl
         {
             Controls.Add(textBox);
             Size = new Size(120, 24);
+            textBox.Validated += delegate { TakeMoney(); };
         }
 
-        public DataTable DtBankInfo { get; set; }
+        private DataTable bankInfo;
+
+        /// <summary>
+        /// 银行明细; 赋值时金额显示其 TradeMoney 的合计
+        /// </summary>
+        public DataTable DtBankInfo
+        {
+            get { return bankInfo; }
+            set
+            {
+                bankInfo = value;
+                if (value == null || !value.Columns.Contains("TradeMoney")) return;
+                object sum = value.Compute("SUM(TradeMoney)", "");
+                EditValue = (sum is DBNull ? 0m : Convert.ToDecimal(sum)).ToString("0.####");
+            }
+        }
+
+        /// <summary>
+        /// 录入的金额不等于银行明细 (TradeMoney) 的合计时, 整笔记在第一个账户 (现金在前)
+        /// </summary>
+        private void TakeMoney()
+        {
+            if (DtBankInfo == null || DtBankInfo.Rows.Count == 0 || !DtBankInfo.Columns.Contains("TradeMoney")) return;
+            decimal money = (decimal)EditValue, sum = 0;
+            foreach (DataRow row in DtBankInfo.Rows) sum += row["TradeMoney"] == DBNull.Value ? 0 : Convert.ToDecimal(row["TradeMoney"]);
+            if (sum == money) return;
+            foreach (DataRow row in DtBankInfo.Rows) row["TradeMoney"] = 0m;
+            DtBankInfo.Rows[0]["TradeMoney"] = money;
+        }
 
         public bool IsReadOnly
         {

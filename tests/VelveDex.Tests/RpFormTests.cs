@@ -232,7 +232,8 @@ namespace VelveDex.Tests
                 Ui.Run(() => Ui.Click(bill.FindControl("DueButton")), m => { Split(m, "CloseMoney", "RPB1", 30, "RPB2", 20); Ui.Click(((FrmQueryConditionInput)m).OkButton); });
                 Assert.Equal("50", decimal.Parse(Text(bill, "NoCloseMoney")).ToString("0"));
                 Assert.Equal(b1 + 30, RpBillTests.BankBalance("RPB1"));
-                Ui.Run(() => Ui.Click(bill.FindControl("DueButton")), m => { Split(m, "CloseMoney", "RPB2", 60); Ui.Click(((FrmQueryConditionInput)m).OkButton); },
+                // a typed amount goes to the first account
+                Ui.Run(() => Ui.Click(bill.FindControl("DueButton")), m => { CommonFunction.FindControl(m, "CloseMoney").Controls[0].Text = "60"; Ui.Click(((FrmQueryConditionInput)m).OkButton); },
                        Ui.Message(messages));
                 Ui.Run(() => Ui.Click(bill.FindControl("CloseButton")), Ui.Message(messages, DialogResult.No));
                 Assert.Contains("结算金额不能大于未结算金额", messages[0]);
