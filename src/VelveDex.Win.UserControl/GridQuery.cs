@@ -145,11 +145,11 @@ namespace VelveDex.Win.UserControl
         }
 
         /// <summary>
-        /// 显示数据: 没有样式时按数据表的列建立表格; 填完后光标移到第一行数据
+        /// 显示数据: 没有样式时 (只有设计器给的无名列时也一样) 按数据表的列建立表格; 填完后光标移到第一行数据
         /// </summary>
         public void DataInitialize(DataTable Table)
         {
-            if (Cols.Count <= Cols.Fixed)
+            if (Cols.Count <= Cols.Fixed || string.IsNullOrEmpty(Cols[Cols.Fixed].Name))
             {
                 Cols.Count = Table.Columns.Count + 1;
                 for (int i = 0; i < Table.Columns.Count; i++)

@@ -79,7 +79,8 @@ namespace VelveDex.Tests
                     for (DateTime end = DateTime.Now.AddSeconds(20); absence.QueryReturnTable == null && DateTime.Now < end; ) Application.DoEvents();
                     Assert.StartsWith("订单开始:", absence.TitleBar.Controls["QueryCondition"].Text);
                     Assert.Equal(4m, absence.QueryReturnTable.Select("MaterialCode='FM1'").Single()["PurQuantity"]);
-                    Assert.Equal(1, Rows(absence.Controls.Find("gridQueryOrder", true).Cast<GridQuery>().Single()));
+                    GridQuery orders = absence.Controls.Find("gridQueryOrder", true).Cast<GridQuery>().Single();
+                    Assert.Equal(new object[] { 1, bill.FindControl("OrderCode").Text }, new[] { Rows(orders), orders[orders.Rows.Fixed, "OrderCode"] });
                     absence.Close();
 
                     Ui.Click(bill.toolBarBase, "CheckButton");
