@@ -461,7 +461,9 @@ FROM (SELECT 'Rp_DueToBill' AS Code, 'NeedBillCode' AS CodeField, 'NeedBillID' A
 INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, DefaultValue, IsNotNull, IsReadOnly, IsVisible, IsCopy,
     ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)
 SELECT B.Code, REPLACE(C.ControlId, '#', B.Bill), C.ControlOrder, C.ControlType, C.Caption, C.DefaultValue, C.IsNotNull, C.IsReadOnly, C.IsVisible, C.IsCopy,
-       C.ControlLeft, C.ControlTop, C.ControlWidth, C.ControlHeight, C.ItemSource
+       -- the transfer's header has four columns, narrower, to stay inside the form
+       IF(B.Kind = 'M' AND C.ControlType = 0 AND C.IsVisible = 1, 8 + (C.ControlLeft - 8) DIV 220 * 168, C.ControlLeft), C.ControlTop,
+       IF(B.Kind = 'M' AND C.ControlType = 0 AND C.IsVisible = 1, 160, C.ControlWidth), C.ControlHeight, C.ItemSource
 FROM (SELECT 'Kf_BeginBill' AS Code, 'B' AS Kind, 'InOut' AS Bill UNION ALL SELECT 'Kf_MoveBill', 'M', 'Move'
       UNION ALL SELECT 'Kf_InventoryBill', 'I', 'Inventory') B
 JOIN (SELECT 'BMI' AS Kinds, '#Code' AS ControlId, 1 AS ControlOrder, 0 AS ControlType, '单据号' AS Caption, '' AS DefaultValue, 0 AS IsNotNull,
@@ -482,7 +484,7 @@ JOIN (SELECT 'BMI' AS Kinds, '#Code' AS ControlId, 1 AS ControlOrder, 0 AS Contr
       UNION ALL SELECT 'BMI', 'Period', 14, 0, '期间', '', 0, 1, 0, 1, 0, 0, 10, 24, ''
       UNION ALL SELECT 'BMI', 'Maker', 15, 0, '制单人', '@UserCode', 0, 1, 0, 0, 0, 0, 10, 24, ''
       UNION ALL SELECT 'BMI', 'MakeDate', 16, 0, '制单日期', '@Now', 0, 1, 0, 0, 0, 0, 10, 24, ''
-      UNION ALL SELECT 'BMI', 'BillGrid', 30, 4, '', '', 0, 0, 1, 1, 8, 96, 870, 196, ''
+      UNION ALL SELECT 'BMI', 'BillGrid', 30, 4, '', '', 0, 0, 1, 1, 8, 96, 660, 196, ''
       UNION ALL SELECT 'MI', 'FindMatButton', 31, 3, '选货', '', 0, 0, 1, 1, 8, 330, 75, 26, '110'
       UNION ALL SELECT 'BM', 'Collect1Button', 32, 3, '物料汇总', '', 0, 0, 1, 1, 90, 330, 75, 26, '001'
       UNION ALL SELECT 'BM', 'Collect2Button', 33, 3, '存货汇总', '', 0, 0, 1, 1, 172, 330, 75, 26, '001'
