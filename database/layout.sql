@@ -673,7 +673,7 @@ INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, C
 SELECT Code, ControlId, ControlOrder, ControlType, Caption, DataType, DefaultValue,
        CASE ControlType WHEN 0 THEN 8 + 168 * MOD(N, 2) WHEN 1 THEN 8 + 84 * MOD(N, 4) ELSE 8 END,
        CASE ControlType WHEN 0 THEN 8 + 24 * (N DIV 2) WHEN 1 THEN 112 + 20 * (N DIV 4) ELSE 152 END,
-       CASE ControlType WHEN 0 THEN 164 WHEN 1 THEN 82 ELSE 330 END, IF(ControlType = 4, 38, 22), ItemSource
+       CASE ControlType WHEN 0 THEN 164 WHEN 1 THEN 82 ELSE 330 END, IF(ControlType = 4, 110, 22), ItemSource
 FROM (SELECT Q.Code, C.ControlId, C.ControlOrder, C.ControlType, C.Caption, C.DataType, C.DefaultValue, IF(C.ControlType = 4, 'Kf_ReportWareHouse', '') AS ItemSource,
              ROW_NUMBER() OVER (PARTITION BY Q.Code, C.ControlType ORDER BY C.ControlOrder) - 1 AS N
       FROM (SELECT 'Kf_AgoQuanQueryQc' AS Code, 'A' AS Kind UNION ALL SELECT 'Kf_InOutCollectInfoQc', 'R'

@@ -46,8 +46,32 @@ namespace VelveDex.Win.Frm
         protected override void OnLoad(EventArgs e)
         {
             LoadStyles(InputControlsStylesCode, this);
+            FitButtons();
             SetInputState(StaticVariable.OperationState.Add);
             base.OnLoad(e);
+        }
+
+        /// <summary>
+        /// 样式控件伸到按钮行时加高窗体; 窗体自带的其他按钮 (全选、全清) 排在按钮行左侧, 不被样式控件盖住
+        /// </summary>
+        private void FitButtons()
+        {
+            int bottom = 0;
+            foreach (Control control in InputControls)
+                if (control.Parent == this) bottom = Math.Max(bottom, control.Bottom);
+            if (bottom + 8 > OkButton.Top)
+            {
+                foreach (Control control in InputControls) control.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+                ClientSize = new Size(ClientSize.Width, ClientSize.Height + bottom + 8 - OkButton.Top);
+            }
+            int left = 8;
+            foreach (Control control in Controls)
+                if (control is XPButton && control != OkButton && control != DefaultButton && !InputControls.Contains(control))
+                {
+                    control.Location = new Point(left, OkButton.Top);
+                    control.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+                    left += 82;
+                }
         }
 
         public void InputControlResume()
