@@ -146,6 +146,8 @@ namespace VelveDex.Win.Frm
             Controls.Add(new Splitter { Dock = DockStyle.Left });
             Controls.Add(treeView1);
             gridQuery1.BringToFront();
+            // 工具条跨过树, 按钮在窗体的整个宽度上排开
+            toolBarBase.SendToBack();
         }
 
         public bool StateExplain { get; set; }
