@@ -2,15 +2,7 @@
 
 -- Transfers (过帐): the checked stock documents as finance sees them. Lines of returns (1021, 1031) show their
 -- quantities and money positive, as their bills do; CostMoney is what an issue took out of stock.
-CREATE VIEW Rp_V_InOutTransferMain AS
-SELECT M.*, W.WareHouseName, O.OperationTypeName, B.BaccName, P.PersonName, Q.PersonName AS CountermanName,
-       A.PersonName AS AccountmanName, UM.UserName AS MakerName, UC.UserName AS CheckerName, UW.UserName AS CWCheckerName
-FROM Gy_InOutMain M LEFT JOIN Gy_WareHouse W ON W.WareHouseCode = M.WareHouseCode
-     LEFT JOIN Gy_OperationType O ON O.OperationTypeCode = M.OperationTypeCode LEFT JOIN Gy_Bacc B ON B.BaccCode = M.BaccCode
-     LEFT JOIN Gy_Person P ON P.PersonCode = M.PersonCode LEFT JOIN Gy_Person Q ON Q.PersonCode = M.CountermanCode
-     LEFT JOIN Gy_Person A ON A.PersonCode = M.AccountmanCode LEFT JOIN Gy_User UM ON UM.UserCode = M.Maker
-     LEFT JOIN Gy_User UC ON UC.UserCode = M.Checker LEFT JOIN Gy_User UW ON UW.UserCode = M.CWChecker
-WHERE M.Checker IS NOT NULL;
+CREATE VIEW Rp_V_InOutTransferMain AS SELECT * FROM Kf_V_InOutMain WHERE Checker IS NOT NULL;
 
 CREATE VIEW Rp_V_InOutTransferSub AS
 SELECT M.BillCode, S.InOutMainID, S.InOutSubID, S.MatInCode, G.MaterialCode, I.MaterialName, I.Model, I.MaterialSortCode,
@@ -57,21 +49,14 @@ CREATE VIEW Rp_V_OtherOutTransferSub AS SELECT * FROM Rp_V_InOutTransferSub WHER
 
 -- Transfers between warehouses 1080
 CREATE VIEW Rp_V_MoveTransferMain AS
-SELECT M.*, WO.WareHouseName AS WareHouseOutName, WI.WareHouseName AS WareHouseInName, PO.PersonName AS PersonOutName,
-       PI.PersonName AS PersonInName, P.PersonName, A.PersonName AS AccountmanName, UM.UserName AS MakerName,
-       UC.UserName AS CheckerName, UW.UserName AS CWCheckerName
-FROM Kf_MoveMain M LEFT JOIN Gy_WareHouse WO ON WO.WareHouseCode = M.WareHouseOutCode
-     LEFT JOIN Gy_WareHouse WI ON WI.WareHouseCode = M.WareHouseInCode LEFT JOIN Gy_Person PO ON PO.PersonCode = M.PersonOutCode
-     LEFT JOIN Gy_Person PI ON PI.PersonCode = M.PersonInCode LEFT JOIN Gy_Person P ON P.PersonCode = M.PersonCode
-     LEFT JOIN Gy_Person A ON A.PersonCode = M.AccountmanCode LEFT JOIN Gy_User UM ON UM.UserCode = M.Maker
-     LEFT JOIN Gy_User UC ON UC.UserCode = M.Checker LEFT JOIN Gy_User UW ON UW.UserCode = M.CWChecker
+SELECT M.*, A.PersonName AS AccountmanName, UW.UserName AS CWCheckerName
+FROM Kf_V_MoveMain M LEFT JOIN Gy_Person A ON A.PersonCode = M.AccountmanCode LEFT JOIN Gy_User UW ON UW.UserCode = M.CWChecker
 WHERE M.Checker IS NOT NULL;
 
 CREATE VIEW Rp_V_MoveTransferSub AS
-SELECT S.MoveMainID, S.MoveSubID, S.MatInCode, G.MaterialCode, I.MaterialName, I.Model, I.MaterialSortCode, G.ColorCode,
-       C.ColorName, U.UnitName, S.Quantity, S.Price, S.FMoney, S.RemarkSub
-FROM Kf_MoveSub S LEFT JOIN Gy_Material G ON G.MatInCode = S.MatInCode LEFT JOIN Gy_MaterialInfo I ON I.MaterialCode = G.MaterialCode
-     LEFT JOIN Gy_Color C ON C.ColorCode = G.ColorCode LEFT JOIN Gy_Unit U ON U.UnitCode = I.UnitCode;
+SELECT MoveMainID, MoveSubID, MatInCode, MaterialCode, MaterialName, Model, MaterialSortCode, ColorCode, ColorName, UnitName,
+       Quantity, Price, FMoney, RemarkSub
+FROM Kf_V_MoveSub;
 
 CREATE VIEW Rp_V_MoveTransfer AS
 SELECT M.*, S.MoveSubID, S.MatInCode, S.MaterialCode, S.MaterialName, S.Model, S.MaterialSortCode, S.ColorCode, S.ColorName,
