@@ -156,7 +156,7 @@ namespace VelveDex.Tests
             Ui.Run(() => Click(materials, "MaterialCode", "M91", "CopyButton"), Save("MaterialCode", "M92"), Message());
             DataTable colors = Service.Run("Gy_Material_QueryOne", Service.NameValue("QueryCondition", "MaterialCode", "M92")).Tables["MaterialColor"];
             Assert.Equal(new[] { "M92.B91", "M92.R91" }, colors.Rows.Cast<DataRow>().Select(r => r["MatInCode"].ToString()));
-            Assert.Equal("红", KfBillTests.Sql("SELECT ColorName FROM Gy_Color WHERE ColorCode = 'R91'").Rows[0][0]);
+            Assert.Equal("红", Service.Sql("SELECT ColorName FROM Gy_Color WHERE ColorCode = 'R91'").Rows[0][0]);
             Ui.Run(() => Ui.Click(materials.toolBarBase, "QueryButton"), f => { Fill(f, "MaterialName", "绒布二"); Ui.Click(((FrmQueryConditionInput)f).OkButton); });
             Assert.Equal(2, Rows(materials, "MaterialName", "绒布二").Length);
 
@@ -202,7 +202,7 @@ namespace VelveDex.Tests
         [Fact]
         public void RebuildingStockForAChosenWarehouseReportsDone()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('W91', '整理库')");
+            Service.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('W91', '整理库')");
             Gy_NowQuanAdJust form = Open<Gy_NowQuanAdJust>("Gy0201");
             GridInput grid = (GridInput)form.FindControl(form.GridName);
             Assert.Matches(@"^\d{4}\.\d{2}$", form.FindControl("KjYear").Text);

@@ -22,15 +22,6 @@ namespace VelveDex.Tests
             return Service.Message(outDataSet);
         }
 
-        static void Sql(string text)
-        {
-            using (var connection = new SqlServer.SqlConnection(Service.ConnectionString))
-            {
-                connection.Open();
-                connection.ExecuteNonQuery(text);
-            }
-        }
-
         /// <summary>
         /// A base-data row: the key and the name, every other column empty (StopFlag 0)
         /// </summary>
@@ -130,10 +121,10 @@ namespace VelveDex.Tests
             Assert.Equal("类二", One("Gy_GPSort", "GPSortCode", "TG").Rows[0]["GPSortName"]);
             Service.Run("Gy_GPSort_Delete", Key("GPSortCode", "TG"));
 
-            Sql("UPDATE Gy_Material SET IsUse = 1 WHERE MatInCode = 'TM1.R1'");
+            Service.Sql("UPDATE Gy_Material SET IsUse = 1 WHERE MatInCode = 'TM1.R1'");
             Assert.Equal("不可删除已使用的色号！", Refusal("Gy_Material_Update", MaterialRow("TM1", "料二"), Colors("TM1", "B1")));
             Assert.Equal("该物料编码已使用！", Refusal("Gy_Material_Delete", Key("MaterialCode", "TM1")));
-            Sql("UPDATE Gy_Material SET IsUse = 0 WHERE MatInCode = 'TM1.R1'");
+            Service.Sql("UPDATE Gy_Material SET IsUse = 0 WHERE MatInCode = 'TM1.R1'");
             Service.Run("Gy_Material_Delete", Key("MaterialCode", "TM1"));
             Assert.Equal(0, One("Gy_Material", "MaterialCode", "TM1").Rows.Count);
         }
@@ -244,19 +235,19 @@ namespace VelveDex.Tests
             Service.Run("Gy_SysSetting_SaveAllInfo", Parameters("Gy_PriceView", "1"));
 
             // a used period keeps its dates; the system is in use then
-            Sql("UPDATE Gy_Kjrlb SET KfFlag = 1 WHERE KjYear = 2027 AND Period = 1");
+            Service.Sql("UPDATE Gy_Kjrlb SET KfFlag = 1 WHERE KjYear = 2027 AND Period = 1");
             Assert.Equal("1", Table(Service.Run("Gy_SysInit_GetAllInfo"), "SysInfo").Rows[0]["SystemIsUse"].ToString());
             DataTable changed = Periods(2027);
             changed.Rows[0]["EndDate"] = "2027-01-30 23:59:59";
             Assert.Equal("会计期间已使用，不能修改！", Refusal("Gy_SysSetting_SavePeriodInfo", changed));
-            Sql("DELETE FROM Gy_Kjrlb WHERE KjYear = 2027");
+            Service.Sql("DELETE FROM Gy_Kjrlb WHERE KjYear = 2027");
 
             // a code scheme in use may only grow
             Service.Run("Gy_SupSort_Insert", Service.Row("BaseSetDataTable", "BaccSortCode", "84", "BaccSortName", "供", "ParentCode", "", "CodeLevel", "1"));
             Assert.Equal("供应商分类的分级编码方案已使用，不能修改！", Refusal("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "333")));
             Service.Run("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "2222"));
             Service.Run("Gy_SupSort_Delete", Key("BaccSortCode", "84"));
-            Sql("DELETE FROM Gy_BaccSort WHERE BaccType = 'S'");
+            Service.Sql("DELETE FROM Gy_BaccSort WHERE BaccType = 'S'");
             Service.Run("Gy_SysSetting_SaveAllInfo", Scheme("Gy_SupSort", "2-2-2"));
             Assert.Equal("222", Table(Service.Run("Gy_SysSetting_GetAllInfo"), "CodeSchemeInfo").Select("ItemCode = 'Gy_SupSort'")[0]["CodeScheme"]);
         }
@@ -301,7 +292,7 @@ namespace VelveDex.Tests
             DataTable material = MaterialRow("TM2", "料");
             material.Rows[0]["LowStorage"] = "5";
             Service.Run("Gy_Material_Insert", material, Colors("TM2"));
-            Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period, BaccCode) VALUES (99001, 'T1', '1020', '2026-01-05', 2026, 1, 'TC1')");
+            Service.Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period, BaccCode) VALUES (99001, 'T1', '1020', '2026-01-05', 2026, 1, 'TC1')");
             try
             {
                 Assert.Contains("TM2", Column(Table(Service.Run("Gy_InformationAlert_WarningRemindOperation", Config("LowStorage", "1")), "WarningRemindTable"), "AlertTitle")[0]);
@@ -318,8 +309,8 @@ namespace VelveDex.Tests
             }
             finally
             {
-                Sql("DELETE FROM Gy_InOutMain WHERE InOutMainID = 99001");
-                Sql("DELETE FROM Gy_Bacc WHERE BaccCode = 'TC1'");
+                Service.Sql("DELETE FROM Gy_InOutMain WHERE InOutMainID = 99001");
+                Service.Sql("DELETE FROM Gy_Bacc WHERE BaccCode = 'TC1'");
                 Service.Run("Gy_Material_Delete", Key("MaterialCode", "TM2"));
             }
 
@@ -331,14 +322,14 @@ namespace VelveDex.Tests
         [Fact]
         public void InitialisationClearsTheDocumentsAndReopensThePeriods()
         {
-            Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period) VALUES (99002, 'T2', '1040', '2026-12-05', 2026, 12)");
-            Sql("UPDATE Gy_Kjrlb SET KfFlag = 1 WHERE KjYear = 2026 AND Period = 12");
+            Service.Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period) VALUES (99002, 'T2', '1040', '2026-12-05', 2026, 12)");
+            Service.Sql("UPDATE Gy_Kjrlb SET KfFlag = 1 WHERE KjYear = 2026 AND Period = 12");
             Assert.Equal("1", Table(Service.Run("Gy_SysInit_GetAllInfo"), "SysInfo").Rows[0]["SystemIsUse"].ToString());
-            Sql("INSERT INTO Rp_NeedBill (NeedBillID, NeedBillCode, BillCode, BillDate) VALUES (99003, 'T3', '1341', '2026-12-05')");
+            Service.Sql("INSERT INTO Rp_NeedBill (NeedBillID, NeedBillCode, BillCode, BillDate) VALUES (99003, 'T3', '1341', '2026-12-05')");
             Service.Run("Gy_SysInit_Init", Parameter("InitType", "1"));
             Assert.Equal("0", Table(Service.Run("Gy_SysInit_GetAllInfo"), "SysInfo").Rows[0]["SystemIsUse"].ToString());
             // the numbering starts again, so no document may keep an ID
-            Assert.Equal(0, KfBillTests.Sql("SELECT * FROM Rp_NeedBill").Rows.Count);
+            Assert.Equal(0, Service.Sql("SELECT * FROM Rp_NeedBill").Rows.Count);
         }
 
         [Fact]

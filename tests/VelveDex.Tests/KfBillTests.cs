@@ -1,7 +1,5 @@
 using System.Data;
 using System.Linq;
-using VelveDex.BR.Common;
-using VelveDex.DA;
 using VelveDex.Win.Common;
 using Xunit;
 
@@ -19,7 +17,7 @@ namespace VelveDex.Tests
 
         static KfBillTests()
         {
-            Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('K1','一库'),('K2','二库'),('KB','期初库'),('KC','结账库');"
+            Service.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('K1','一库'),('K2','二库'),('KB','期初库'),('KC','结账库');"
               + "INSERT IGNORE INTO Gy_Unit (UnitCode, UnitName) VALUES ('KU','件');"
               + "INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName, UnitCode, UnitWeight) VALUES ('KM1','毛线','KU',10);"
               + "INSERT IGNORE INTO Gy_Material (MatInCode, MaterialCode) VALUES ('KM1','KM1');"
@@ -30,18 +28,9 @@ namespace VelveDex.Tests
             StaticVariable.OperationUserCode = "Admin";
         }
 
-        internal static DataTable Sql(string text)
-        {
-            DataAccessParameter parameter = new DataAccessParameter(Service.ConnectionString);
-            parameter.Tables["DataAccessSub"].Rows.Add(text, "ReturnTable");
-            DataSet outDataSet;
-            Assert.True(new AccessSqlCommand(parameter).Execute(out outDataSet));
-            return outDataSet.Tables["ReturnTable"];
-        }
-
         static decimal Stock(string wareHouse)
         {
-            return System.Convert.ToDecimal(Sql("SELECT IFNULL(SUM(NowQuantity),0) FROM Kf_NowQuantity WHERE WareHouseCode='" + wareHouse + "' AND MatInCode='KM1'").Rows[0][0]);
+            return System.Convert.ToDecimal(Service.Sql("SELECT IFNULL(SUM(NowQuantity),0) FROM Kf_NowQuantity WHERE WareHouseCode='" + wareHouse + "' AND MatInCode='KM1'").Rows[0][0]);
         }
 
         /// <summary>
@@ -124,7 +113,7 @@ namespace VelveDex.Tests
             Assert.False(Service.Call("Kf_OtherOut_Check", out refused, Key("InOutMainID", id, true)));
             Assert.Contains("出库数量不可大于当前存货量", Service.Message(refused));
             Assert.Equal(before, Stock("K2"));
-            Assert.True(System.Convert.IsDBNull(Sql("SELECT Checker FROM Gy_InOutMain WHERE InOutMainID=" + id).Rows[0][0]));
+            Assert.True(System.Convert.IsDBNull(Service.Sql("SELECT Checker FROM Gy_InOutMain WHERE InOutMainID=" + id).Rows[0][0]));
         }
 
         [Fact]
@@ -173,7 +162,7 @@ namespace VelveDex.Tests
             Assert.Equal(-4m, Service.Run("Kf_Inventory_QueryCollect1", Key("InventoryMainID", id)).Tables["BillSubDataTable"].Rows[0]["DiffQuantity"]);
             Service.Run("Kf_Inventory_AbandonCheck", Key("InventoryMainID", id));
             Assert.Equal(book, Stock("K1"));
-            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM Gy_InOutMain WHERE BillCode='1041' AND OperationTypeCode='104101'").Rows[0][0]);
+            Assert.Equal(0L, Service.Sql("SELECT COUNT(*) FROM Gy_InOutMain WHERE BillCode='1041' AND OperationTypeCode='104101'").Rows[0][0]);
         }
 
         [Fact]
@@ -208,7 +197,7 @@ namespace VelveDex.Tests
             DataTable warehouse = Service.NameValue("DisposeWareHouse", "WareHouse", "KC", "KjYear", now["KjYear"].ToString(), "Period", now["Period"].ToString());
 
             Service.Run("Kf_EndCheck_Check", warehouse.Copy());
-            Assert.Equal(9m, Sql("SELECT SUM(EndQuantity) FROM Kf_MonthBalance WHERE KjYear=2026 AND Period=1 AND WareHouseCode='KC'").Rows[0][0]);
+            Assert.Equal(9m, Service.Sql("SELECT SUM(EndQuantity) FROM Kf_MonthBalance WHERE KjYear=2026 AND Period=1 AND WareHouseCode='KC'").Rows[0][0]);
             DataSet refused;
             Assert.False(Service.Call("Kf_OtherIn_Insert", out refused,
                 Table("BillMainDataTable", InOutMain + MDefine, "BillDate", BillDate, "KjYear", "2026", "Period", "1", "WareHouseCode", "KC"),
@@ -217,7 +206,7 @@ namespace VelveDex.Tests
             InOutBill("OtherIn", "KC", "104002", "InQuantity", 1, "2026/2/3 0:00:00");
 
             Service.Run("Kf_EndCheck_NoCheck", warehouse.Copy());
-            Assert.Equal(0L, Sql("SELECT COUNT(*) FROM Kf_MonthBalance WHERE WareHouseCode='KC'").Rows[0][0]);
+            Assert.Equal(0L, Service.Sql("SELECT COUNT(*) FROM Kf_MonthBalance WHERE WareHouseCode='KC'").Rows[0][0]);
             StockIn("KC", 1);
         }
 
@@ -225,12 +214,12 @@ namespace VelveDex.Tests
         public void RebuildingCurrentStockGivesTheSameQuantities()
         {
             StockIn("K2", 5);
-            DataTable before = Sql("SELECT WareHouseCode, MatInCode, NowQuantity FROM Kf_NowQuantity ORDER BY 1, 2");
-            Sql("UPDATE Kf_NowQuantity SET NowQuantity = 0");
+            DataTable before = Service.Sql("SELECT WareHouseCode, MatInCode, NowQuantity FROM Kf_NowQuantity ORDER BY 1, 2");
+            Service.Sql("UPDATE Kf_NowQuantity SET NowQuantity = 0");
             DataTable rebuilt = Service.Run("Gy_NowQuanAdJust_NowQuanAdJust", Service.NameValue("QueryCondition", "DeleteFlag", "0", "WareHouseCode", "K2")).Tables["ReturnTable"];
             Assert.Equal(Stock("K2"), rebuilt.Rows.Cast<DataRow>().Single(r => r["MatInCode"].ToString() == "KM1")["NowQuantity"]);
             Service.Run("Gy_NowQuanAdJust_NowQuanAdJust", Service.NameValue("QueryCondition", "DeleteFlag", "1"));
-            DataTable after = Sql("SELECT WareHouseCode, MatInCode, NowQuantity FROM Kf_NowQuantity WHERE NowQuantity <> 0 ORDER BY 1, 2");
+            DataTable after = Service.Sql("SELECT WareHouseCode, MatInCode, NowQuantity FROM Kf_NowQuantity WHERE NowQuantity <> 0 ORDER BY 1, 2");
             Assert.Equal(before.Rows.Cast<DataRow>().Where(r => (decimal)r[2] != 0).Select(r => r[0] + "/" + r[1] + "/" + r[2]),
                          after.Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1] + "/" + r[2]));
         }

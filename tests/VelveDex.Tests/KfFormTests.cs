@@ -26,7 +26,7 @@ namespace VelveDex.Tests
         {
             VelveDex.Program.Start();
             StaticVariable.OperationUserCode = "Admin";
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('F1','表一库'),('F2','表二库'),('F3','表三库'),"
+            Service.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('F1','表一库'),('F2','表二库'),('F3','表三库'),"
                           + "('F4','表四库'),('FB','表期初库'),('FS','表建账库'),('FC','表结账库'),('FR','表报表库')");
             OtherIn = KfBillTests.InOutBill("OtherIn", "FR", "104002", "InQuantity", 10, "2026/2/3 0:00:00");
             Service.Run("Kf_OtherIn_Check", KfBillTests.Key("InOutMainID", OtherIn, true));
@@ -79,7 +79,7 @@ namespace VelveDex.Tests
 
         static decimal Stock(string wareHouse)
         {
-            return Convert.ToDecimal(KfBillTests.Sql("SELECT IFNULL(SUM(NowQuantity),0) FROM Kf_NowQuantity WHERE WareHouseCode='" + wareHouse + "' AND MatInCode='KM1'").Rows[0][0]);
+            return Convert.ToDecimal(Service.Sql("SELECT IFNULL(SUM(NowQuantity),0) FROM Kf_NowQuantity WHERE WareHouseCode='" + wareHouse + "' AND MatInCode='KM1'").Rows[0][0]);
         }
 
         /// <summary>
@@ -289,11 +289,11 @@ namespace VelveDex.Tests
             Kf_EndCheck form = Open<Kf_EndCheck>("Kf0202");
             Assert.Equal("2026.01", form.FindControl("KjYearPeriod").Text);
             Assert.Equal("结帐完毕！", Close(form, "DisposeWareHouseNo", "FC", form.OkButton));
-            Assert.Equal(9m, KfBillTests.Sql("SELECT SUM(EndQuantity) FROM Kf_MonthBalance WHERE KjYear=2026 AND Period=1 AND WareHouseCode='FC'").Rows[0][0]);
+            Assert.Equal(9m, Service.Sql("SELECT SUM(EndQuantity) FROM Kf_MonthBalance WHERE KjYear=2026 AND Period=1 AND WareHouseCode='FC'").Rows[0][0]);
             Assert.True(Lists(form, "DisposeWareHouseYes", "FC"));
             ((XtraTabControl)form.FindControl("Dispose_Tab")).SelectedIndex = 1;
             Assert.Equal("恢复结帐完毕！", Close(form, "DisposeWareHouseYes", "FC", form.DefaultButton));
-            Assert.Equal(0L, KfBillTests.Sql("SELECT COUNT(*) FROM Kf_MonthBalance WHERE WareHouseCode='FC'").Rows[0][0]);
+            Assert.Equal(0L, Service.Sql("SELECT COUNT(*) FROM Kf_MonthBalance WHERE WareHouseCode='FC'").Rows[0][0]);
         }
 
         [Theory]
@@ -313,7 +313,7 @@ namespace VelveDex.Tests
         [Fact]
         public void DetailLedgerAndStockCardOpenTheSourceBill()
         {
-            string code = KfBillTests.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID=" + OtherIn).Rows[0][0] + " KM1 10 2 20";
+            string code = Service.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID=" + OtherIn).Rows[0][0] + " KM1 10 2 20";
             FrmList ledger = Report("Kf0304", Periods);
             Assert.Equal(code, OpenBill(ledger, () => Ui.Click(ledger.toolBarBase, "BrowseButton")));
             FrmList card = Report("Kf0308", "KjYearBegin=2026,PeriodBegin=2");
@@ -325,8 +325,8 @@ namespace VelveDex.Tests
         {
             FieldInfo cache = typeof(StaticVariable).GetField("accInformation", BindingFlags.NonPublic | BindingFlags.Static);
             string parameters = "ItemCode IN ('Gy_PriceView','Gy_InReProfit','Gy_OutReProfit')";
-            DataTable saved = KfBillTests.Sql("SELECT ItemCode, ItemValue FROM Gy_AccInformation WHERE " + parameters);
-            KfBillTests.Sql("UPDATE Gy_AccInformation SET ItemValue='0' WHERE " + parameters);
+            DataTable saved = Service.Sql("SELECT ItemCode, ItemValue FROM Gy_AccInformation WHERE " + parameters);
+            Service.Sql("UPDATE Gy_AccInformation SET ItemValue='0' WHERE " + parameters);
             cache.SetValue(null, null);
             try
             {
@@ -336,7 +336,7 @@ namespace VelveDex.Tests
             }
             finally
             {
-                foreach (DataRow row in saved.Rows) KfBillTests.Sql("UPDATE Gy_AccInformation SET ItemValue='" + row[1] + "' WHERE ItemCode='" + row[0] + "'");
+                foreach (DataRow row in saved.Rows) Service.Sql("UPDATE Gy_AccInformation SET ItemValue='" + row[1] + "' WHERE ItemCode='" + row[0] + "'");
                 cache.SetValue(null, null);
             }
         }

@@ -17,7 +17,7 @@ namespace VelveDex.Tests
 
         static KfReportTests()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('R1','报表一库'),('R2','报表二库');"
+            Service.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('R1','报表一库'),('R2','报表二库');"
               + "INSERT IGNORE INTO Gy_Unit (UnitCode, UnitName) VALUES ('RU','双');"
               + "INSERT IGNORE INTO Gy_MaterialSort (MaterialSortCode, MaterialSortName) VALUES ('R1','报表鞋'),('R2','报表袜');"
               + "INSERT IGNORE INTO Gy_Color (ColorCode, ColorName) VALUES ('RR','红'),('RB','蓝');"

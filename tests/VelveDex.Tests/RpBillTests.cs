@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using VelveDex.BR.Common;
-using VelveDex.DA;
 using Xunit;
 
 namespace VelveDex.Tests
@@ -17,30 +15,18 @@ namespace VelveDex.Tests
 
         static RpBillTests()
         {
-            Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('RPC1', '客户一', 'C'), ('RPS1', '供应商一', 'S')");
-            Sql("INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RPB1', '工行', '001'), ('RPB2', '建行', '002')");
-            Sql("INSERT IGNORE INTO Gy_GPSort (GPSortCode, GPSortName) VALUES ('RPG1', '货款')");
-            Sql("INSERT IGNORE INTO Gy_Person (PersonCode, PersonName) VALUES ('RPP1', '张三')");
-            Sql("INSERT IGNORE INTO Gy_ChargeSort (ChargeSortCode, ChargeSortName) VALUES ('RPF1', '差旅费')");
-            Sql("INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName, SellPrice, PurPrice) VALUES ('RPM1', '绒布', 10, 6)");
-            Sql("INSERT IGNORE INTO Gy_Material (MatInCode, MaterialCode, CostPrice) VALUES ('RPM1', 'RPM1', 7)");
-        }
-
-        /// <summary>
-        /// Runs plain SQL on the account set and gives back its rows
-        /// </summary>
-        static DataTable Sql(string commandText)
-        {
-            DataAccessParameter parameter = new DataAccessParameter(Service.ConnectionString);
-            parameter.Tables["DataAccessSub"].Rows.Add(commandText, "ReturnTable");
-            DataSet outDataSet;
-            Assert.True(new AccessSqlCommand(parameter).Execute(out outDataSet));
-            return outDataSet.Tables["ReturnTable"];
+            Service.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('RPC1', '客户一', 'C'), ('RPS1', '供应商一', 'S')");
+            Service.Sql("INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RPB1', '工行', '001'), ('RPB2', '建行', '002')");
+            Service.Sql("INSERT IGNORE INTO Gy_GPSort (GPSortCode, GPSortName) VALUES ('RPG1', '货款')");
+            Service.Sql("INSERT IGNORE INTO Gy_Person (PersonCode, PersonName) VALUES ('RPP1', '张三')");
+            Service.Sql("INSERT IGNORE INTO Gy_ChargeSort (ChargeSortCode, ChargeSortName) VALUES ('RPF1', '差旅费')");
+            Service.Sql("INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName, SellPrice, PurPrice) VALUES ('RPM1', '绒布', 10, 6)");
+            Service.Sql("INSERT IGNORE INTO Gy_Material (MatInCode, MaterialCode, CostPrice) VALUES ('RPM1', 'RPM1', 7)");
         }
 
         static decimal Value(string commandText)
         {
-            DataTable table = Sql(commandText);
+            DataTable table = Service.Sql(commandText);
             return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? 0 : Convert.ToDecimal(table.Rows[0][0]);
         }
 
@@ -200,7 +186,7 @@ namespace VelveDex.Tests
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.5" }).ToArray()), null, () => 0, 0);
             Lifecycle("Rp_StockReProfit", "ReProfitMainID", "ReProfitCode", Main("EffictDate", "2026/1/1 0:00:00"),
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.3" }).ToArray()), null, () => 0, 0);
-            Sql("UPDATE Gy_Material SET CostPrice = 7 WHERE MatInCode = 'RPM1'");
+            Service.Sql("UPDATE Gy_Material SET CostPrice = 7 WHERE MatInCode = 'RPM1'");
             Lifecycle("Rp_StockPriceAdJust", "AdjustMainID", "AdjustCode", Main("AdjustCode", "TJ-1", "CountermanCode", "RPP1"),
                 Sub("AdjustSubID", "1", "MatInCode", "RPM1", "AdjustPrice", "9", "CostPrice", "7", "RemarkSub", ""), null,
                 () => Value("SELECT CostPrice FROM Gy_Material WHERE MatInCode = 'RPM1'"), 2);
@@ -246,7 +232,7 @@ namespace VelveDex.Tests
             Assert.Equal(50m, settled["NoCloseMoney"]);
             Assert.Equal(new[] { b1 + 30, b2 + 20, owed + 50 }, new[] { BankBalance("RPB1"), BankBalance("RPB2"), Owe("RPC1") });
             Split("Gy_Bank_DueFromQueryBankInfo", query, "RPB1", 30, "RPB2", 20);
-            Assert.Equal(1, Sql("SELECT * FROM Rp_V_Gathering WHERE NeedBillID = " + id + " AND CloseMoney = 50").Rows.Count);
+            Assert.Equal(1, Service.Sql("SELECT * FROM Rp_V_Gathering WHERE NeedBillID = " + id + " AND CloseMoney = 50").Rows.Count);
 
             Refused("Rp_DueFrom_Due", "结算金额不能大于未结算金额", due, Banks("RPB2", 60));
             Refused("Rp_DueFrom_AbandonCheck", "已结算", query);

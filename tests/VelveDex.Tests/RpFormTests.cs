@@ -18,7 +18,7 @@ namespace VelveDex.Tests
     {
         static RpFormTests()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName) VALUES ('RFM1', '报价物料')");
+            Service.Sql("INSERT IGNORE INTO Gy_MaterialInfo (MaterialCode, MaterialName) VALUES ('RFM1', '报价物料')");
             RpBillTests.BankBalance("RPB1");
         }
 
@@ -86,7 +86,7 @@ namespace VelveDex.Tests
         /// </summary>
         static int Receivable(string baccCode, decimal money)
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('" + baccCode + "', '报表客户', 'C')");
+            Service.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('" + baccCode + "', '报表客户', 'C')");
             int id = (int)Service.Run("Rp_DueFrom_Insert", Service.Row("BillMainDataTable", "BillDate", "2026/6/5 0:00:00", "KjYear", "2026", "Period", "6",
                 "BaccCode", baccCode, "GPSortCode", "RPG1", "PersonCode", "", "APMoney", money.ToString(), "Remark", "", "Maker", "Admin", "MakeDate", "2026/6/5 0:00:00")).Tables["BillIdCode"].Rows[0]["BillId"];
             Service.Run("Rp_DueFrom_Check", Service.NameValue("QueryCondition", "NeedBillID", id.ToString(), "Checker", "Admin", "CheckDate", "2026/6/5 0:00:00"));
@@ -187,7 +187,7 @@ namespace VelveDex.Tests
                    d => { Assert.Equal(new[] { 10m, 3m, 30m }, new[] { "InQuantity", "FactPrice", "InMoney" }.Select(n => Cell(Grid(d), n))); d.Close(); });
                 Assert.Equal(30m, collected);
             }
-            Assert.True(KfBillTests.Sql("SELECT CWChecker FROM Gy_InOutMain WHERE InOutMainID = " + id).Rows[0][0] is DBNull);
+            Assert.True(Service.Sql("SELECT CWChecker FROM Gy_InOutMain WHERE InOutMainID = " + id).Rows[0][0] is DBNull);
         }
 
         [Fact]
@@ -242,12 +242,12 @@ namespace VelveDex.Tests
             int sold = RpPostingTests.Post("SellOut", "103001", "OutQuantity", "K1", KfBillTests.BillDate, "OutReProfitRate", 0.5m, "RPB1", 10);
             using (Rp_DueFromBill bill = new Rp_DueFromBill())
             {
-                bill.QueryCondition = Key("NeedBillID", (int)KfBillTests.Sql("SELECT NeedBillID FROM Rp_NeedBill WHERE InOutMainID = " + sold).Rows[0][0]);
+                bill.QueryCondition = Key("NeedBillID", (int)Service.Sql("SELECT NeedBillID FROM Rp_NeedBill WHERE InOutMainID = " + sold).Rows[0][0]);
                 bill.OperationState = FrmBase.OperationStateType.Browse;
                 bill.Show();
                 Ui.Run(() => Ui.Click(bill.FindControl("DscButton")), t =>
                 {
-                    Assert.Equal(KfBillTests.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID = " + sold).Rows[0][0], Text(t, "InOutCode"));
+                    Assert.Equal(Service.Sql("SELECT InOutCode FROM Gy_InOutMain WHERE InOutMainID = " + sold).Rows[0][0], Text(t, "InOutCode"));
                     Assert.Equal(10m, Cell(Grid(t), "OutQuantity"));
                     t.Close();
                 });
@@ -294,7 +294,7 @@ namespace VelveDex.Tests
         [Fact]
         public void TheFundJournalShowsABanksMoneyBillsAndOpensThem()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RFB', '流水银行', '009')");
+            Service.Sql("INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RFB', '流水银行', '009')");
             string partner = "GPSortCode,RPG1,PersonCode,,InOutMainID,,NeedBillID,,BaccCode,";
             // the bills and the code field of each: a gathering and a payment, a day charge, and a transfer out of the bank
             DataSet[] bills = { Service.Run("Rp_Gathering_Insert", RpBillTests.Main((partner + "RPC1").Split(',')), RpBillTests.Banks("RFB", 30)),
@@ -316,7 +316,7 @@ namespace VelveDex.Tests
         [Fact]
         public void TheDayChargeReportSumsPerCategoryOrPerPersonAndCategory()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_ChargeSort (ChargeSortCode, ChargeSortName) VALUES ('RFF1', '房租'), ('RFF2', '水电');"
+            Service.Sql("INSERT IGNORE INTO Gy_ChargeSort (ChargeSortCode, ChargeSortName) VALUES ('RFF1', '房租'), ('RFF2', '水电');"
                 + "INSERT IGNORE INTO Gy_Person (PersonCode, PersonName) VALUES ('RFP1', '李四'), ('RFP2', '王五')");
             foreach (string[] charge in new[] { new[] { "RFF1", "RFP1", "10" }, new[] { "RFF1", "RFP2", "20" }, new[] { "RFF2", "RFP1", "40" } })
                 Service.Run("Rp_DayCharge_Insert", RpBillTests.Main("BillDate", "2026/8/5 0:00:00", "Period", "8", "ChargeSortCode", charge[0], "PersonCode", charge[1]),

@@ -14,14 +14,14 @@ namespace VelveDex.Tests
 
         static RpPostingTests()
         {
-            KfBillTests.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType, MDefineItem1) VALUES ('RQ1', '对帐客户', 'C', 'pw');"
+            Service.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType, MDefineItem1) VALUES ('RQ1', '对帐客户', 'C', 'pw');"
               + "INSERT IGNORE INTO Gy_Bank (BankCode, BankName, BankAccount) VALUES ('RQB', '农行', '003');"
               + "INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('RQW', '报表库')");
         }
 
         static decimal Value(string text)
         {
-            DataTable table = KfBillTests.Sql(text);
+            DataTable table = Service.Sql(text);
             return table.Rows.Count == 0 || table.Rows[0][0] is DBNull ? 0 : Convert.ToDecimal(table.Rows[0][0]);
         }
 
@@ -52,7 +52,7 @@ namespace VelveDex.Tests
         static void Unpost(string entity, int id)
         {
             Service.Run("Rp_" + entity + "Transfer_AbandonCheck", KfBillTests.Key("InOutMainID", id));
-            Assert.True(KfBillTests.Sql("SELECT CWChecker FROM Gy_InOutMain WHERE InOutMainID = " + id).Rows[0][0] is DBNull);
+            Assert.True(Service.Sql("SELECT CWChecker FROM Gy_InOutMain WHERE InOutMainID = " + id).Rows[0][0] is DBNull);
             Service.Run("Kf_" + entity + "_AbandonCheck", KfBillTests.Key("InOutMainID", id));
             Service.Run("Kf_" + entity + "_Delete", KfBillTests.Key("InOutMainID", id));
         }
@@ -67,7 +67,7 @@ namespace VelveDex.Tests
         {
             decimal bank = RpBillTests.BankBalance("RPB1");
             int id = Post(entity, operationType, quantityColumn, "K1", KfBillTests.BillDate, reProfitColumn, 0.5m, "RPB1", 10);
-            DataRow need = KfBillTests.Sql("SELECT * FROM " + view + " WHERE InOutMainID = " + id).Rows[0];
+            DataRow need = Service.Sql("SELECT * FROM " + view + " WHERE InOutMainID = " + id).Rows[0];
             Assert.Equal(money - Math.Sign(money) * 5m, need["NeedMoney"]);
             Assert.Equal(Math.Sign(money) * 10m, need["CloseMoney"]);
             Assert.Equal("Admin", need["Checker"]);
@@ -150,7 +150,7 @@ namespace VelveDex.Tests
         {
             int sold = Post("SellOut", "103001", "OutQuantity", "RQW", "2026/5/15 0:00:00", "OutReProfitRate", 0.5m, "RQB", 10);
             int bought = Post("StockIn", "102001", "InQuantity", "RQW", "2026/5/16 0:00:00", null, 0);
-            KfBillTests.Sql("UPDATE Gy_InOutMain SET BaccCode = 'RQ1' WHERE InOutMainID IN (" + sold + "," + bought + ");"
+            Service.Sql("UPDATE Gy_InOutMain SET BaccCode = 'RQ1' WHERE InOutMainID IN (" + sold + "," + bought + ");"
                 + "UPDATE Rp_NeedBill SET BaccCode = 'RQ1' WHERE InOutMainID IN (" + sold + "," + bought + ");"
                 + "UPDATE Rp_CloseBill SET BaccCode = 'RQ1' WHERE InOutMainID = " + sold);
 

@@ -1,4 +1,6 @@
 using System.Data;
+using VelveDex.BR.Common;
+using VelveDex.DA;
 using VelveDex.Win.Common;
 using Xunit;
 
@@ -42,6 +44,19 @@ namespace VelveDex.Tests
             bool result = Call(operationCode, out outDataSet, tables);
             Assert.True(result, result ? "" : Message(outDataSet));
             return outDataSet;
+        }
+
+        /// <summary>
+        /// Runs plain SQL on the account set and gives back the rows of the last command
+        /// </summary>
+        public static DataTable Sql(params string[] commandTexts)
+        {
+            DataAccessParameter parameter = new DataAccessParameter(ConnectionString);
+            foreach (string commandText in commandTexts) parameter.Tables["DataAccessSub"].Rows.Add(commandText, null);
+            parameter.Tables["DataAccessSub"].Rows[commandTexts.Length - 1]["ReturnDataTableName"] = "ReturnTable";
+            DataSet outDataSet;
+            Assert.True(new AccessSqlCommand(parameter).Execute(out outDataSet), outDataSet.Tables.Contains("Exception") ? Message(outDataSet) : "");
+            return outDataSet.Tables["ReturnTable"];
         }
 
         public static string Message(DataSet outDataSet)

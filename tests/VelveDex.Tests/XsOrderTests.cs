@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using VelveDex.BR.Common;
-using VelveDex.DA;
 using Xunit;
 
 namespace VelveDex.Tests
@@ -19,7 +17,7 @@ namespace VelveDex.Tests
             if (baseData) return;
             baseData = true;
             // customers and material sorts have no business rule of their own
-            Sql("INSERT INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('xc1', '华东客户', 'C'), ('xc2', '华南客户', 'C')",
+            Service.Sql("INSERT INTO Gy_Bacc (BaccCode, BaccName, BaccType) VALUES ('xc1', '华东客户', 'C'), ('xc2', '华南客户', 'C')",
                 "INSERT INTO Gy_MaterialSort (MaterialSortCode, MaterialSortName) VALUES ('X9', '成品')");
             Service.Run("Gy_Person_Insert", Service.Row("BaseSetDataTable", "PersonCode", "XP1", "PersonName", "业务员",
                 "Birthday", "", "Sex", "", "Nation", "", "IDentityNo", "", "Marriage", "", "Headship", "", "Remark", "", "StopFlag", "0"));
@@ -80,7 +78,7 @@ namespace VelveDex.Tests
         public void CollectViewsAndGoodsPicker()
         {
             int id = Insert("xc1", "2026/12/15", Line("XM1.R", "10", "3", "2026/12/20"), Line("XM1.R", "5", "3", "2026/12/21"));
-            Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period) VALUES (-9, 'XC-9', '1030', '2026/12/16', 2026, 12)",
+            Service.Sql("INSERT INTO Gy_InOutMain (InOutMainID, InOutCode, BillCode, BillDate, KjYear, Period) VALUES (-9, 'XC-9', '1030', '2026/12/16', 2026, 12)",
                 "INSERT INTO Gy_InOutSub (InOutMainID, InOutSubID, MatInCode, OutQuantity, OutMoney, BoxQuantity, OrderMainID, OrderSubID) VALUES (-9, 1, 'XM1.R', 4, 16, 2, " + id + ", 1)",
                 "REPLACE INTO Kf_NowQuantity (WareHouseCode, MatInCode, NowQuantity) VALUES ('XW1', 'XM1.R', 100)");
 
@@ -94,7 +92,7 @@ namespace VelveDex.Tests
             DataTable goods = Service.Run("Xs_Order_QuoteQuery").Tables["ReturnTable"];
             DataRow red = goods.Select("MatInCode='XM1.R'").Single();
             Assert.Equal(new object[] { "红", true, 0.5m, 100m }, new[] { red["ColorName"], red["IsColor"], red["UnitWeight"], red["NowQuantity"] });
-            Sql("DELETE FROM Gy_InOutSub WHERE InOutMainID = -9", "DELETE FROM Gy_InOutMain WHERE InOutMainID = -9",
+            Service.Sql("DELETE FROM Gy_InOutSub WHERE InOutMainID = -9", "DELETE FROM Gy_InOutMain WHERE InOutMainID = -9",
                 "DELETE FROM Kf_NowQuantity WHERE WareHouseCode = 'XW1'", "DELETE FROM Xs_OrderSub WHERE OrderMainID = " + id,
                 "DELETE FROM Xs_OrderMain WHERE OrderMainID = " + id);
         }
@@ -107,7 +105,7 @@ namespace VelveDex.Tests
             Insert("xc2", "2026/11/04", Line("XM1.R", "50", "3", "2026/11/10"));
             foreach (int id in new[] { first, second })
                 Service.Run("Xs_Order_Check", Id(id, "Checker", "Admin", "CheckDate", "2026/11/05 9:00:00"));
-            Sql("REPLACE INTO Kf_NowQuantity (WareHouseCode, MatInCode, NowQuantity) VALUES ('XW1', 'XM1.R', 12), ('XW1', 'XM2', 10)");
+            Service.Sql("REPLACE INTO Kf_NowQuantity (WareHouseCode, MatInCode, NowQuantity) VALUES ('XW1', 'XM1.R', 12), ('XW1', 'XM2', 10)");
 
             DataTable condition = Service.NameValue("QueryCondition", "BaccCode", "xc2", "BeginBillDate", "2026/11/1", "EndBillDate", "2026/11/30");
             DataRow shortage = Service.Run("Xs_OrderAbsenceInfo_ConditionQuery", condition.Copy()).Tables["ReturnTable"].Rows.Cast<DataRow>().Single();
@@ -124,7 +122,7 @@ namespace VelveDex.Tests
             DataTable byMaterial = Service.Run("Xs_OrderArrangeInfo_ConditionQuery", Service.NameValue("QueryCondition",
                 "StartDate", "2026/11/1", "EndDate", "2026/11/30", "IsMaterial", "1", "BaccCode", "xc2", "IncludeNoCheckBill", "1")).Tables["ReturnTable"];
             Assert.Equal(new object[] { "XM1", 65m, "XM2", 4m }, byMaterial.Rows.Cast<DataRow>().SelectMany(r => new[] { r["MaterialCode"], r["Quantity"] }).ToArray());
-            Sql("DELETE FROM Kf_NowQuantity WHERE WareHouseCode = 'XW1'");
+            Service.Sql("DELETE FROM Kf_NowQuantity WHERE WareHouseCode = 'XW1'");
         }
 
         private static void Material(string code, string unitWeight, params string[] colors)
@@ -186,14 +184,6 @@ namespace VelveDex.Tests
             DataSet outDataSet;
             Assert.False(Service.Call(operationCode, out outDataSet, tables));
             return Service.Message(outDataSet);
-        }
-
-        private static void Sql(params string[] commands)
-        {
-            DataAccessParameter parameter = new DataAccessParameter(Service.ConnectionString);
-            foreach (string command in commands) parameter.Tables["DataAccessSub"].Rows.Add(command, null);
-            DataSet outDataSet;
-            Assert.True(new AccessSqlCommand(parameter).Execute(out outDataSet), outDataSet.Tables.Contains("Exception") ? Service.Message(outDataSet) : "");
         }
     }
 }
