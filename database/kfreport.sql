@@ -236,8 +236,9 @@ BEGIN
     SELECT D.BillWareHouseCode AS WareHouseCode, D.WareHouseName, D.BillDate, D.BillCode, D.BillName, D.InOutMainID,
            D.InOutSubID, D.InOutCode, D.OperationTypeName, D.BaccCode, B.BaccName, R.MaterialSortName, D.MaterialCode,
            D.MaterialName, D.Model, D.UnitName, D.ColorCode, D.ColorName,
-           D.EndQuantity - D.InQuantity + D.OutQuantity AS StartQuantity, D.EndMoney - D.InMoney + D.OutMoney AS StartMoney,
-           D.EndReProfit - D.InReProfit + D.OutReProfit AS StartReProfit,
+           D.EndQuantity - D.InQuantity + D.OutQuantity AS StartQuantity,
+           IFNULL((D.EndMoney - D.InMoney + D.OutMoney) / NULLIF(D.EndQuantity - D.InQuantity + D.OutQuantity, 0), 0) AS StartPrice,
+           D.EndMoney - D.InMoney + D.OutMoney AS StartMoney, D.EndReProfit - D.InReProfit + D.OutReProfit AS StartReProfit,
            D.InQuantity, D.InMoney / NULLIF(D.InQuantity, 0) AS InPrice, D.InMoney, D.InReProfit,
            D.OutQuantity, D.OutMoney / NULLIF(D.OutQuantity, 0) AS OutPrice, D.OutMoney, D.OutReProfit,
            D.EndQuantity, D.EndMoney / NULLIF(D.EndQuantity, 0) AS EndPrice, D.EndMoney, D.EndReProfit

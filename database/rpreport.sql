@@ -194,7 +194,7 @@ BEGIN
                 JOIN Gy_GPSortDetail D ON D.MaterialCode = G.MaterialCode WHERE S.InOutMainID = M.InOutMainID),
                IFNULL(M.AccountmanCode, M.PersonCode), IF(vNeedCode = '1340', T.Money, 0), IF(vNeedCode = '1341', T.Money, 0),
                M.InOutMainID, M.BillCode, M.Remark, pCWChecker, NOW(), pCWChecker, IFNULL(pCWCheckDate, NOW())
-        FROM Gy_InOutMain M JOIN (SELECT IFNULL(SUM(InMoney + OutMoney - InReProfit - OutReProfit), 0) AS Money
+        FROM Gy_InOutMain M JOIN (SELECT IFNULL(SUM(InMoney + OutMoney - IFNULL(InReProfit, 0) - IFNULL(OutReProfit, 0)), 0) AS Money
                                   FROM Gy_InOutSub WHERE InOutMainID = pInOutMainID) T
         WHERE M.InOutMainID = pInOutMainID;
         SELECT IFNULL(SUM(TradeMoney), 0) INTO vMoney FROM tmp_Rp_BankInfo;
@@ -206,9 +206,9 @@ BEGIN
                    GPSortCode, PersonCode, InOutMainID, NeedBillID, Remark, Maker, MakeDate
             FROM Rp_NeedBill WHERE NeedBillID = vNeedBillID;
             CALL Rp_Sp_CloseBillPost(vCloseBillID, vBillCode IN ('1021', '1030'));
-            UPDATE Rp_NeedBill SET CloseMoney = (SELECT CloseMoney FROM Rp_V_CloseBill WHERE CloseBillID = vCloseBillID),
-                   IsClose = CloseMoney = ARMoney + APMoney
+            UPDATE Rp_NeedBill SET CloseMoney = (SELECT CloseMoney FROM Rp_V_CloseBill WHERE CloseBillID = vCloseBillID)
             WHERE NeedBillID = vNeedBillID;
+            UPDATE Rp_NeedBill SET IsClose = CloseMoney = ARMoney + APMoney WHERE NeedBillID = vNeedBillID;
         END IF;
     ELSEIF pAction = 6 THEN
         IF EXISTS (SELECT 1 FROM Rp_NeedBill N WHERE N.InOutMainID = pInOutMainID AND N.BillCode IN ('1340', '1341')
@@ -320,8 +320,8 @@ BEGIN
            SUM(T.ChargeMoney) AS ChargeMoney, SUM(T.SellMoney - T.CostMoney - T.OutReProfit + T.InReProfit - T.ChargeMoney) AS ProfitMoney
     FROM (SELECT M.KjYear, M.Period, IF(M.BillCode IN ('1030', '1031'), S.OutMoney, 0) AS SellMoney,
                  IF(M.BillCode IN ('1030', '1031'), ROUND(S.OutQuantity * S.CostPrice, 4), 0) AS CostMoney,
-                 IF(M.BillCode IN ('1030', '1031'), S.OutReProfit, 0) AS OutReProfit,
-                 IF(M.BillCode IN ('1020', '1021'), S.InReProfit, 0) AS InReProfit, 0 AS ChargeMoney
+                 IF(M.BillCode IN ('1030', '1031'), IFNULL(S.OutReProfit, 0), 0) AS OutReProfit,
+                 IF(M.BillCode IN ('1020', '1021'), IFNULL(S.InReProfit, 0), 0) AS InReProfit, 0 AS ChargeMoney
           FROM Gy_InOutMain M JOIN Gy_InOutSub S ON S.InOutMainID = M.InOutMainID
           WHERE M.CWChecker IS NOT NULL AND M.BillCode IN ('1020', '1021', '1030', '1031')
           UNION ALL
@@ -350,8 +350,8 @@ BEGIN
 END //
 
 -- The reconciliation statement (对帐单) of one partner, behind its password (MDefineItem1): the lines of its posted
--- documents (InOutMainID/InOutSubID/IsLookOver for the look-over ticks), then its other bills, settlements and
--- write-offs, in date order; NeedMoney - ReProfit - CloseMoney - EraseMoney is what each row leaves owed
+-- documents (returns negative; InOutMainID/InOutSubID/IsLookOver for the look-over ticks), then its other bills,
+-- settlements and write-offs, in date order; NeedMoney - ReProfit - CloseMoney - EraseMoney is what each row leaves owed
 CREATE PROCEDURE Rp_Sp_DueToFromCheckInfoAction(pKjYearStart INT, pKjYearEnd INT, pPeriodStart INT, pPeriodEnd INT,
                                                 pBaccCode VARCHAR(30), pMDefineItem1 VARCHAR(100))
 BEGIN
@@ -364,8 +364,10 @@ BEGIN
     SELECT * FROM (
         SELECT M.BillCode, M.InOutMainID AS BillID, M.InOutCode AS BillNo, M.BillDate, M.KjYear, M.Period, S.InOutMainID,
                S.InOutSubID, S.IsLookOver, S.MaterialCode, S.MaterialName, S.ColorName, S.UnitName,
-               S.InQuantity + S.OutQuantity AS Quantity, S.FactPrice, S.InMoney + S.OutMoney AS NeedMoney,
-               S.InReProfit + S.OutReProfit AS ReProfit, 0 AS CloseMoney, 0 AS EraseMoney
+               S.InQuantity + S.OutQuantity AS Quantity, S.FactPrice,
+               IF(M.BillCode IN ('1021', '1031'), -1, 1) * (S.InMoney + S.OutMoney) AS NeedMoney,
+               IF(M.BillCode IN ('1021', '1031'), -1, 1) * (IFNULL(S.InReProfit, 0) + IFNULL(S.OutReProfit, 0)) AS ReProfit,
+               0 AS CloseMoney, 0 AS EraseMoney
         FROM Rp_V_InOutTransferMain M JOIN Rp_V_InOutTransferSub S ON S.InOutMainID = M.InOutMainID
         WHERE M.BaccCode = pBaccCode AND M.CWChecker IS NOT NULL AND M.BillCode IN ('1020', '1021', '1030', '1031')
           AND M.KjYear * 100 + M.Period BETWEEN vFrom AND vTo

@@ -157,7 +157,7 @@ namespace VelveDex.BusinessRules.Rp
 				}
 
 				sqlQuery = @"INSERT INTO Rp_CloseBill (CloseBillID,CloseBillCode,BillCode,BillDate,KjYear,Period,BaccCode,GPSortCode,PersonCode,Remark,InOutMainID, NeedBillID, Maker,MakeDate) " +
-							@" VALUES ({CloseBillID},{'CloseBillCode'},'1351',{'BillDate'},{KjYear},{Period},{'BaccCode'},{'GPSortCode'},{'PersonCode'},{'Remark'},{InOutMainID},{InOutMainID},{'Maker'},{'MakeDate'}) ";
+							@" VALUES ({CloseBillID},{'CloseBillCode'},'1351',{'BillDate'},{KjYear},{Period},{'BaccCode'},{'GPSortCode'},{'PersonCode'},{'Remark'},{InOutMainID},{NeedBillID},{'Maker'},{'MakeDate'}) ";
 				
 				string sBillDate = BillMainDataTable.Rows[0]["BillDate"].ToString();
 				if(!new GetBillIdCode().ServerExecute(InOperationTable,"1351",sBillDate,"",false,out sBillId,out sBillCode,out OutDataSet))

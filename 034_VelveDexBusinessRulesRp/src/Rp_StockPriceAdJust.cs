@@ -157,7 +157,7 @@ namespace VelveDex.BusinessRules.Rp
 					return false;
 				}
 				CommandText=CommandText.Replace("{AdjustMainID}",AdjustMainID);
-				CommandText=CommandText.Replace("{'InOutCode'}","'"+BillCode+"'");
+				CommandText=CommandText.Replace("{'AdjustCode'}","'"+BillCode+"'");
 				CommandText=ReplaceSqlCommandText.ColReplace(CommandText,InOperation,BillMainDataTable.Rows[0]);
 
 				DataRow DataRow=DASub.NewRow();

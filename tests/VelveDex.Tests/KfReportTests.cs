@@ -138,7 +138,7 @@ namespace VelveDex.Tests
                 DataTable detail = Query(report + "_ConditionQuery", condition);
                 Assert.Equal(expected, detail.Rows.Cast<DataRow>().Select(r => string.Join(" ", r["BillCode"], r["InOutMainID"], ((decimal)r["StartQuantity"]).ToString("0"),
                     ((decimal)r["InQuantity"] - (decimal)r["OutQuantity"]).ToString("0"), ((decimal)r["EndQuantity"]).ToString("0"), ((decimal)r["EndMoney"]).ToString("0"))));
-                Assert.Equal(0m, detail.Rows[0]["EndReProfit"]);
+                Assert.Equal(new object[] { 0m, 10m }, new[] { detail.Rows[0]["EndReProfit"], detail.Rows[0]["StartPrice"] });
             }
             Assert.Single(Query("Kf_InOutDetailInfo_ConditionQuery", condition.Concat(new[] { "IncludeNoCheckBill", "1" }).ToArray()).Rows.Cast<DataRow>(),
                           r => (decimal)r["InQuantity"] == 100);

@@ -106,7 +106,7 @@ namespace VelveDex.Tests
             string code = inserted.Tables["BillIdCode"].Rows[0]["BillCode"].ToString();
             DataTable query = Service.NameValue("QueryCondition", idName, id.ToString());
             DataTable one = Run(entity + "_QueryOne", query).Tables["BillMainDataTable"];
-            Assert.Equal(1, one.Rows.Count);
+            Assert.Equal(code, one.Rows[0][codeName]);
             Assert.Equal(before + moved, balance());
             if (posted != null) posted(query);
             DataTable list = Run(entity + "_ConditionQuery", Service.NameValue("QueryCondition")).Tables.Cast<DataTable>()
@@ -187,7 +187,7 @@ namespace VelveDex.Tests
             Lifecycle("Rp_StockReProfit", "ReProfitMainID", "ReProfitCode", Main("EffictDate", "2026/1/1 0:00:00"),
                 Sub(material.Concat(new[] { "ReProfitSubID", "1", "ReProfitRate", "0.3" }).ToArray()), null, () => 0, 0);
             Service.Sql("UPDATE Gy_Material SET CostPrice = 7 WHERE MatInCode = 'RPM1'");
-            Lifecycle("Rp_StockPriceAdJust", "AdjustMainID", "AdjustCode", Main("AdjustCode", "TJ-1", "CountermanCode", "RPP1"),
+            Lifecycle("Rp_StockPriceAdJust", "AdjustMainID", "AdjustCode", Main("CountermanCode", "RPP1"),
                 Sub("AdjustSubID", "1", "MatInCode", "RPM1", "AdjustPrice", "9", "CostPrice", "7", "RemarkSub", ""), null,
                 () => Value("SELECT CostPrice FROM Gy_Material WHERE MatInCode = 'RPM1'"), 2);
         }
@@ -244,6 +244,19 @@ namespace VelveDex.Tests
             Assert.Equal(owed, Owe("RPC1"));
             Assert.Equal("3", judge()["ResultType"].ToString());
             Refused("Rp_DueFrom_Due", "已关闭", due, Banks("RPB1", 1));
+        }
+
+        [Fact]
+        public void AGatheringSettlesTheReceivableItNames()
+        {
+            int id = (int) Run("Rp_DueFrom_Insert", Main("BaccCode", "RPC1", "GPSortCode", "RPG1", "PersonCode", "RPP1",
+                "APMoney", "500")).Tables["BillIdCode"].Rows[0]["BillId"];
+            Check("Rp_DueFrom", "NeedBillID", id);
+            DataTable gathering = Main("BaccCode", "RPC1", "GPSortCode", "RPG1", "PersonCode", "RPP1", "InOutMainID", "", "NeedBillID", id.ToString());
+            Run("Rp_Gathering_Insert", gathering, Banks("RPB1", 200));
+            DataRow need = Run("Rp_DueFrom_QueryOne", Service.NameValue("QueryCondition", "NeedBillID", id.ToString())).Tables["BillMainDataTable"].Rows[0];
+            Assert.Equal(new object[] { 200m, 300m }, new[] { need["CloseMoney"], need["NoCloseMoney"] });
+            Refused("Rp_Gathering_Insert", "结算金额不能大于未结算金额", gathering, Banks("RPB1", 600));
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace VelveDex.Tests
         /// A checked Kf document of 10 (money 20), then its financial check at price 3 (rebate rate given) with the bank split
         /// </summary>
         internal static int Post(string entity, string operationType, string quantityColumn, string wareHouse, string date, string reProfitColumn,
-                        decimal rate, params object[] banks)
+                        decimal? rate, params object[] banks)
         {
             KfBillTests.StockIn(wareHouse, 50);
             int id = KfBillTests.InOutBill(entity, wareHouse, operationType, quantityColumn, 10, date);
@@ -42,7 +42,7 @@ namespace VelveDex.Tests
             main.Rows[0]["CWChecker"] = "Admin";
             main.Rows[0]["CWCheckDate"] = CheckDate;
             sub.Rows[0]["FactPrice"] = 3;
-            if (reProfitColumn != null) sub.Rows[0][reProfitColumn] = rate;
+            if (reProfitColumn != null) sub.Rows[0][reProfitColumn] = (object) rate ?? DBNull.Value;
             Service.Run("Rp_" + entity + "Transfer_Check", main, sub, RpBillTests.Banks(banks));
             Assert.Equal("Admin", Service.Run("Rp_" + entity + "Transfer_DetailQueryOne", KfBillTests.Key("InOutMainID", id))
                 .Tables["BillMainDataTable"].Rows[0]["CWChecker"]);
@@ -83,6 +83,22 @@ namespace VelveDex.Tests
             Assert.Equal(0m, Value("SELECT COUNT(*) FROM Rp_V_CloseBill WHERE InOutMainID = " + id)
                 + Value("SELECT COUNT(*) FROM Rp_NeedBill WHERE InOutMainID = " + id));
             Assert.Equal(bank, RpBillTests.BankBalance("RPB1"));
+        }
+
+        [Fact]
+        public void ADocumentPaidInFullAtPostingIsClosed()
+        {
+            int id = Post("SellOut", "103001", "OutQuantity", "K1", KfBillTests.BillDate, "OutReProfitRate", 0.5m, "RPB1", 25);
+            Assert.Equal(1m, Value("SELECT IsClose FROM Rp_NeedBill WHERE InOutMainID = " + id));
+            Unpost("SellOut", id);
+        }
+
+        [Fact]
+        public void ALineWithNoRebateRateIsPostedInFull()
+        {
+            int id = Post("SellExit", "103101", "OutQuantity", "K1", KfBillTests.BillDate, "OutReProfitRate", null);
+            Assert.Equal(-30m, Value("SELECT NeedMoney FROM Rp_V_DueFrom WHERE InOutMainID = " + id));
+            Unpost("SellExit", id);
         }
 
         [Theory]
@@ -195,6 +211,22 @@ namespace VelveDex.Tests
                 .Tables["ReturnTable"].Rows[0]["MaterialCode"]);
             Assert.Equal(0m, Service.Run("Rp_SellReProfitQuery_ConditionQuery", Service.NameValue("QueryCondition", "MaterialCode", "KM1"))
                 .Tables["ReturnTable"].Rows[0]["ReProfitRate"]);
+        }
+
+        [Fact]
+        public void TheStatementCountsReturnsAgainstTheBalance()
+        {
+            Service.Sql("INSERT IGNORE INTO Gy_Bacc (BaccCode, BaccName, BaccType, MDefineItem1) VALUES ('RQ2', '对帐供应商', 'S', 'pw')");
+            string posted = Post("StockIn", "102001", "InQuantity", "RQW", "2026/6/15 0:00:00", null, 0, "RQB", 10) + ","
+                + Post("StockExit", "102101", "InQuantity", "RQW", "2026/6/16 0:00:00", null, 0);
+            foreach (string table in new[] { "Gy_InOutMain", "Rp_NeedBill", "Rp_CloseBill" })
+                Service.Sql("UPDATE " + table + " SET BaccCode = 'RQ2' WHERE InOutMainID IN (" + posted + ")");
+            DataTable period = Service.NameValue("QueryCondition", "KjYearStart", "2026", "PeriodStart", "6", "KjYearEnd", "2026", "PeriodEnd", "6",
+                "BaccCode", "RQ2", "MDefineItem1", "pw");
+            DataRow sum = Service.Run("Rp_GPSumInfo_ConditionQuery", period).Tables["ReturnTable"].Rows.Cast<DataRow>().Single();
+            Assert.Equal(-10m, (decimal) sum["EndMoney"] - (decimal) sum["StartMoney"]);
+            Assert.Equal(-10m, Service.Run("Rp_DueToFromCheckInfo_ConditionQuery", period.Copy()).Tables["ReturnTable"].Rows.Cast<DataRow>()
+                .Sum(r => (decimal) r["NeedMoney"] - (decimal) r["ReProfit"] - (decimal) r["CloseMoney"] - (decimal) r["EraseMoney"]));
         }
     }
 }
