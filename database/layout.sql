@@ -312,15 +312,17 @@ JOIN (SELECT 'SD' AS Kinds, 'InOutMainID' AS ColumnId, 0 AS ColumnOrder, '内码
       UNION ALL SELECT 'SD', 'FactPrice', 7, '单价', 1, 70, 0, 0, 1
       UNION ALL SELECT 'I', 'InMoney', 8, '金额', 1, 80, 0, 1, 1
       UNION ALL SELECT 'O', 'OutMoney', 8, '金额', 1, 80, 0, 1, 1
-      UNION ALL SELECT 'I', 'InReProfitRate', 9, '返利率', 1, 60, 0, 0, 1
+      UNION ALL SELECT 'I', 'InReProfitRate', 9, '返利率', 1, 70, 0, 0, 1
       UNION ALL SELECT 'I', 'InReProfit', 10, '返利', 1, 70, 0, 1, 1
-      UNION ALL SELECT 'O', 'OutReProfitRate', 9, '返利率', 1, 60, 0, 0, 1
+      UNION ALL SELECT 'O', 'OutReProfitRate', 9, '返利率', 1, 70, 0, 0, 1
       UNION ALL SELECT 'O', 'OutReProfit', 10, '返利', 1, 70, 0, 1, 1
       UNION ALL SELECT 'SD', 'UnitWeight', 11, '件重', 1, 50, 1, 0, 0
       UNION ALL SELECT 'SD', 'BoxQuantity', 12, '箱数', 1, 50, 1, 1, 0
       UNION ALL SELECT 'D', 'IsLookOver', 13, '复核', 3, 40, 0, 0, 0
       UNION ALL SELECT 'D', 'RemarkSub', 14, '备注', 0, 100, 0, 0, 1) G
   ON INSTR(G.Kinds, LEFT(C.Kind, 1)) > 0 OR G.Kinds = RIGHT(C.Kind, 1);
+-- 销售退货过帐: the line grid under the refund's bank amount control, which the form places at 292,190
+UPDATE System_InputList SET ControlTop = 218, ControlHeight = 70 WHERE InputCode = 'Rp_SellExitTransferBill' AND ControlId = 'BillGrid';
 
 -- Their collect views (Rp_OtherInTransferCollectBill, Rp_SellExitTransferCollectBill): by material, by stock item, money
 INSERT INTO System_InputList (InputCode, ControlId, ControlOrder, ControlType, Caption, IsReadOnly, ControlLeft, ControlTop, ControlWidth, ControlHeight, ItemSource)

@@ -104,8 +104,8 @@ SELECT * FROM Xs_V_Order WHERE IFNULL(Checker, '') <> '' AND ClosedownFlag = 0 A
 -- delivered, BoxQuantity2 still to deliver), amounts (FactPrice/FactMoney ordered, FactPrice1/FactMoney1 delivered)
 CREATE VIEW Xs_V_OrderCollect AS
 SELECT C.*, IFNULL(N.NowQuantity, 0) AS NowQuantity, GREATEST(C.NoOutQuantity - IFNULL(N.NowQuantity, 0), 0) AS PurQuantity,
-       C.BoxQuantity - C.BoxQuantity1 AS BoxQuantity2, IF(C.Quantity = 0, 0, C.FactMoney / C.Quantity) AS FactPrice,
-       IF(C.OutQuantity = 0, 0, C.FactMoney1 / C.OutQuantity) AS FactPrice1, C.FactMoney - C.FactMoney1 AS NoOutMoney
+       C.BoxQuantity - C.BoxQuantity1 AS BoxQuantity2, IF(C.Quantity = 0, 0, ROUND(C.FactMoney / C.Quantity, 6)) AS FactPrice,
+       IF(C.OutQuantity = 0, 0, ROUND(C.FactMoney1 / C.OutQuantity, 6)) AS FactPrice1, C.FactMoney - C.FactMoney1 AS NoOutMoney
 FROM (SELECT OrderMainID, MatInCode, MaterialCode, MaterialName, Model, UnitName, ColorCode, ColorName,
              SUM(Quantity) AS Quantity, SUM(OutQuantity) AS OutQuantity, SUM(NoOutQuantity) AS NoOutQuantity,
              SUM(FMoney) AS FactMoney, SUM(OutMoney) AS FactMoney1, SUM(BoxQuantity) AS BoxQuantity,

@@ -140,7 +140,7 @@ namespace VelveDex.Win.Frm
         {
             DataSet inDataSet = new AccessDataSet().CreatInDataSet(OperationCode);
             foreach (DataTable table in Tables)
-                if (table != null) inDataSet.Tables.Add(table.DataSet == null ? table : table.Copy());
+                if (table != null) inDataSet.Tables.Add(table.Copy());
             return inDataSet;
         }
 

@@ -12,7 +12,7 @@ namespace VelveDex.Win.Frm
 {
     /// <summary>
     /// 单据窗体: 表头控件与表体表格来自样式 (InputTextStylesCode), 加载时建立, 然后引发操作状态事件。
-    /// 查询、保存、删除、审核以 QueryCondition (Name/Value, 指向当前单据) 调用服务; 翻页走调用方列表的数据 (QueryData)
+    /// 查询、保存、删除、审核以 QueryCondition (Name/Value, 指向当前单据) 调用服务; 翻页走调用方列表的数据 (QueryData), 没有列表时走服务类的 ConditionQuery
     /// </summary>
     public class FrmBill : FrmBase
     {
@@ -129,7 +129,8 @@ namespace VelveDex.Win.Frm
         }
 
         /// <summary>
-        /// 保存用的数据: BillMainDataTable (表头一行, 会计期间按单据日期) 与 BillSubDataTable (表体有数据的行)
+        /// 保存用的数据: BillMainDataTable (表头一行, 会计期间按单据日期) 与 BillSubDataTable (表体有数据的行,
+        /// 各行带表头的单据内码 BillIDObjectCode: 修改时服务按行取它)
         /// </summary>
         public DataSet GetBillData
         {
@@ -138,12 +139,19 @@ namespace VelveDex.Win.Frm
                 string id, code;
                 if (FindControl("KjYear") != null) GetBillIdCode(BillIdNumberCode, DateText(), "", false, out id, out code, false);
                 DataSet data = new DataSet();
-                data.Tables.Add(GetInputData("BillMainDataTable"));
+                DataTable main = GetInputData("BillMainDataTable");
+                data.Tables.Add(main);
                 GridInput grid = BillGrid;
                 if (grid != null)
                 {
                     DataTable sub = grid.GridDataSource;
                     sub.TableName = "BillSubDataTable";
+                    if (!string.IsNullOrEmpty(BillIDObjectCode) && main.Columns.Contains(BillIDObjectCode))
+                    {
+                        if (!sub.Columns.Contains(BillIDObjectCode)) sub.Columns.Add(BillIDObjectCode);
+                        foreach (DataRow row in sub.Rows)
+                            if (row[BillIDObjectCode] == DBNull.Value) row[BillIDObjectCode] = main.Rows[0][BillIDObjectCode];
+                    }
                     data.Tables.Add(sub);
                 }
                 return data;
@@ -193,8 +201,8 @@ namespace VelveDex.Win.Frm
         {
             OutDataSet = null;
             if (QueryCondition == null) return false;
-            if (!StaticVariable.sVelveDexWebService.Execute(CreatInDataSet(OperationCode, Condition(QueryCondition)), out OutDataSet)) return false;
             List<string> keys = BillKeys();
+            if (!StaticVariable.sVelveDexWebService.Execute(CreatInDataSet(OperationCode, Condition(QueryCondition)), out OutDataSet)) return false;
             int index = keys.IndexOf(CurrentKey());
             if (QueryData != null && QueryData.Columns.Contains(QueryConditionObjectCode))
                 foreach (DataRow row in QueryData.Select(QueryConditionObjectCode + "='" + CurrentKey().Replace("'", "''") + "'")) QueryData.Rows.Remove(row);
@@ -258,16 +266,27 @@ namespace VelveDex.Win.Frm
             return true;
         }
 
-        // 翻页: 在列表数据的单据内码 (去重, 按列表顺序, 其后是本窗体新增的单据) 中移动当前条件; 首张、末张总是成功 (重读), 上张、下张到头时返回 false
+        // 翻页: 在列表数据的单据内码 (去重, 按列表顺序, 其后是本窗体新增的单据) 中移动当前条件; 首张、末张总是成功 (重读), 上张、下张到头时返回 false。
+        // 没有调用方列表时, 列表数据是服务类的 ConditionQuery 不带条件答复的单据 (其列表会发的查询)
         private List<string> BillKeys()
         {
             List<string> keys = new List<string>();
-            if (QueryData != null && QueryData.Columns.Contains(QueryConditionObjectCode))
-                foreach (DataRow row in QueryData.Rows)
+            DataTable data = QueryData ?? ServerBills();
+            if (data != null && data.Columns.Contains(QueryConditionObjectCode))
+                foreach (DataRow row in data.Rows)
                     if (row.RowState != DataRowState.Deleted) keys.Add(row[QueryConditionObjectCode].ToString().Trim());
             keys.AddRange(savedKeys);
             keys.RemoveAll(key => key == "");
             return keys.Distinct().ToList();
+        }
+
+        private DataTable ServerBills()
+        {
+            string code = ServerQueryOperationObjectCode ?? "";
+            DataSet result;
+            if (code.LastIndexOf('_') < 0 || !StaticVariable.sVelveDexWebService.Execute(
+                CreatInDataSet(code.Substring(0, code.LastIndexOf('_')) + "_ConditionQuery", new QueryParameter("QueryCondition")), out result)) return null;
+            return result.Tables.Cast<DataTable>().FirstOrDefault(t => t.Columns.Contains(QueryConditionObjectCode));
         }
 
         private string CurrentKey()

@@ -117,7 +117,7 @@ namespace VelveDex.Win.Frm
         }
 
         /// <summary>
-        /// 确认后以 ServerDelOperationObjectCode 删除当前行的记录
+        /// 确认后以 ServerDelOperationObjectCode 删除当前行的记录; 记录同时移出列表的数据 (QueryReturnTable), 表格与树随之重建
         /// </summary>
         public bool DeleteOperation()
         {
@@ -127,7 +127,15 @@ namespace VelveDex.Win.Frm
             UpdateBrowseRowQueryCondition();
             DataSet result;
             if (!Execute(CreatInDataSet(ServerDelOperationObjectCode, BrowseRowQueryCondition), out result)) return false;
-            gridQuery1.Rows.Remove(row);
+            string code = BrowseQueryConditionColmnsCode;
+            if (QueryReturnTable == null || BrowseRowQueryCondition.Rows.Count == 0 || !QueryReturnTable.Columns.Contains(code))
+            {
+                gridQuery1.Rows.Remove(row);
+                return true;
+            }
+            string value = BrowseRowQueryCondition.Rows[0]["Value"].ToString();
+            foreach (DataRow deleted in QueryReturnTable.Rows.Cast<DataRow>().Where(r => r[code].ToString() == value).ToList()) QueryReturnTable.Rows.Remove(deleted);
+            QueryDataChanged();
             return true;
         }
     }

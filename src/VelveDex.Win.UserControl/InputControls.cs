@@ -213,7 +213,7 @@ namespace VelveDex.Win.UserControl
         {
             Controls.Add(textBox);
             Size = new Size(120, 24);
-            textBox.Validated += delegate { TakeMoney(); };
+            textBox.TextChanged += delegate { TakeMoney(); };
         }
 
         private DataTable bankInfo;

@@ -117,6 +117,25 @@ namespace VelveDex.Tests
         }
 
         [Fact]
+        public void ADeletedCategoryLeavesTheListsDataAndTree()
+        {
+            Gy_SupSortTreeList list = Open<Gy_SupSortTreeList>("Gy0101");
+            Ui.Run(() => Ui.Click(list.toolBarBase, "AddButton"), Save("BaccSortCode", "81", "BaccSortName", "麻"), Message());
+            Ui.Run(() => Click(list, "BaccSortCode", "81", "DelButton"), Message(DialogResult.Yes));
+            Assert.Empty(list.QueryReturnTable.Select("BaccSortCode = '81'"));
+            Assert.Empty(list.treeView1.Nodes[0].Nodes.Find("81", true));
+        }
+
+        [Fact]
+        public void ARecordOpensAfterARefusedDelete()
+        {
+            Gy_OperationTypeTreeList list = Open<Gy_OperationTypeTreeList>("Gy0105");
+            Ui.Run(() => Click(list, "OperationTypeCode", "101001", "DelButton"), Message(DialogResult.Yes), Message());
+            Ui.Run(() => Click(list, "OperationTypeCode", "101001", "BrowseButton"),
+                f => { Assert.Equal("期初库存", ((FrmBase)f).FindControl("OperationTypeName").Text); f.Close(); });
+        }
+
+        [Fact]
         public void Customers()
         {
             Gy_CustomerList list = null;

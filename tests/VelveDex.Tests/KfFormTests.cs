@@ -27,7 +27,7 @@ namespace VelveDex.Tests
             VelveDex.Program.Start();
             StaticVariable.OperationUserCode = "Admin";
             Service.Sql("INSERT IGNORE INTO Gy_WareHouse (WareHouseCode, WareHouseName) VALUES ('F1','表一库'),('F2','表二库'),('F3','表三库'),"
-                          + "('F4','表四库'),('FB','表期初库'),('FS','表建账库'),('FC','表结账库'),('FR','表报表库')");
+                          + "('F4','表四库'),('FB','表期初库'),('FS','表建账库'),('FC','表结账库'),('FR','表报表库'),('FE','表修改库')");
             OtherIn = KfBillTests.InOutBill("OtherIn", "FR", "104002", "InQuantity", 10, "2026/2/3 0:00:00");
             Service.Run("Kf_OtherIn_Check", KfBillTests.Key("InOutMainID", OtherIn, true));
             Service.Run("Kf_SellOut_Check", KfBillTests.Key("InOutMainID", KfBillTests.InOutBill("SellOut", "FR", "103001", "OutQuantity", 4, "2026/2/5 0:00:00"), true));
@@ -200,6 +200,46 @@ namespace VelveDex.Tests
             Ui.Run(() => Ui.Click(bill.toolBarBase, "UpdateButton"), Ui.Message(messages));
             Assert.Equal(new[] { "当前单据已审核,不能修改！" }, messages);
             Assert.Equal(StaticVariable.OperationState.Browse, bill.OperationState);
+        }
+
+        /// <summary>
+        /// An opening bill of warehouse FE entered from the menu, a line of KM1 at price 2 per quantity, and saved
+        /// </summary>
+        Kf_BeginBill SavedOpeningBill(params string[] quantities)
+        {
+            Kf_BeginBill bill = Open<Kf_BeginBill>("Kf0101");
+            bill.FindControl("WareHouseCode").Text = "FE";
+            GridInput grid = Grid(bill, "BillGrid");
+            for (int row = grid.Rows.Fixed; row < grid.Rows.Fixed + quantities.Length; row++)
+            {
+                Ui.Type(grid, row, "MatInCode", "KM1");
+                Ui.Type(grid, row, "MaterialCode", "KM1");
+                Ui.Type(grid, row, "InQuantity", quantities[row - grid.Rows.Fixed]);
+                Ui.Type(grid, row, "FactPrice", "2");
+            }
+            Ui.Click(bill.toolBarBase, "SaveButton");
+            return bill;
+        }
+
+        [Fact]
+        public void AnOpeningBillWithTwoLinesIsChangedAndSavedAgain()
+        {
+            Kf_BeginBill bill = SavedOpeningBill("7", "7");
+            Ui.Click(bill.toolBarBase, "UpdateButton");
+            Ui.Type(Grid(bill, "BillGrid"), Grid(bill, "BillGrid").Rows.Fixed + 1, "InQuantity", "3");
+            Ui.Run(() => Ui.Click(bill.toolBarBase, "SaveButton"));
+            Assert.Equal(10m, Service.Sql("SELECT SUM(InQuantity) FROM Gy_InOutSub WHERE InOutMainID = " + bill.FindControl("InOutMainID").Text).Rows[0][0]);
+        }
+
+        [Fact]
+        public void AnOpeningBillOpenedFromTheMenuPagesToABillSavedInAnotherWindow()
+        {
+            string saved = SavedOpeningBill("5").FindControl("InOutCode").Text;
+            Kf_BeginBill bill = Open<Kf_BeginBill>("Kf0101");
+            Ui.Click(bill.toolBarBase, "QuitButton");
+            Ui.Click(bill.toolBarBase, "EndRowButton");
+            Assert.Equal(saved, bill.FindControl("InOutCode").Text);
+            Assert.Equal(5m, Number(Grid(bill, "BillGrid"), Grid(bill, "BillGrid").Rows.Fixed, "InQuantity"));
         }
 
         [Fact]

@@ -215,6 +215,27 @@ namespace VelveDex.Tests
         }
 
         [Fact]
+        public void ASellExitOpenedFromTheMenuIsPostedWithTheRefundTypedIn()
+        {
+            int id = KfBillTests.InOutBill("SellExit", "K1", "103101", "OutQuantity", 10);
+            Service.Run("Kf_SellExit_Check", KfBillTests.Key("InOutMainID", id, true));
+            Func<decimal> banked = () => (decimal)Service.Sql("SELECT SUM(MoneyBalance) FROM Gy_Bank").Rows[0][0];
+            decimal before = banked();
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                FrmBill bill = XsFormTests.Open<Rp_SellExitTransferBill>(main, "Rp0103");
+                Ui.Click(bill.toolBarBase, "EndRowButton");
+                Assert.Equal(id.ToString(), Text(bill, "InOutMainID"));
+                Control refund = bill.FindControl("APMoney");
+                Assert.Same(refund, bill.panelControl1.GetChildAtPoint(new System.Drawing.Point(refund.Left + refund.Width / 2, refund.Top + refund.Height / 2)));
+                refund.Controls[0].Text = "12";
+                Ui.Click(bill.toolBarBase, "CheckButton");
+            }
+            Assert.Equal(before - 12, banked());
+        }
+
+        [Fact]
         public void AReceivableIsCheckedHungSettledInPartAndClosedAndAPostedOneOpensItsDocument()
         {
             decimal b1 = RpBillTests.BankBalance("RPB1");

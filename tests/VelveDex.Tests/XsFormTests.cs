@@ -95,15 +95,7 @@ namespace VelveDex.Tests
                     Ui.Click(bill.toolBarBase, "DelButton");
                     Assert.Null(listed());
                     bill.Close();
-                }, dsc =>
-                {
-                    Xs_OrderDsc picker = (Xs_OrderDsc)dsc;
-                    picker.FindControl("MaterialCode").Text = "FM1";
-                    Ui.Click(picker.QueryButton);
-                    GridInput found = (GridInput)picker.FindControl(picker.GridName);
-                    found[1, "Select"] = true;
-                    Ui.Click(picker.OkButton);
-                }, collect => CollectTotal(collect, "Quantity", 4m), collect => CollectTotal(collect, "FactMoney", 10m), qc =>
+                }, Pick, collect => CollectTotal(collect, "Quantity", 4m), collect => CollectTotal(collect, "FactMoney", 10m), qc =>
                 {
                     ((InputCheckBox)((Xs_OrderAbsenceInfoQc)qc).FindControl("IncludeNoCheckBill")).Checked = true;
                     Ui.Click(((Xs_OrderAbsenceInfoQc)qc).OkButton);
@@ -112,12 +104,48 @@ namespace VelveDex.Tests
             }
         }
 
+        /// <summary>
+        /// Answers the order's goods picker: FM1 ticked
+        /// </summary>
+        static void Pick(Form dsc)
+        {
+            Xs_OrderDsc picker = (Xs_OrderDsc)dsc;
+            picker.FindControl("MaterialCode").Text = "FM1";
+            Ui.Click(picker.QueryButton);
+            GridInput found = (GridInput)picker.FindControl(picker.GridName);
+            found[1, "Select"] = true;
+            Ui.Click(picker.OkButton);
+        }
+
         static void CollectTotal(Form form, string column, decimal total)
         {
             GridInput grid = (GridInput)((Xs_OrderCollectBill)form).FindControl("CollectGrid");
             Assert.Equal("FM1", grid[1, "MaterialCode"]);
             Assert.Equal(total, grid.Sum_FlexGrid[0, column]);
             form.Close();
+        }
+
+        [Fact]
+        public void AnOrderWithTwoLinesIsChangedAndSavedAgain()
+        {
+            using (Xs_OrderBill bill = new Xs_OrderBill())
+            {
+                bill.OperationState = StaticVariable.OperationState.Add;
+                bill.Show();
+                bill.FindControl("BaccCode").Text = "fc2";
+                GridInput grid = (GridInput)bill.FindControl("BillGrid");
+                foreach (int row in new[] { 1, 2 })
+                {
+                    Ui.Run(() => Ui.Click(bill.FindControl("DscButton")), Pick);
+                    Ui.Type(grid, row, "Quantity", "4");
+                }
+                Ui.Click(bill.toolBarBase, "SaveButton");
+                Ui.Click(bill.toolBarBase, "UpdateButton");
+                Ui.Type(grid, 2, "Quantity", "6");
+                Ui.Run(() => Ui.Click(bill.toolBarBase, "SaveButton"));
+                Assert.Equal(10m, Service.Sql("SELECT SUM(Quantity) FROM Xs_OrderSub WHERE OrderMainID = " + bill.FindControl("OrderMainID").Text).Rows[0][0]);
+                Ui.Run(() => Ui.Click(bill.toolBarBase, "DelButton"), Ui.Message(new List<string>(), DialogResult.Yes));
+            }
         }
 
         [Fact]
