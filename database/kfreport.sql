@@ -237,11 +237,11 @@ BEGIN
            D.InOutSubID, D.InOutCode, D.OperationTypeName, D.BaccCode, B.BaccName, R.MaterialSortName, D.MaterialCode,
            D.MaterialName, D.Model, D.UnitName, D.ColorCode, D.ColorName,
            D.EndQuantity - D.InQuantity + D.OutQuantity AS StartQuantity,
-           IFNULL((D.EndMoney - D.InMoney + D.OutMoney) / NULLIF(D.EndQuantity - D.InQuantity + D.OutQuantity, 0), 0) AS StartPrice,
+           IFNULL(ROUND((D.EndMoney - D.InMoney + D.OutMoney) / NULLIF(D.EndQuantity - D.InQuantity + D.OutQuantity, 0), 6), 0) AS StartPrice,
            D.EndMoney - D.InMoney + D.OutMoney AS StartMoney, D.EndReProfit - D.InReProfit + D.OutReProfit AS StartReProfit,
-           D.InQuantity, D.InMoney / NULLIF(D.InQuantity, 0) AS InPrice, D.InMoney, D.InReProfit,
-           D.OutQuantity, D.OutMoney / NULLIF(D.OutQuantity, 0) AS OutPrice, D.OutMoney, D.OutReProfit,
-           D.EndQuantity, D.EndMoney / NULLIF(D.EndQuantity, 0) AS EndPrice, D.EndMoney, D.EndReProfit
+           D.InQuantity, ROUND(D.InMoney / NULLIF(D.InQuantity, 0), 6) AS InPrice, D.InMoney, D.InReProfit,
+           D.OutQuantity, ROUND(D.OutMoney / NULLIF(D.OutQuantity, 0), 6) AS OutPrice, D.OutMoney, D.OutReProfit,
+           D.EndQuantity, ROUND(D.EndMoney / NULLIF(D.EndQuantity, 0), 6) AS EndPrice, D.EndMoney, D.EndReProfit
     FROM tmp_ReportDetail D JOIN Kf_V_ReportMaterial R ON R.MatInCode = D.MatInCode
     LEFT JOIN Gy_Bacc B ON B.BaccCode = D.BaccCode
     ORDER BY D.MaterialCode, D.ColorCode, D.BillDate, D.InOutMainID, D.InOutSubID, D.InOutFlag;
