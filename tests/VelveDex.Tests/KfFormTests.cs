@@ -170,16 +170,8 @@ namespace VelveDex.Tests
         [Fact]
         public void OpeningStockEnteredSavedCheckedAndSummarisedAndThenNotChanged()
         {
-            Kf_BeginBill bill = Open<Kf_BeginBill>("Kf0101");
-            bill.FindControl("WareHouseCode").Text = "FB";
-            GridInput grid = Grid(bill, "BillGrid");
-            int row = grid.Rows.Fixed;
-            Ui.Type(grid, row, "MatInCode", "KM1");
-            Ui.Type(grid, row, "MaterialCode", "KM1");
-            Ui.Type(grid, row, "InQuantity", "7");
-            Ui.Type(grid, row, "FactPrice", "2");
-            Assert.Equal(14m, Number(grid, row, "InMoney"));
-            Ui.Click(bill.toolBarBase, "SaveButton");
+            Kf_BeginBill bill = SavedOpeningBill("FB", "7");
+            Assert.Equal(14m, Number(Grid(bill, "BillGrid"), Grid(bill, "BillGrid").Rows.Fixed, "InMoney"));
             Assert.StartsWith("QC", bill.FindControl("InOutCode").Text);
             Ui.Click(bill.toolBarBase, "CheckButton");
             Assert.Equal("Admin", bill.FindControl("Checker").Text);
@@ -203,12 +195,12 @@ namespace VelveDex.Tests
         }
 
         /// <summary>
-        /// An opening bill of warehouse FE entered from the menu, a line of KM1 at price 2 per quantity, and saved
+        /// An opening bill of the warehouse entered from the menu, a line of KM1 at price 2 per quantity, and saved
         /// </summary>
-        Kf_BeginBill SavedOpeningBill(params string[] quantities)
+        Kf_BeginBill SavedOpeningBill(string wareHouse, params string[] quantities)
         {
             Kf_BeginBill bill = Open<Kf_BeginBill>("Kf0101");
-            bill.FindControl("WareHouseCode").Text = "FE";
+            bill.FindControl("WareHouseCode").Text = wareHouse;
             GridInput grid = Grid(bill, "BillGrid");
             for (int row = grid.Rows.Fixed; row < grid.Rows.Fixed + quantities.Length; row++)
             {
@@ -224,7 +216,7 @@ namespace VelveDex.Tests
         [Fact]
         public void AnOpeningBillWithTwoLinesIsChangedAndSavedAgain()
         {
-            Kf_BeginBill bill = SavedOpeningBill("7", "7");
+            Kf_BeginBill bill = SavedOpeningBill("FE", "7", "7");
             Ui.Click(bill.toolBarBase, "UpdateButton");
             Ui.Type(Grid(bill, "BillGrid"), Grid(bill, "BillGrid").Rows.Fixed + 1, "InQuantity", "3");
             Ui.Run(() => Ui.Click(bill.toolBarBase, "SaveButton"));
@@ -234,7 +226,7 @@ namespace VelveDex.Tests
         [Fact]
         public void AnOpeningBillOpenedFromTheMenuPagesToABillSavedInAnotherWindow()
         {
-            string saved = SavedOpeningBill("5").FindControl("InOutCode").Text;
+            string saved = SavedOpeningBill("FE", "5").FindControl("InOutCode").Text;
             Kf_BeginBill bill = Open<Kf_BeginBill>("Kf0101");
             Ui.Click(bill.toolBarBase, "QuitButton");
             Ui.Click(bill.toolBarBase, "EndRowButton");
