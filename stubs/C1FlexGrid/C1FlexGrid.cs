@@ -286,6 +286,8 @@ namespace C1.Win.C1FlexGrid
 				sf.LineAlignment = StringAlignment.Center;
 				sf.Alignment = isFixed ? StringAlignment.Center : v is decimal || v is double || v is float || v is int || v is long || v is short ? StringAlignment.Far : StringAlignment.Near;
 				sf.Trimming = StringTrimming.EllipsisCharacter;
+				// A number wider than its cell keeps its start: only its end is cut
+				if (sf.Alignment == StringAlignment.Far && g.MeasureString(text, Font).Width > rc.Width - 4) sf.Alignment = StringAlignment.Near;
 				g.DrawString(text, Font, b, Rectangle.Inflate(rc, -2, 0), sf);
 			}
 		}
