@@ -219,7 +219,7 @@ namespace VelveDex.BusinessRules.Kf
 		}
 
 		//将 ('a','b') 形式的列表重新组成引号转义后的 IN 列表
-		private static string BuildQuotedInList(string vList)
+		internal static string BuildQuotedInList(string vList)
 		{
 			string s = (vList ?? "").Trim();
 			if (s.Length < 2 || s[0] != '(' || s[s.Length - 1] != ')')
@@ -874,12 +874,13 @@ namespace VelveDex.BusinessRules.Kf
 
 
 
-				string vSqlCmd="SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ({MatInCode})";
+				string vSqlCmd="SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ";
 
 
 				DataTable dt=InDataSet.Tables["InParameter"];   
 
-				vSqlCmd=ReplaceSqlCommandText.RowReplace(vSqlCmd,vInOperation,dt);   
+				string vMatList=ReplaceSqlCommandText.RowReplace("({MatInCode})",vInOperation,dt);
+				vSqlCmd=ReplaceSqlCommandText.RowReplace(vSqlCmd,vInOperation,dt)+BuildQuotedInList(vMatList);   
 
 				DataRow tDataRow;
 

@@ -621,9 +621,9 @@ namespace VelveDex.BusinessRules.Kf
                 DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
                 DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
 
-                string CommandText = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ({MatInCode})";
+                string CommandText = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ";
                 DataTable InParameterDataTable = InDataSet.Tables["InParameter"];
-                CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, InParameterDataTable);
+                CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, InParameterDataTable) + Kf_Move.BuildQuotedInList(ReplaceSqlCommandText.RowReplace("({MatInCode})", InOperationTable, InParameterDataTable));
 
                 DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
                 newDataAccessDAteSubRow["CommandText"] = CommandText;

@@ -586,9 +586,9 @@ namespace VelveDex.BusinessRules.Kf
 				DataTable tabDataAccessSub = objDataAccessParameter.Tables["DataAccessSub"];
 				
 				//本命令
-				string sSQL语句 = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ({MatInCode})";
+				string sSQL语句 = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ";
 				DataTable tabInParameter = InDataSet.Tables["InParameter"];
-				sSQL语句 = BR.Common.ReplaceSqlCommandText.RowReplace(sSQL语句,tabInOperation,tabInParameter);
+				sSQL语句 = BR.Common.ReplaceSqlCommandText.RowReplace(sSQL语句,tabInOperation,tabInParameter) + Kf_Move.BuildQuotedInList(BR.Common.ReplaceSqlCommandText.RowReplace("({MatInCode})",tabInOperation,tabInParameter));
 				DataRow objDataRow = tabDataAccessSub.NewRow();
 				objDataRow["CommandText"] = sSQL语句;
 				objDataRow["ReturnDataTableName"] = "ReturnTable";

@@ -827,10 +827,10 @@ namespace VelveDex.BusinessRules.Kf
 
 
 				//替换SQL语句,并获取BaseSetSQL语句		
-				string strSql = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ({MatInCode})";
+				string strSql = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ";
 				System.Data.DataTable dtInParameter;
 				dtInParameter = InDataSet.Tables["InParameter"];
-				strSql = ReplaceSqlCommandText.RowReplace(strSql,dtInOperation,dtInParameter);
+				strSql = ReplaceSqlCommandText.RowReplace(strSql,dtInOperation,dtInParameter) + Kf_Move.BuildQuotedInList(ReplaceSqlCommandText.RowReplace("({MatInCode})",dtInOperation,dtInParameter));
 
 				//将语句添加到SQL表中
 				System.Data.DataRow myDataRow;
