@@ -228,6 +228,7 @@ namespace  VelveDex.Client.Kf
                 // query builds the grid columns.
                 this.QueryOperation();
                 TransactGridColumns();
+                ParameterSetting();
             }
         }
 
