@@ -373,7 +373,7 @@ namespace VelveDex.BusinessRules.Kf
 
                 vSqlCmd = "Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
                 vSqlCmd = vSqlCmd.Replace("{'BillCode'}", "'" + 1080 + "'");
-                vSqlCmd = vSqlCmd.Replace("{'BillDate'}", "'" + vDate + "'");
+                vSqlCmd = vSqlCmd.Replace("{'BillDate'}", "'" + vDate.Replace("'", "''") + "'");
                 vSqlCmd = vSqlCmd.Replace("{'ItemCode'}", "''");
                 vSqlCmd = vSqlCmd.Replace("{Option}", "1");
                 vSqlCmd=ReplaceSqlCommandText.ColReplace(vSqlCmd,vInOperation,null);

@@ -195,7 +195,7 @@ namespace VelveDex.BusinessRules.Rp
 				//提交单据编号操作,将单据编号的SQL命令也加在最后
 				strCmdCommandText = "Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 				strCmdCommandText = strCmdCommandText.Replace("{'BillCode'}","'"+1321+"'");
-				strCmdCommandText = strCmdCommandText.Replace("{'BillDate'}","'"+dt+"'");
+				strCmdCommandText = strCmdCommandText.Replace("{'BillDate'}","'"+dt.Replace("'","''")+"'");
 				strCmdCommandText = strCmdCommandText.Replace("{'ItemCode'}","''");
 				strCmdCommandText = strCmdCommandText.Replace("{Option}","1");
 

@@ -201,7 +201,7 @@ namespace VelveDex.BusinessRules.Rp
 
 				//额外列值插入
 				strSql=strSql.Replace("{'NeedBillCode'}","'"+1340+"'");
-				strSql=strSql.Replace("{'BillDate'}","'"+DateTimeNow+"'");
+				strSql=strSql.Replace("{'BillDate'}","'"+DateTimeNow.Replace("'","''")+"'");
 				strSql=strSql.Replace("{'ItemCode'}","''");
 				strSql=strSql.Replace("{Option}","1");				
 				strSql=ReplaceSqlCommandText.ColReplace(strSql,dtInOperation,null);

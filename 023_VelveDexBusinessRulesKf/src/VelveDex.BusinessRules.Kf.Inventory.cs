@@ -356,7 +356,7 @@ namespace VelveDex.BusinessRules.Kf
 				string mainG1SpSql="Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 
 				mainG1SpSql=mainG1SpSql.Replace("{'BillCode'}", "'" + 1090 + "'");
-				mainG1SpSql=mainG1SpSql.Replace("{'BillDate'}", "'" + BillMainBillDate + "'");
+				mainG1SpSql=mainG1SpSql.Replace("{'BillDate'}", "'" + BillMainBillDate.Replace("'","''") + "'");
 				mainG1SpSql=mainG1SpSql.Replace("{'ItemCode'}", "''");
 				mainG1SpSql=mainG1SpSql.Replace("{Option}", "1");
 

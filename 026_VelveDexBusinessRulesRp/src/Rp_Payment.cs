@@ -200,7 +200,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 myBRSqlString = "Exec Gy_Sp_GetIdCode {'CloseBillCode'},{'BillDate'},{'ItemCode'},{Option}";
                 myBRSqlString = myBRSqlString.Replace("{'CloseBillCode'}","'" + "1350"+"'");
-                myBRSqlString = myBRSqlString.Replace("{'BillDate'}","'" + tmpBillDate+"'");
+                myBRSqlString = myBRSqlString.Replace("{'BillDate'}","'" + tmpBillDate.Replace("'","''")+"'");
                 myBRSqlString = myBRSqlString.Replace("{'ItemCode'}","''");
                 myBRSqlString = myBRSqlString.Replace("{Option}","1");
 

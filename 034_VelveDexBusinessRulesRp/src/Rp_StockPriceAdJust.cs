@@ -195,7 +195,7 @@ namespace VelveDex.BusinessRules.Rp
 				//自动获取编码
 				CommandText="Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 				CommandText=CommandText.Replace("{'BillCode'}","'"+"1370"+"'");
-				CommandText=CommandText.Replace("{'BillDate'}","'"+BillDateStr+"'");
+				CommandText=CommandText.Replace("{'BillDate'}","'"+BillDateStr.Replace("'","''")+"'");
 				CommandText=CommandText.Replace("{'ItemCode'}","''");
 				CommandText=CommandText.Replace("{Option}","1");
 				CommandText=ReplaceSqlCommandText.ColReplace(CommandText,InOperation,null);

@@ -281,7 +281,7 @@ namespace VelveDex.BusinessRules.Kf
                     
 				strSql = "Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 				strSql = strSql.Replace("{'BillCode'}","'" + 1021 + "'");
-				strSql = strSql.Replace("{'BillDate'}","'" + strBillDate + "'");
+				strSql = strSql.Replace("{'BillDate'}","'" + strBillDate.Replace("'","''") + "'");
 				strSql = strSql.Replace("{'ItemCode'}","''");
 				strSql = strSql.Replace("{Option}","1");
 				strSql = ReplaceSqlCommandText.ColReplace(strSql,dtInOperation,null);

@@ -159,7 +159,7 @@ namespace VelveDex.BusinessRules.Rp
                 //设置单据号
                 SqlText = "Exec Gy_Sp_GetIdCode {'NeedBillCode'},{'BillDate'},{'ItemCode'},{Option}";
                 SqlText = SqlText.Replace("{'NeedBillCode'}", "'" + 1341 + "'");
-                SqlText = SqlText.Replace("{'BillDate'}", "'" + BillDate + "'");
+                SqlText = SqlText.Replace("{'BillDate'}", "'" + BillDate.Replace("'", "''") + "'");
                 SqlText = SqlText.Replace("{'ItemCode'}", "''");
                 SqlText = SqlText.Replace("{Option}", "1");
                 SqlText = ReplaceSqlCommandText.ColReplace(SqlText, InOperationDataTable, null);

@@ -134,7 +134,7 @@ namespace VelveDex.BusinessRules.Rp
 	
 				CommandText="Exec Gy_Sp_GetIdCode {'NeedBillCode'},{'BillDate'},{'ItemCode'},{Option}";
 				CommandText=CommandText.Replace("{'NeedBillCode'}","'"+1345+"'");
-				CommandText=CommandText.Replace("{'BillDate'}","'"+BillDate+"'");
+				CommandText=CommandText.Replace("{'BillDate'}","'"+BillDate.Replace("'","''")+"'");
 				CommandText=CommandText.Replace("{'ItemCode'}","''");
 				CommandText=CommandText.Replace("{Option}","1");
 				CommandText=ReplaceSqlCommandText.ColReplace(CommandText,InOperation,null);
