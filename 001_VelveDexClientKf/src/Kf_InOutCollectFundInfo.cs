@@ -653,13 +653,13 @@ namespace VelveDex.Client.Kf
             int RowNumber = grid.Rows.Count;
             //固定行
             int RowFixed = grid.Rows.Fixed;
-            // Row indexes below Rows.Fixed are header rows and are skipped. The loop stops at the
-            // first row that disallows editing, so rows after it keep their tick.
+            // Row indexes below Rows.Fixed are header rows and are skipped. Rows that disallow
+            // editing are skipped too, and keep their tick.
             for (int i = RowFixed; i < RowNumber; i++)
             {
                 if (!grid.Rows[i].AllowEditing)
                 {
-                    return;
+                    continue;
                 }
     
                 grid[i, "Select"] = false;
@@ -678,13 +678,12 @@ namespace VelveDex.Client.Kf
             int RowNumber = grid.Rows.Count;
             //固定行
             int RowFixed = grid.Rows.Fixed;
-            // Same range as the clear loop. Rows after the first non-editable row are left
-            // unselected.
+            // Same range as the clear loop. Rows that disallow editing are left as they are.
             for (int i = RowFixed; i < RowNumber; i++)
             {
                 if (!grid.Rows[i].AllowEditing)
                 {
-                    return;
+                    continue;
                 }
                 grid[i, "Select"] = true;
             }

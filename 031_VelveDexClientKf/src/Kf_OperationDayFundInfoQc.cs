@@ -169,8 +169,8 @@ namespace VelveDex.Client.Kf
 			GridInput accessGrid = (GridInput)FindControl("Grid");
 			int intRowCount = accessGrid.Rows.Count;
 			int intFixed = accessGrid.Rows.Fixed;
-			// Starts after the fixed header rows and stops at the first non-editable row; rows
-			// below it keep their state.
+			// Starts after the fixed header rows and skips non-editable rows, which keep their
+			// state.
 			for(int i=intFixed; i<intRowCount; i++)
 			{
 				if (accessGrid.Rows[i].AllowEditing)
@@ -179,7 +179,7 @@ namespace VelveDex.Client.Kf
 				}
 				else
 				{
-					return;
+					continue;
 				}
 			}
 		}
@@ -189,7 +189,7 @@ namespace VelveDex.Client.Kf
 			GridInput accessGrid = (GridInput)FindControl("Grid");
 			int intRowCount = accessGrid.Rows.Count;
 			int intFixed = accessGrid.Rows.Fixed;
-			// Same bounds as clear-all: stops at the first non-editable row.
+			// Same bounds as clear-all: non-editable rows are skipped.
 			for(int i=intFixed; i<intRowCount; i++)
 			{
 				if (accessGrid.Rows[i].AllowEditing)
@@ -198,7 +198,7 @@ namespace VelveDex.Client.Kf
 				}
 				else
 				{
-					return;
+					continue;
 				}
 			}
 		}

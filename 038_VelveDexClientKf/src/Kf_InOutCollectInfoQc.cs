@@ -188,9 +188,9 @@ namespace VelveDex.Client.Kf
             int j = Gr.Rows.Fixed;
             for (int k = j; k < i; k++)//遍历所有行
             {
-                // Stops at the first row that is not editable, so rows after it keep their current
+                // Skips rows that are not editable, so only those keep their current
                 // tick.
-                if (!Gr.Rows[k].AllowEditing) return;
+                if (!Gr.Rows[k].AllowEditing) continue;
                 Gr[k, "Select"] = false;
             }
         }
@@ -205,9 +205,8 @@ namespace VelveDex.Client.Kf
             int j = Gr.Rows.Fixed;
             for (int k = j; k < i; k++)//遍历所有行
             {
-                // Same rule as the clear loop: ticking stops at the first row that is not
-                // editable.
-                if (!Gr.Rows[k].AllowEditing) return;
+                // Same rule as the clear loop: rows that are not editable are skipped.
+                if (!Gr.Rows[k].AllowEditing) continue;
                 Gr[k, "Select"] = true;
             }
 

@@ -191,13 +191,13 @@ namespace VelveDex.Client.Kf
             int iRowCount = GateControl.Rows.Count;
             int iFixedCount = GateControl.Rows.Fixed;
 
-            // Starts after the fixed header rows. The loop stops at the first row that is not
-            // editable, and rows after it stay untouched.
+            // Starts after the fixed header rows. Rows that are not editable are skipped and stay
+            // untouched.
             for (int iRow = iFixedCount; iRow < iRowCount; iRow++)
             {
                 if (!GateControl.Rows[iRow].AllowEditing)
                 {
-                    return;
+                    continue;
                 }
                 GateControl[iRow, "Select"] = false;
             }
@@ -218,13 +218,12 @@ namespace VelveDex.Client.Kf
             int iRowCount = GateControl.Rows.Count;
             int iFixedCount = GateControl.Rows.Fixed;
 
-            // Same bounds as clear-all: header rows are skipped, and the loop stops at the first
-            // non-editable row.
+            // Same bounds as clear-all: header rows and non-editable rows are skipped.
             for (int iRow = iFixedCount; iRow < iRowCount; iRow++)
             {
                 if (!GateControl.Rows[iRow].AllowEditing)
                 {
-                    return;
+                    continue;
                 }
 
                 GateControl[iRow, "Select"] = true;
