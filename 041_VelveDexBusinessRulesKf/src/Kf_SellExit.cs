@@ -232,7 +232,7 @@ namespace VelveDex.BusinessRules.Kf
 				//更新业务流水号
 				strSQLString = "Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 				strSQLString=strSQLString.Replace("{'BillCode'}","'" + strBillCode + "'");
-				strSQLString=strSQLString.Replace("{'BillDate'}","'" + BillDate + "'");
+				strSQLString=strSQLString.Replace("{'BillDate'}","'" + BillDate.Replace("'","''") + "'");
 				strSQLString=strSQLString.Replace("{'ItemCode'}","''");	//ItemCode必须设置空,自动增
 				strSQLString=strSQLString.Replace("{Option}","1");
 				//将列参数替换为数据
