@@ -348,7 +348,7 @@ namespace VelveDex.BusinessRules.Gy
                 else
                 {
                     PersistSQLDMO.LoginSecure = true;
-                    PersistSQLDMO.Connect(System.Net.Dns.GetHostName(), null, null);
+                    PersistSQLDMO.Connect(sServiceName, null, null);
                 }
 
                 qr = PersistSQLDMO.ExecuteWithResults("select spid  from master.dbo.sysprocesses   where db_name(dbid)='" + EscapeSqlText(sDataBasesName) + "'");
@@ -535,7 +535,7 @@ namespace VelveDex.BusinessRules.Gy
                 else
                 {
                     PersistSQLDMO.LoginSecure = true;
-                    PersistSQLDMO.Connect(System.Net.Dns.GetHostName(), null, null);
+                    PersistSQLDMO.Connect(sServiceName, null, null);
                 }
 
                 qr = PersistSQLDMO.ExecuteWithResults("select spid  from master.dbo.sysprocesses   where db_name(dbid)='" + EscapeSqlText(sDataBasesName) + "'");
@@ -588,7 +588,7 @@ namespace VelveDex.BusinessRules.Gy
                 else
                 {
                     PersistSQLDMO.LoginSecure = true;
-                    PersistSQLDMO.Connect(System.Net.Dns.GetHostName(), null, null);
+                    PersistSQLDMO.Connect(sServiceName, null, null);
                 }
 
                 runSql = string.Empty;
