@@ -51,6 +51,10 @@ namespace VelveDex.BusinessRules.Gy
 					foreach(string sDrive in AllDrives)
 					{
 						DirectoryInfo diDirInfo = new DirectoryInfo(sDrive);
+						if (!diDirInfo.Exists)
+						{
+							continue;
+						}
 						if (IsOnlyWriteAttributes)
 						{
 							if ((diDirInfo.Attributes & FileAttributes.Compressed) != FileAttributes.Compressed
