@@ -349,6 +349,7 @@ namespace VelveDex.BusinessRules.Gy
                 string Connection = dtInOperation.Rows[0]["ConnectionString"].ToString();
                 //读取默认记录集
                 DataAccessParameter da = new DataAccessParameter(Connection);
+                da.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
                 DataTable dtSub = da.Tables["DataAccessSub"];
                 DataRow drSub;
 
