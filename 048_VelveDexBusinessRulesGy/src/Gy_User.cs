@@ -344,6 +344,8 @@ namespace VelveDex.BusinessRules.Gy
 	 
 				DataTable dtInParameter = InDataSet.Tables["InParameter"];
 
+				objAP.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;//利用交易模式連線
+
 				//刪除UserRole
 				string sSQLCommandText = "DELETE FROM Gy_UserRole WHERE (UserCode = {'UserCode'} and UserCode <> 'Admin')";
 				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
