@@ -184,9 +184,9 @@ namespace VelveDex.BusinessRules.Kf
         {
             if (string.IsNullOrEmpty(value))
             {
-                // Empty input is returned as is, which leaves that argument position empty in the
-                // Exec text.
-                return value;
+                // Empty input is sent as SQL null, so the argument position in the Exec text
+                // is never left empty.
+                return "null";
             }
             decimal number;
             // Only an optional sign and a decimal point are accepted, read with the invariant
