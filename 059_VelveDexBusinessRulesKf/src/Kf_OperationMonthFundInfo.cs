@@ -245,14 +245,14 @@ namespace VelveDex.BusinessRules.Kf
         }
 
         /// <summary>
-        /// Returns the value as given when it is empty or a valid invariant decimal such as "2024"
-        /// or "-1.5", and otherwise returns null. An empty input gives an empty argument in the
+        /// Returns the value as given when it is a valid invariant decimal such as "2024"
+        /// or "-1.5", and otherwise returns null. An empty input also gives null in the
         /// EXEC text.
         /// </summary>
         private static string SqlNumber(string value)
         {
             decimal number;
-            if (value == null || value.Length == 0 || decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out number))
+            if (value != null && value.Length != 0 && decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out number))
             {
                 return value;
             }
