@@ -283,7 +283,7 @@ namespace VelveDex.BusinessRules.Xs
 				// 内容替换
 				SqlCommandText = "Exec Gy_Sp_GetIdCode {'OrderCode'},{'BillDate'},{'ItemCode'},{Option}"; 
 				SqlCommandText = SqlCommandText.Replace("{'OrderCode'}","'"+"1210"+"'");
-				SqlCommandText = SqlCommandText.Replace("{'BillDate'}","'"+BillDate+"'");
+				SqlCommandText = SqlCommandText.Replace("{'BillDate'}","'"+BillDate.Replace("'","''")+"'");
 				SqlCommandText = SqlCommandText.Replace("{'ItemCode'}","''");
 				SqlCommandText = SqlCommandText.Replace("{Option}","1"); 
 				SqlCommandText = ReplaceSqlCommandText.ColReplace(SqlCommandText,InOperation,null);
