@@ -1094,9 +1094,9 @@ namespace VelveDex.Client.Kf
 				for (int i=Grid.Rows.Fixed;i<tmpAvailabilityData;i++)
 				{
 					IsColor = false;
-					// When an IsColor column exists, every data row must hold a bool there,
-					// because unboxing null throws.
-					if (Grid.Cols.Contains("IsColor")) IsColor = (bool)Grid[i,"IsColor"];
+					// An empty IsColor cell counts as false. A non-null IsColor value must be a
+					// bool for this cast.
+					if (Grid.Cols.Contains("IsColor") && Grid[i,"IsColor"] != null) IsColor = (bool)Grid[i,"IsColor"];
 					strRow = "第(" +  Convert.ToString(i - Grid.Rows.Fixed + 1).Trim() + ")行";
 					if (IsColor && Grid.Cols.Contains("ColorCode") && (Grid[i,"ColorCode"] == null || Grid[i,"ColorCode"].ToString().Trim() == "") )
 					{

@@ -1112,8 +1112,8 @@ namespace VelveDex.Client.Kf
 				for(;intLoop < intEndRowNumber ;intLoop++)
 				{
 					bIsColor = false;
-					// The cast needs the IsColor cell to hold a bool whenever the column exists.
-					if(NowGridInput.Cols.Contains("IsColor")) bIsColor = (bool)NowGridInput[intLoop,"IsColor"];
+					// An empty IsColor cell counts as false; a filled one must hold a bool for the cast.
+					if(NowGridInput.Cols.Contains("IsColor") && NowGridInput[intLoop,"IsColor"] != null) bIsColor = (bool)NowGridInput[intLoop,"IsColor"];
 					// Row numbers in messages are 1-based data rows. For example, with one fixed
 					// row, grid row 1 shows as "第(1)行".
 					strTip = "第(" + Convert.ToString(intLoop-NowGridInput.Rows.Fixed+1).Trim() + ")行";
