@@ -805,7 +805,7 @@ namespace VelveDex.Client.Kf
                 for (int i = gridInput.Rows.Fixed; i < endRow; i++)
                 {
                     isColor = false;
-                    if (gridInput.Cols.Contains("IsColor"))
+                    if (gridInput.Cols.Contains("IsColor") && gridInput[i, "IsColor"] != null)
                         isColor = (bool)gridInput[i, "IsColor"];
 
                     // Row numbers in messages count from 1 and skip the fixed rows, e.g. grid row
