@@ -168,10 +168,9 @@ namespace VelveDex.Client.Kf
             int row = grid.Rows.Count;
             for (int s = grid.Rows.Fixed; s < row; s++)
             {
-                // Stops at the first row that cannot be edited, so that row and every row after it
-                // keep their current tick.
+                // Skips rows that cannot be edited, so those rows keep their current tick.
                 if (!(grid.Rows[s].AllowEditing))
-                    return;
+                    continue;
                 grid[s, "Select"] = false;
             }
         }
@@ -182,10 +181,9 @@ namespace VelveDex.Client.Kf
             int row = grid.Rows.Count;
             for (int s = grid.Rows.Fixed; s < row; s++)
             {
-                // Stops at the first row that cannot be edited, so that row and every row after it
-                // keep their current tick.
+                // Skips rows that cannot be edited, so those rows keep their current tick.
                 if (!(grid.Rows[s].AllowEditing))
-                    return;
+                    continue;
                 grid[s, "Select"] = true;
             }
         }
