@@ -339,7 +339,7 @@ namespace VelveDex.Client.Rp
 
                 case "1351":
                     qb.Rows.Add(new object[]{"CloseBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_GatheringBill","Rp_Gathering_QueryOne","CloseBillCode","1340",BillID);
+                    rftWork=new Rp_TempBill("Rp_GatheringBill","Rp_Gathering_QueryOne","CloseBillCode","1351",BillID);
                     rftWork.Copy=false;
                     rftWork.QueryCondition=qb.Copy();
                     qb.Dispose();
