@@ -1054,7 +1054,7 @@ namespace VelveDex.Client.Xs
                 {
                     isColor = false;
                     //判断货品是否为颜色管理
-                    if (((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols.Contains("IsColor")) isColor = (bool)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "IsColor"];
+                    if (((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols.Contains("IsColor") && ((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "IsColor"] != null) isColor = (bool)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "IsColor"];
                     // Row numbers shown to the user start at 1 after the fixed rows.
                     string DataAffiche = "第(" + Convert.ToString(j - ((RowColCollection)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Rows).Fixed + 1).Trim() + ")行";
                     //当货品为颜色管理时，判断色号不能为空
