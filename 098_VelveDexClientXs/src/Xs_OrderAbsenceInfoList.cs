@@ -315,12 +315,18 @@ namespace VelveDex.Client.Xs
                     this.QueryCondition = Xs_OrderAbsenceInfoQcDialog.QueryCondition;
                     CommonProcess CommonProcessClass = new CommonProcess();
                     CommonProcessClass.BrowseRowData(TitleBar, "QueryCondition", Xs_OrderAbsenceInfoQcDialog.TitleCondition);
+                    this.CurrentRowMatInCode = string.Empty;
+                    this.RefreshAbsenceInfo(0);
                     if (this.QueryCondition != null) this.QueryOperation();
                 }
             }
             else
                 if (this.QueryCondition != null)
+                {
+                    this.CurrentRowMatInCode = string.Empty;
+                    this.RefreshAbsenceInfo(0);
                     this.QueryOperation();
+                }
         }
         #endregion
 

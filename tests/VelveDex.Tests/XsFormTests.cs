@@ -104,6 +104,37 @@ namespace VelveDex.Tests
             }
         }
 
+        [Fact]
+        public void TheShortageAnalysisListsTheOrdersOfEachNewCondition()
+        {
+            // an unchecked order of FM1 for each of two customers, in a month of their own
+            XsOrderTests.Insert("fa1", "2025/6/2", XsOrderTests.Line("FM1", "3", "2", "2025/6/20"));
+            XsOrderTests.Insert("fa2", "2025/6/3", XsOrderTests.Line("FM1", "5", "2", "2025/6/20"));
+            Func<string, Action<Form>> customer = bacc => qc =>
+            {
+                Xs_OrderAbsenceInfoQc condition = (Xs_OrderAbsenceInfoQc)qc;
+                condition.FindControl("BeginBillDate").Text = "2025-06-01";
+                condition.FindControl("EndBillDate").Text = "2025-06-30";
+                condition.FindControl("BaccCode").Text = bacc;
+                ((InputCheckBox)condition.FindControl("IncludeNoCheckBill")).Checked = true;
+                Ui.Click(condition.OkButton);
+            };
+            using (FrmMain main = new FrmMain())
+            {
+                main.Show();
+                Xs_OrderAbsenceInfoList absence = null;
+                Ui.Run(() =>
+                {
+                    absence = Open<Xs_OrderAbsenceInfoList>(main, "Xs0102");
+                    for (DateTime end = DateTime.Now.AddSeconds(20); absence.QueryReturnTable == null && DateTime.Now < end; ) Application.DoEvents();
+                }, customer("fa1"));
+                GridQuery orders = absence.Controls.Find("gridQueryOrder", true).Cast<GridQuery>().Single();
+                Assert.Equal("fa1", orders[orders.Rows.Fixed, "BaccCode"]);
+                Ui.Run(() => Ui.Click(absence.toolBarBase, "QueryButton"), customer("fa2"));
+                Assert.Equal(new object[] { "FM1", "fa2" }, new[] { absence.QueryReturnTable.Rows[0]["MaterialCode"], orders[orders.Rows.Fixed, "BaccCode"] });
+            }
+        }
+
         /// <summary>
         /// Answers the order's goods picker: FM1 ticked
         /// </summary>

@@ -137,12 +137,12 @@ namespace VelveDex.Tests
             Service.Run("Gy_Material_Insert", material, colorTable);
         }
 
-        private static string[] Line(string matInCode, string quantity, string price, string conDate)
+        internal static string[] Line(string matInCode, string quantity, string price, string conDate)
         {
             return new[] { matInCode, quantity, price, (decimal.Parse(quantity) * decimal.Parse(price)).ToString(), conDate };
         }
 
-        private static int Insert(string baccCode, string billDate, params string[][] lines)
+        internal static int Insert(string baccCode, string billDate, params string[][] lines)
         {
             DataSet result = Service.Run("Xs_Order_Insert", MainTable(baccCode, billDate), SubTable(lines));
             return (int)result.Tables["BillIdCode"].Rows[0]["BillId"];
