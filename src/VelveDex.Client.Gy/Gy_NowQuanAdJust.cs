@@ -1,48 +1,133 @@
 using System;
+using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using VelveDex.Win.UserControl;
 using VelveDex.Win.Common;
+using VelveDex.Win.Frm;
 
 namespace VelveDex.Client.Gy
 {
     /// <summary>
-    /// 整理库存量窗体: 确定操作
+    /// 整理库存量窗体。
     /// </summary>
-    public partial class Gy_NowQuanAdJust
+    public partial class Gy_NowQuanAdJust : FrmBillDataSourceConsult
     {
-        #region 确定
         /// <summary>
-        /// 按选中的仓库逐个整理现存量 (服务每次只取一个仓库 WareHouseCode), DeleteFlag 为 1 时删除整理后为零的记录
+        /// 必需的设计器变量。
         /// </summary>
-        private new void OkButton_Click(object sender, System.EventArgs e)
+        private System.ComponentModel.Container components = null;
+
+        #region 构造函数
+        public Gy_NowQuanAdJust()
         {
-            DataTable WareHouse = ((GridInput)this.FindControl(this.GridName)).GridDataSource;
-            if (WareHouse.Rows.Count == 0)
-            {
-                MessageWindow.Show("请选择要整理的仓库！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return;
-            }
-            Cursor Current = Cursor.Current;
-            Cursor.Current = Cursors.WaitCursor;
-            bool Error = false;
-            foreach (DataRow _WareHouse in WareHouse.Rows)
-            {
-                QueryParameter Condition = new QueryParameter("QueryCondition");
-                Condition.Rows.Add("WareHouseCode", _WareHouse["WareHouseCode"].ToString().Trim());
-                Condition.Rows.Add("DeleteFlag", InputValue(this.FindControl("DeleteFlag")));
-                DataSet OutDataSet;
-                // 出错时停在该仓库, 之前的仓库已整理
-                if (!Execute(CreatInDataSet("Gy_NowQuanAdJust_NowQuanAdJust", Condition), out OutDataSet))
-                {
-                    Error = true;
-                    break;
-                }
-            }
-            Cursor.Current = Current;
-            if (!Error)
-                MessageWindow.Show("整理库存量完毕！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            //
+            // Windows 窗体设计器支持所必需的
+            //
+            InitializeComponent();
         }
-        #endregion 确定
+
+        #endregion 构造函数
+
+        ///<summary>
+        ///清理所有正在使用的资源。
+        ///</summary>
+
+        protected override void Dispose(bool disposing)
+        {
+
+            if (disposing)
+            {
+
+                if (components != null)
+                {
+
+                    components.Dispose();
+
+                }
+
+            }
+
+            base.Dispose(disposing);
+
+        }
+
+        #region 窗体初始化
+        private void InitializeComponent()
+        {
+            AllSelectButton.Location = new System.Drawing.Point(7, 290);
+            AllSelectButton.Name = "AllSelectButton";
+            AllSelectButton.Size = new System.Drawing.Size(64, 26);
+            AllClearButton.Location = new System.Drawing.Point(95, 290);
+            AllClearButton.Name = "AllClearButton";
+            AllClearButton.Size = new System.Drawing.Size(64, 26);
+            OkButton.Location = new System.Drawing.Point(383, 290);
+            OkButton.Name = "OkButton";
+            OkButton.Size = new System.Drawing.Size(80, 26);
+            OkButton.Click += new System.EventHandler(this.OkButton_Click);
+            CancelOperationButton.Location = new System.Drawing.Point(487, 290);
+            CancelOperationButton.Name = "CancelOperationButton";
+            CancelOperationButton.Size = new System.Drawing.Size(80, 26);
+            QueryButton.Name = "QueryButton";
+            this.Appearance.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(134)));
+            this.Appearance.Options.UseFont = true;
+            this.AutoScaleBaseSize = new System.Drawing.Size(6, 15);
+            this.ClientSize = new System.Drawing.Size(608, 325);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.InputTextStylesCode = "Gy_NowQuanAdJust";
+            this.LookAndFeel.SkinName = "DevExpress Style";
+            this.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Skin;
+            this.LookAndFeel.UseDefaultLookAndFeel = true;
+            this.LookAndFeel.UseWindowsXPTheme = false;
+            this.MaximizeBox = false;
+            this.Name = "Gy_NowQuanAdJust";
+            this.QueryReturnTableName = "ReturnTable";
+            this.ServerQueryOperationObjectCode = "Gy_NowQuanAdJust_WareHouse";
+            this.Load += new System.EventHandler(this.Gy_NowQuanAdJust_Load);
+        }
+        #endregion 窗体初始化
+
+        #region MyRegion 窗体载入
+        private void Gy_NowQuanAdJust_Load(object sender, System.EventArgs e)
+        {
+            this.FindControl("QueryConditionGroupBox").Text = "整理库存量参数";
+            this.IsSuperadditionDataReadOnly = true;//附加数据只读
+            this.IsSuperadditionData = false;//附加数据
+            AccessDataSet myDataSet = new AccessDataSet();
+            DataSet indataset = null;
+            // The request is built from ServerQueryOperationObjectCode, which InitializeComponent
+            // sets to "Gy_NowQuanAdJust_WareHouse", so it must run before this handler.
+            indataset = myDataSet.CreatInDataSet(this.ServerQueryOperationObjectCode);
+            DataSet outdataset = null;
+
+            if (StaticVariable.sVelveDexWebService.Execute(indataset, out outdataset))
+            {
+                GridInput aa = (GridInput)this.FindControl(this.GridName);
+                // The first grid column is hidden and a tick column is shown, so the user picks
+                // warehouses by the select column named by SelectColumnName.
+                aa.Cols[0].Visible = false;
+                aa.ShowSelectColumn = true;
+                aa.SelectColumnName = this.SelectColumnName;
+
+                aa.GridDataSource = outdataset.Tables["ReturnTable"];
+                aa.ExtendLastCol = true;
+                // The accounting year is read from the first cell of the first row of
+                // "ReturnTableKjYear"; an empty table throws here.
+                this.FindControl("KjYear").Text = outdataset.Tables["ReturnTableKjYear"].Rows[0][0].ToString();
+            }
+            else
+            {
+                // A failed call is expected to return an "Exception" table whose first row carries
+                // the message; if outdataset is left null or lacks that table, this line throws
+                // instead of showing the error.
+                MessageWindow.Show(outdataset.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),
+                    StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+        }
+        #endregion 窗体载入
+
+     
     }
 }
