@@ -223,7 +223,7 @@ namespace VelveDex.Client.Xs
             switch (this.OperationState)
             {
                 //增加状态
-                case 0:
+                case StaticVariable.OperationState.Add:
                     this.AddButton.Enabled = false;
                     this.UpdateButton.Enabled = false;
                     this.DelButton.Enabled = false;
@@ -239,7 +239,7 @@ namespace VelveDex.Client.Xs
                     this.OpenButton.Enabled = false;
                     break;
                 //修改状态
-                case 1:
+                case StaticVariable.OperationState.Updade:
                     this.AddButton.Enabled = false;
                     this.UpdateButton.Enabled = false;
                     this.DelButton.Enabled = false;
@@ -255,7 +255,7 @@ namespace VelveDex.Client.Xs
                     this.OpenButton.Enabled = false;
                     break;
                 //浏览状态
-                case 2:
+                case StaticVariable.OperationState.Browse:
                     this.AddButton.Enabled = true;
                     this.UpdateButton.Enabled = true;
                     this.DelButton.Enabled = true;
@@ -817,19 +817,19 @@ namespace VelveDex.Client.Xs
             GridInput Fg = (GridInput)sender;
             //单价、数量、金额、箱数只有在有货号的情况下才能录入
             if (Fg.Row <= 0 || Fg.Col <= 0) return;
-            string ColumnName = ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Col].Name.Trim();
+            string ColumnName = Fg.Cols[Fg.Col].Name.Trim();
             // Price, quantity, amount and boxes may only be typed once the row has a goods code;
             // editing is switched per column each time a cell is entered, so the flag reflects the
             // current row only.
             if (ColumnName == "Price" || ColumnName == "Quantity" || ColumnName == "FMoney" || ColumnName == "BoxQuantity")
             {
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols.Contains("MaterialCode") && ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "MaterialCode"] != null && ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "MaterialCode"].ToString().Trim() != "")
+                if (Fg.Cols.Contains("MaterialCode") && Fg[Fg.Row, "MaterialCode"] != null && Fg[Fg.Row, "MaterialCode"].ToString().Trim() != "")
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = true;
+                    Fg.Cols[ColumnName].AllowEditing = true;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = false;
+                    Fg.Cols[ColumnName].AllowEditing = false;
                 }  
             }
             else
@@ -839,13 +839,13 @@ namespace VelveDex.Client.Xs
                 {
                     // The IsColor cell is cast straight to bool, so it must hold a boolean value
                     // whenever it is non-null.
-                    if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols.Contains("IsColor") && ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "IsColor"] != null && (bool)((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "IsColor"])
+                    if (Fg.Cols.Contains("IsColor") && Fg[Fg.Row, "IsColor"] != null && (bool)Fg[Fg.Row, "IsColor"])
                     {
-                        ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = true;
+                        Fg.Cols[ColumnName].AllowEditing = true;
                     }
                     else
                     {
-                        ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = false;
+                        Fg.Cols[ColumnName].AllowEditing = false;
                     }
                 }
 
@@ -854,13 +854,13 @@ namespace VelveDex.Client.Xs
                 {
                     // Boxes are editable only when the row has a non-zero unit weight, since boxes
                     // and quantity are converted through it.
-                    if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols.Contains("UnitWeight") && ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "UnitWeight"] != null && decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[Fg.Row, "UnitWeight"].ToString()) != 0)
+                    if (Fg.Cols.Contains("UnitWeight") && Fg[Fg.Row, "UnitWeight"] != null && decimal.Parse(Fg[Fg.Row, "UnitWeight"].ToString()) != 0)
                     {
-                        ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = true;
+                        Fg.Cols[ColumnName].AllowEditing = true;
                     }
                     else
                     {
-                        ((C1.Win.C1FlexGrid.C1FlexGrid)Fg).Cols[ColumnName].AllowEditing = false;
+                        Fg.Cols[ColumnName].AllowEditing = false;
                     }
                 }
             }
@@ -883,25 +883,25 @@ namespace VelveDex.Client.Xs
                 // Rounds quantity and price before multiplying, so amount is built from the
                 // displayed precision; e.g. quantity 12.5 × price 3.2 gives amount 40 after money
                 // rounding. A zero product clears the amount cell rather than storing 0.
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"].ToString()));
+                if (Fg[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "Quantity"].ToString()));
+                if (Fg[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(Fg[e.Row, "Price"].ToString()));
                 SumFMoney = CommonFunction.MoneyDeci(Price * SumQuantity);
                 if (SumFMoney != 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = SumFMoney;
+                    Fg[e.Row, "FMoney"] = SumFMoney;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = null;
+                    Fg[e.Row, "FMoney"] = null;
                 }
                 //单价为零时，单价显示为空
-                if (Price == 0) ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] = null;
+                if (Price == 0) Fg[e.Row, "Price"] = null;
             }
             //2、修改金额，单价相应改变
             if (e.ColumnName == "FMoney")
             {
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] != null) SumFMoney = CommonFunction.MoneyDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"].ToString()));
+                if (Fg[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "Quantity"].ToString()));
+                if (Fg[e.Row, "FMoney"] != null) SumFMoney = CommonFunction.MoneyDeci(decimal.Parse(Fg[e.Row, "FMoney"].ToString()));
                 if (SumQuantity != 0)
                 {
                     // Price is derived only when quantity is non-zero, so a zero quantity leaves
@@ -911,20 +911,20 @@ namespace VelveDex.Client.Xs
                 }
                 if (SumFMoney != 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = SumFMoney;
+                    Fg[e.Row, "FMoney"] = SumFMoney;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = null;
+                    Fg[e.Row, "FMoney"] = null;
                 }
                 //单价为零时，单价显示为空
                 if (Price == 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] = null;
+                    Fg[e.Row, "Price"] = null;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] = Price;
+                    Fg[e.Row, "Price"] = Price;
                 }
             
             }
@@ -932,8 +932,8 @@ namespace VelveDex.Client.Xs
             //3、修改数量(或件重)，箱数相应改变
             if (e.ColumnName == "Quantity" || e.ColumnName == "UnitWeight")
             {
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"].ToString())); 
+                if (Fg[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "Quantity"].ToString()));
+                if (Fg[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "UnitWeight"].ToString())); 
                 if (UnitWeight != 0)
                 {
                     // Box count rounds up so a partial box still counts as one; e.g. quantity 25
@@ -947,21 +947,21 @@ namespace VelveDex.Client.Xs
                 }
                 if (BoxQuantity == 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"] = null;
+                    Fg[e.Row, "BoxQuantity"] = null;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"] = BoxQuantity;
+                    Fg[e.Row, "BoxQuantity"] = BoxQuantity;
                 }
             }
 
             //4、修改箱数时，数量相应改变
             if (e.ColumnName == "BoxQuantity")
             {
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"] != null) BoxQuantity = int.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"].ToString());
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"].ToString()));
+                if (Fg[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "UnitWeight"].ToString()));
+                if (Fg[e.Row, "BoxQuantity"] != null) BoxQuantity = int.Parse(Fg[e.Row, "BoxQuantity"].ToString());
+                if (Fg[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(Fg[e.Row, "Price"].ToString()));
+                if (Fg[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "Quantity"].ToString()));
                 // Quantity is filled from boxes only when the row has a unit weight and no
                 // quantity yet; an existing quantity is never overwritten, and the handler returns
                 // without touching amount.
@@ -978,19 +978,19 @@ namespace VelveDex.Client.Xs
                 SumFMoney = CommonFunction.MoneyDeci(Price * SumQuantity);
                 if (SumFMoney != 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = SumFMoney;
+                    Fg[e.Row, "FMoney"] = SumFMoney;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = null;
+                    Fg[e.Row, "FMoney"] = null;
                 }
                 if (SumQuantity == 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] = null;
+                    Fg[e.Row, "Quantity"] = null;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] = SumQuantity;
+                    Fg[e.Row, "Quantity"] = SumQuantity;
                 }
             
             }
@@ -1002,9 +1002,9 @@ namespace VelveDex.Client.Xs
                 // Changing the goods or colour recomputes both amount and box count from the
                 // values already on the row, since the new goods may bring a different unit
                 // weight.
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Quantity"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"].ToString()));
-                if (((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "UnitWeight"].ToString()));
+                if (Fg[e.Row, "Quantity"] != null) SumQuantity = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "Quantity"].ToString()));
+                if (Fg[e.Row, "Price"] != null) Price = CommonFunction.UnitPriceDeci(decimal.Parse(Fg[e.Row, "Price"].ToString()));
+                if (Fg[e.Row, "UnitWeight"] != null) UnitWeight = CommonFunction.NumberDeci(decimal.Parse(Fg[e.Row, "UnitWeight"].ToString()));
                 if (UnitWeight != 0)
                 {
                     BoxQuantity = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(SumQuantity / UnitWeight)));//向上取整
@@ -1017,21 +1017,21 @@ namespace VelveDex.Client.Xs
                 SumFMoney = CommonFunction.MoneyDeci(Price * SumQuantity);
                 if (SumFMoney != 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = SumFMoney;
+                    Fg[e.Row, "FMoney"] = SumFMoney;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "FMoney"] = null;
+                    Fg[e.Row, "FMoney"] = null;
                 }
-                if (Price == 0) ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "Price"] = null;
+                if (Price == 0) Fg[e.Row, "Price"] = null;
 
                 if (BoxQuantity == 0)
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"] = null;
+                    Fg[e.Row, "BoxQuantity"] = null;
                 }
                 else
                 {
-                    ((C1.Win.C1FlexGrid.C1FlexGrid)Fg)[e.Row, "BoxQuantity"] = BoxQuantity;
+                    Fg[e.Row, "BoxQuantity"] = BoxQuantity;
                 }
             }
 
@@ -1048,23 +1048,23 @@ namespace VelveDex.Client.Xs
                 bool isColor = false;
                 // The last data row is the count of filled rows offset by the fixed header rows;
                 // e.g. 5 filled rows under 1 fixed row gives rows 1 to 5.
-                int DataRowEnd = FlexGrid.AvailabilityDataRows + ((RowColCollection)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Rows).Fixed;
-                int j = ((RowColCollection)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Rows).Fixed;
+                int DataRowEnd = FlexGrid.AvailabilityDataRows + FlexGrid.Rows.Fixed;
+                int j = FlexGrid.Rows.Fixed;
                 for (; j < DataRowEnd; j++)
                 {
                     isColor = false;
                     //判断货品是否为颜色管理
-                    if (((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols.Contains("IsColor") && ((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "IsColor"] != null) isColor = (bool)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "IsColor"];
+                    if (FlexGrid.Cols.Contains("IsColor") && FlexGrid[j, "IsColor"] != null) isColor = (bool)FlexGrid[j, "IsColor"];
                     // Row numbers shown to the user start at 1 after the fixed rows.
-                    string DataAffiche = "第(" + Convert.ToString(j - ((RowColCollection)((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Rows).Fixed + 1).Trim() + ")行";
+                    string DataAffiche = "第(" + Convert.ToString(j - FlexGrid.Rows.Fixed + 1).Trim() + ")行";
                     //当货品为颜色管理时，判断色号不能为空
-                    if (isColor && ((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols.Contains("ColorCode") && (((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "ColorCode"] == null || ((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid)[j, "ColorCode"].ToString().Trim() == ""))
+                    if (isColor && FlexGrid.Cols.Contains("ColorCode") && (FlexGrid[j, "ColorCode"] == null || FlexGrid[j, "ColorCode"].ToString().Trim() == ""))
                     {
                         MessageWindow.Show(DataAffiche + "\"色号\"不能为空！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         FlexGrid.Focus();
                         // Focus lands on the colour name column, and the space sent next puts that
                         // cell into editing so the user can type at once.
-                        if (((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols.Contains("ColorName")) FlexGrid.Select(j, ((C1.Win.C1FlexGrid.C1FlexGrid)FlexGrid).Cols["ColorName"].Index);
+                        if (FlexGrid.Cols.Contains("ColorName")) FlexGrid.Select(j, FlexGrid.Cols["ColorName"].Index);
                         SendKeys.Send(" ");
                         return false;
                     }
@@ -1295,7 +1295,7 @@ namespace VelveDex.Client.Xs
             GridInput flexGrid = (GridInput)sender;
             if (flexGrid == null) return;
             //最后一行编辑状态时，不作处理
-            if (((RowCollection)flexGrid.Rows).Count > flexGrid.Row + 1 && flexGrid.Row > 0)
+            if (flexGrid.Rows.Count > flexGrid.Row + 1 && flexGrid.Row > 0)
             {
                 MyInputText txtConDate = this.FindControl("BillDate") as MyInputText;
                 if (txtConDate == null) return;
@@ -1309,29 +1309,29 @@ namespace VelveDex.Client.Xs
                             || flexGrid.Row == 1))
                     {
                         if (flexGrid.Row <= 0 || flexGrid.Col <= 0) return;
-                        string ColumnName = ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid).Cols[((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid).Col].Name.Trim();
+                        string ColumnName = flexGrid.Cols[flexGrid.Col].Name.Trim();
                         if (ColumnName == "ConDate")
                         {
                             //当前为空时，显示上一行的值
-                            if (((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "ConDate"] == null || ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "ConDate"].ToString().Trim() == "")
+                            if (flexGrid[flexGrid.Row, "ConDate"] == null || flexGrid[flexGrid.Row, "ConDate"].ToString().Trim() == "")
                             {
                                 // A blank ship date copies the row above; only when that is also
                                 // blank, or there is no row above, is it set to the bill date plus
                                 // 3 days, and only for rows with a goods code and a valid bill
                                 // date.
-                                if (flexGrid.Row - 1 >= ((RowColCollection)flexGrid.Rows).Fixed)
+                                if (flexGrid.Row - 1 >= flexGrid.Rows.Fixed)
                                 {
-                                    if (((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row - 1, "ConDate"] != null && ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row - 1, "ConDate"].ToString().Trim() != "")
+                                    if (flexGrid[flexGrid.Row - 1, "ConDate"] != null && flexGrid[flexGrid.Row - 1, "ConDate"].ToString().Trim() != "")
                                     {
-                                        ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "ConDate"] = ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row - 1, "ConDate"];
+                                        flexGrid[flexGrid.Row, "ConDate"] = flexGrid[flexGrid.Row - 1, "ConDate"];
                                     }
                                     else
                                     {
                                         if (txtConDate.ValidityValue == string.Empty && txtConDate.Text.Trim() != ""
-                                            && ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "MaterialCode"] != null
-                                            && ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "MaterialCode"].ToString().Trim() != "")
+                                            && flexGrid[flexGrid.Row, "MaterialCode"] != null
+                                            && flexGrid[flexGrid.Row, "MaterialCode"].ToString().Trim() != "")
                                         {
-                                            ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "ConDate"] = DateTime.Parse(txtConDate.Text.Trim()).AddDays(3);
+                                            flexGrid[flexGrid.Row, "ConDate"] = DateTime.Parse(txtConDate.Text.Trim()).AddDays(3);
                                         }
                                     }
                                 }
@@ -1339,10 +1339,10 @@ namespace VelveDex.Client.Xs
                                 {
                                     if (txtConDate.ValidityValue == string.Empty && txtConDate.Text.Trim() != ""
 
-                                        && ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "MaterialCode"] != null
-                                            && ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "MaterialCode"].ToString().Trim() != "")
+                                        && flexGrid[flexGrid.Row, "MaterialCode"] != null
+                                            && flexGrid[flexGrid.Row, "MaterialCode"].ToString().Trim() != "")
                                     {
-                                        ((C1.Win.C1FlexGrid.C1FlexGrid)flexGrid)[flexGrid.Row, "ConDate"] = DateTime.Parse(txtConDate.Text.Trim()).AddDays(3);
+                                        flexGrid[flexGrid.Row, "ConDate"] = DateTime.Parse(txtConDate.Text.Trim()).AddDays(3);
                                     }                                    
                                 }
                             }
