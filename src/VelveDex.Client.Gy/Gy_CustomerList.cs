@@ -253,7 +253,7 @@ namespace VelveDex.Client.Gy
 			rowEdit.QueryData = this.QueryReturnTable;
 			// OperationState follows the callers: 0 is new or copy, 1 is edit and 2 is browse
 			// only.
-			rowEdit.OperationState = 0;	
+			rowEdit.OperationState = StaticVariable.OnAddOperation;	
 			rowEdit.ShowDialog();
 		}
 		//浏览表格特定行资料过程
@@ -337,7 +337,7 @@ namespace VelveDex.Client.Gy
 
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{			  
-			this.BrowseRowOperation(2,false);
+			this.BrowseRowOperation(StaticVariable.OnBrowseOperation,false);
 		}
 
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -348,16 +348,16 @@ namespace VelveDex.Client.Gy
 			switch (e.Button.Tag.ToString())
 			{
 				case "CopyButton":
-					this.BrowseRowOperation(0,true);
+					this.BrowseRowOperation(StaticVariable.OnAddOperation,true);
 					break;
 				case "AddButton":											
 					this.AddRowOperation();
 					break;
 				case "UpdateButton":											
-					this.BrowseRowOperation(1,false);
+					this.BrowseRowOperation(StaticVariable.OnUpdateOperation,false);
 					break;
 				case "BrowseButton":											
-					this.BrowseRowOperation(2,false);
+					this.BrowseRowOperation(StaticVariable.OnBrowseOperation,false);
 					break;
 				case "DelButton":											
 					this.DeleteButtonOperation();
@@ -396,7 +396,7 @@ namespace VelveDex.Client.Gy
 					if(UpdateButton.Enabled)
 					{
 						if(this.SecurityOperation(sender,this.UpdateButton.Tag.ToString())== false) return;
-						this.BrowseRowOperation(1,false);
+						this.BrowseRowOperation(StaticVariable.OnUpdateOperation,false);
 					}
 					break;
 				case Keys.C:
@@ -406,7 +406,7 @@ namespace VelveDex.Client.Gy
 						if(CopyButton.Enabled)
 						{
 							if(this.SecurityOperation(sender,this.CopyButton.Tag.ToString())== false) return;
-							this.BrowseRowOperation(0,true);
+							this.BrowseRowOperation(StaticVariable.OnAddOperation,true);
 						}
 					}
 					break;

@@ -95,13 +95,13 @@ namespace VelveDex.Client.Gy
 			
 			// Only add (0) and update (1) build a request; in browse state (2) the save button is
 			// disabled.
-			if(OperationState==0)
+			if(OperationState==StaticVariable.OnAddOperation)
 			{
 				InDataSet=new AccessDataSet().CreatInDataSet(ServerInsertOperationObjectCode);//组织执行对象
 
 				base.CommonlyInputGetData(InDataSet);//获取当前一览控件输入数据		
 			}
-			if(OperationState==1)
+			if(OperationState==StaticVariable.OnUpdateOperation)
 			{
 				InDataSet=new AccessDataSet().CreatInDataSet(ServerUpdateOperationObjectCode);//组织执行对象
 
@@ -194,7 +194,7 @@ namespace VelveDex.Client.Gy
 		private void Gy_GPSortEdit_Load(object sender, System.EventArgs e)
 		{
 			// Copy also loads the source record, even though its state is add.
-			if(OperationState==1||OperationState==2||Copy)
+			if(OperationState==StaticVariable.OnUpdateOperation||OperationState==StaticVariable.OnBrowseOperation||Copy)
 			{
 				if(!BrowseOperation())//浏览
 				{
@@ -209,9 +209,9 @@ namespace VelveDex.Client.Gy
 			if(SaveOperation())
 			{
 				// After an add the form stays open for the next entry; after an update it closes.
-				if(OperationState==0)//增加
+				if(OperationState==StaticVariable.OnAddOperation)//增加
 				{
-					OperationState=0;
+					OperationState=StaticVariable.OnAddOperation;
 				}
 				else
 				{
@@ -227,7 +227,7 @@ namespace VelveDex.Client.Gy
 
 		private void Gy_GPSortEdit_OperationStateChange(object sender, System.EventArgs e)
 		{
-			if(OperationState==2)SaveButton.Enabled=false;
+			if(OperationState==StaticVariable.OnBrowseOperation)SaveButton.Enabled=false;
 		}
 /// <summary>
 /// 参考工时算法物料

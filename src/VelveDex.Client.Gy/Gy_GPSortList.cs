@@ -192,7 +192,7 @@ namespace VelveDex.Client.Gy
 		{
 			Gy_GPSortEdit frmGy_GPSortEdit=new Gy_GPSortEdit();
 			frmGy_GPSortEdit.QueryData=QueryReturnTable;
-			frmGy_GPSortEdit.OperationState=0;//新增状态
+			frmGy_GPSortEdit.OperationState=StaticVariable.OnAddOperation;//新增状态
 			frmGy_GPSortEdit.ShowDialog();
 		}
 		
@@ -238,7 +238,7 @@ namespace VelveDex.Client.Gy
 
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{
-			BrowseRowOperation(2,false);//浏览
+			BrowseRowOperation(StaticVariable.OnBrowseOperation,false);//浏览
 		}
 
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -252,7 +252,7 @@ namespace VelveDex.Client.Gy
 			{
 					//复制
 				case "CopyButton":
-					BrowseRowOperation(0,true);//行浏览操作,
+					BrowseRowOperation(StaticVariable.OnAddOperation,true);//行浏览操作,
 					break;
 					//增加						
 				case "AddButton":
@@ -260,11 +260,11 @@ namespace VelveDex.Client.Gy
 					break;
 					//修改
 				case "UpdateButton":
-					BrowseRowOperation(1,false);//行浏览操作
+					BrowseRowOperation(StaticVariable.OnUpdateOperation,false);//行浏览操作
 					break;
 					//浏览
 				case "BrowseButton":
-					BrowseRowOperation(2,false);//行浏览操作
+					BrowseRowOperation(StaticVariable.OnBrowseOperation,false);//行浏览操作
 					break;
 					//删除
 				case "DelButton":
@@ -306,7 +306,7 @@ namespace VelveDex.Client.Gy
 					{
 						if(!SecurityOperation(sender,UpdateButton.Tag.ToString()))return;
 
-						BrowseRowOperation(1,false);//行浏览操作
+						BrowseRowOperation(StaticVariable.OnUpdateOperation,false);//行浏览操作
 					}
 					break;
 					//复制
@@ -318,7 +318,7 @@ namespace VelveDex.Client.Gy
 						{
 							if(!SecurityOperation(sender,CopyButton.Tag.ToString()))return;
 
-							BrowseRowOperation(0,true);//行浏览操作
+							BrowseRowOperation(StaticVariable.OnAddOperation,true);//行浏览操作
 						}
 					}
 					break;

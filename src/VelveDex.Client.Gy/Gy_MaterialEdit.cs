@@ -102,12 +102,12 @@ namespace VelveDex.Client.Gy
 			DataSet InDataSet = null;
 			DataSet OutDataSet;
 			// Only states 0 and 1 build a request. State 2 disables Save.
-			if(this.OperationState == 0)
+			if(this.OperationState == VelveDex.Win.Common.StaticVariable.OnAddOperation)
 			{
 				InDataSet = new VelveDex.Win.Common.AccessDataSet().CreatInDataSet(this.ServerInsertOperationObjectCode);
 				CommonlyInputGetData(InDataSet);
 			}
-			if(this.OperationState == 1)
+			if(this.OperationState == VelveDex.Win.Common.StaticVariable.OnUpdateOperation)
 			{
 				InDataSet = new VelveDex.Win.Common.AccessDataSet().CreatInDataSet(this.ServerUpdateOperationObjectCode);
 				CommonlyInputGetData(InDataSet);
@@ -183,7 +183,7 @@ namespace VelveDex.Client.Gy
 		private void Gy_MaterialEdit_Load(object sender, System.EventArgs e)
 		{
 			//窗口激活时数据处理
-			if(this.OperationState == 1 ||  this.OperationState == 2 || this.Copy == true)
+			if(this.OperationState == VelveDex.Win.Common.StaticVariable.OnUpdateOperation ||  this.OperationState == VelveDex.Win.Common.StaticVariable.OnBrowseOperation || this.Copy == true)
 			{
 				if(BrowseOperation() == false)
 				{
@@ -199,9 +199,9 @@ namespace VelveDex.Client.Gy
 			{
 				// After a new record is saved the form stays open in add state, so another record
 				// can be entered. Edits close the form.
-				if(this.OperationState  == 0)
+				if(this.OperationState  == VelveDex.Win.Common.StaticVariable.OnAddOperation)
 				{
-					this.OperationState = 0;
+					this.OperationState = VelveDex.Win.Common.StaticVariable.OnAddOperation;
 				}
 				else
 				{
@@ -219,7 +219,7 @@ namespace VelveDex.Client.Gy
 		private void Gy_MaterialEdit_OperationStateChange(object sender, System.EventArgs e)
 		{
 			// Browse mode cannot save.
-			if(this.OperationState  == 2) SaveButton.Enabled = false;
+			if(this.OperationState  == VelveDex.Win.Common.StaticVariable.OnBrowseOperation) SaveButton.Enabled = false;
 		}
 
 		private void Gy_MaterialEdit_ButtonClick(object sender, System.EventArgs e)
@@ -231,7 +231,7 @@ namespace VelveDex.Client.Gy
 				if( ClickButton.Name == "AddColorButton" )
 				{
 					Gy_BaseDataEdit AddFrm = new Gy_BaseDataEdit("Gy_ColorEdit","Gy_Color_Insert");
-					AddFrm.OperationState = 0;
+					AddFrm.OperationState = VelveDex.Win.Common.StaticVariable.OnAddOperation;
 					AddFrm.ShowDialog();
 				}
 			}

@@ -223,7 +223,7 @@ namespace VelveDex.Client.Gy
             // Gives the form the list's result table so a newly saved record can be written back
             // into it.
             AddFrm.QueryData = QueryReturnTable;
-            AddFrm.OperationState = 0;
+            AddFrm.OperationState = VelveDex.Win.Common.StaticVariable.OnAddOperation;
             AddFrm.ShowDialog();
 
         }
@@ -317,7 +317,7 @@ namespace VelveDex.Client.Gy
         private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
         {
             //单击表格调用浏览表格
-            BrowseRowOperation(2,false);
+            BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnBrowseOperation,false);
         }
         
         //TOOLBAR相关方法------------------------------------------------------
@@ -330,16 +330,16 @@ namespace VelveDex.Client.Gy
             switch(e.Button.Tag.ToString())
             {
                 case "CopyButton":  //复制
-                    BrowseRowOperation(0,true);
+                    BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnAddOperation,true);
                     break;
                 case "AddButton":   //新增
                     AddRowOperation();
                     break;
                 case "UpdateButton":    //修改
-                    BrowseRowOperation(1,false);
+                    BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnUpdateOperation,false);
                     break;
                 case "BrowseButton":    //浏览
-                    BrowseRowOperation(2,false);
+                    BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnBrowseOperation,false);
                     break;
                 case "DelButton":   //删除
                     DeleteButtonOperation();
@@ -378,7 +378,7 @@ namespace VelveDex.Client.Gy
                     if (UpdateButton.Enabled == true)
                     {
                         if (this.SecurityOperation(sender, UpdateButton.Tag.ToString()) == false) return;
-                        BrowseRowOperation(1, false);
+                        BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnUpdateOperation, false);
                     }
                     break;
                 case Keys.C:  //复制	Ctrl+C
@@ -388,7 +388,7 @@ namespace VelveDex.Client.Gy
                         if (CopyButton.Enabled == true)
                         {
                             if (this.SecurityOperation(sender, CopyButton.Tag.ToString()) == false) return;
-                            BrowseRowOperation(0, true);
+                            BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OnAddOperation, true);
                         }
                     }
                     break;

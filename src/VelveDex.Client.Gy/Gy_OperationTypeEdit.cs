@@ -92,12 +92,12 @@ namespace VelveDex.Client.Gy
             System.Data.DataSet DsExecute=null;
             // Only states 0 (insert) and 1 (update) build a request. Saving is disabled in state 2
             // by the state change handler.
-            if (OperationState==0)
+            if (OperationState==StaticVariable.OnAddOperation)
             {
                 DsExecute=new AccessDataSet().CreatInDataSet(this.ServerInsertOperationObjectCode);
                 CommonlyInputGetData(DsExecute);
             }
-            if (OperationState==1)
+            if (OperationState==StaticVariable.OnUpdateOperation)
             {
                 DsExecute=new AccessDataSet().CreatInDataSet(this.ServerUpdateOperationObjectCode);
                 CommonlyInputGetData(DsExecute);
@@ -107,7 +107,7 @@ namespace VelveDex.Client.Gy
             // shown to the user.
             if(StaticVariable.sVelveDexWebService.Execute(DsExecute,out DsReturn))
             {
-                if (OperationState==0)
+                if (OperationState==StaticVariable.OnAddOperation)
                 {
                     // After an insert, the new record is fetched by key and merged into the list's
                     // table so the list shows it.
@@ -181,7 +181,7 @@ namespace VelveDex.Client.Gy
         private void Gy_OperationTypeEdit_Load(object sender, System.EventArgs e)
         {
             //普通输入界面载入事件处理	
-            if(OperationState==1 ||OperationState==2  || Copy)
+            if(OperationState==StaticVariable.OnUpdateOperation ||OperationState==StaticVariable.OnBrowseOperation  || Copy)
             {
                 // The record must be loaded before edit, view or copy. If loading fails,
                 // IsAllowOperation blocks the form.
@@ -194,7 +194,7 @@ namespace VelveDex.Client.Gy
             #region Gy_OperationTypeEdit_Gy_OperationTypeEdit_Load 新增代码
             //带出代码和名称
           
-            if (OperationState == 0 && !Copy)
+            if (OperationState == StaticVariable.OnAddOperation && !Copy)
             {
                 ((MyInputText)FindControl("BillCode")).TextBoxText = myBillCode;
                 ((MyInputText)FindControl("BillName")).TextBoxText = myBillName;
@@ -209,9 +209,9 @@ namespace VelveDex.Client.Gy
             {
                 // After an insert the form stays open for the next entry, with the document type
                 // prefilled again. Updates close the form after saving.
-                if (OperationState == 0)
+                if (OperationState == StaticVariable.OnAddOperation)
                 {
-                    OperationState = 0;
+                    OperationState = StaticVariable.OnAddOperation;
                     ((MyInputText)FindControl("BillCode")).TextBoxText = myBillCode;
                     ((MyInputText)FindControl("BillName")).TextBoxText = myBillName;
                     }
@@ -229,7 +229,7 @@ namespace VelveDex.Client.Gy
         private void Gy_OperationTypeEdit_OperationStateChange(object sender, System.EventArgs e)
         {
             //OperationState状态改变处理
-            if (OperationState == 2)
+            if (OperationState == StaticVariable.OnBrowseOperation)
                 this.SaveButton.Enabled = false;
         }
         #endregion

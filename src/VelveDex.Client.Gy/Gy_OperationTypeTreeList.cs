@@ -236,7 +236,7 @@ namespace VelveDex.Client.Gy
             frmNew.QueryData = this.QueryReturnTable;
             // State 0 means insert. The edit form's Load then prefills the document type code and
             // name from the two fields below.
-            frmNew.OperationState = 0;
+            frmNew.OperationState = StaticVariable.OnAddOperation;
             frmNew.myBillCode = myBillCode.ToString();
             frmNew.myBillName = myBillName.ToString();
             #endregion
@@ -297,7 +297,7 @@ namespace VelveDex.Client.Gy
         //双击事件处理
         private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
         {
-            BrowseRowOperation(2,false);
+            BrowseRowOperation(StaticVariable.OnBrowseOperation,false);
         }
 
         //工具按钮事件处理
@@ -314,7 +314,7 @@ namespace VelveDex.Client.Gy
                 case "CopyButton":
                     {
                         // State 0 with Copy set: open a copy of the current record for insertion.
-                        BrowseRowOperation(0, true);
+                        BrowseRowOperation(StaticVariable.OnAddOperation, true);
                         break;
                     }
                 case "AddButton":
@@ -325,12 +325,12 @@ namespace VelveDex.Client.Gy
                 case "UpdateButton":
                     {
                         // State 1 opens the current record for update. State 2 opens it read-only.
-                        BrowseRowOperation(1, false);
+                        BrowseRowOperation(StaticVariable.OnUpdateOperation, false);
                         break;
                     }
                 case "BrowseButton":
                     {
-                        BrowseRowOperation(2, false);
+                        BrowseRowOperation(StaticVariable.OnBrowseOperation, false);
                         break;
                     }
                 case "DelButton":
@@ -381,7 +381,7 @@ namespace VelveDex.Client.Gy
                         {
                             if (!SecurityOperation(sender, this.UpdateButton.Tag.ToString())) 
                                 return;                           
-                            BrowseRowOperation(1,false);
+                            BrowseRowOperation(StaticVariable.OnUpdateOperation,false);
                         }
                         break;
                     }
@@ -394,7 +394,7 @@ namespace VelveDex.Client.Gy
                             {
                                 if (!SecurityOperation(sender, this.CopyButton.Tag.ToString())) 
                                     return;                            
-                                BrowseRowOperation(0,true);
+                                BrowseRowOperation(StaticVariable.OnAddOperation,true);
                             }
                         }
                         break;

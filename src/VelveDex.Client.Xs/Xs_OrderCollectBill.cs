@@ -109,7 +109,7 @@ namespace VelveDex.Client.Xs
 			DataSet returnSet;
 			if(!QueryOperation(ServerQueryOperationObjectCode,out returnSet))
 			{
-				if (OperationState==2)
+				if (OperationState==StaticVariable.OperationState.Browse)
 				{
 					this.BillInputControlResume();
 				}
@@ -145,7 +145,7 @@ namespace VelveDex.Client.Xs
 		{
 			// Data is loaded only when browsing or copying. Copy is cleared afterwards, so it
 			// applies to this first load only.
-			if(this.OperationState==2 || this.Copy==true)
+			if(this.OperationState==StaticVariable.OperationState.Browse || this.Copy==true)
 			{
 				this.BrowseOperation();
 				this.Copy=false;

@@ -182,7 +182,7 @@ namespace VelveDex.Client.Xs
 			Xs_OrderBill Dlg= new Xs_OrderBill();			
 			Dlg.QueryCondition=BrowseRowQueryCondition;			
 			Dlg.QueryData=QueryReturnTable;
-			Dlg.OperationState=0;
+			Dlg.OperationState=StaticVariable.OnAddOperation;
 			Dlg.ShowDialog();			
 		}
 
@@ -250,7 +250,7 @@ namespace VelveDex.Client.Xs
 		/// <param name="e"></param>
 		private void gridBaseSetQuery_DoubleClick(object sender, EventArgs e)
 		{
-			BrowseRowOperation(2,false);
+			BrowseRowOperation(StaticVariable.OnBrowseOperation,false);
 		}
 
         private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -264,13 +264,13 @@ namespace VelveDex.Client.Xs
 			switch(e.Button.Tag.ToString())
 			{
 				case "CopyButton":   //复制
-					BrowseRowOperation(0,true);
+					BrowseRowOperation(StaticVariable.OnAddOperation,true);
 					break;	
 				case "AddButton":   //新增
 					AddRowOperation();	
 					break;
 				case "BrowseButton":   //浏览
-					BrowseRowOperation(2,false);	
+					BrowseRowOperation(StaticVariable.OnBrowseOperation,false);	
 					break;
 				case "RefreshButton":  //刷新 
 					QueryButtonOperation(false);	
@@ -320,7 +320,7 @@ namespace VelveDex.Client.Xs
 						{
 							if(!SecurityOperation(sender,CopyButton.Tag.ToString()))
 								return;
-							BrowseRowOperation(0,true);
+							BrowseRowOperation(StaticVariable.OnAddOperation,true);
 						}
 					}
 					
