@@ -284,13 +284,13 @@ namespace VelveDex.Client.Gy
 		{
 			if(bShowDialog)
 			{
-				Gy_CustomerQc QueryCondition = new Gy_CustomerQc();
-				QueryCondition.ShowDialog();
-				if(QueryCondition.QueryCondition != null)
+				Gy_CustomerQc QcFrm = new Gy_CustomerQc();
+				QcFrm.ShowDialog();
+				if(QcFrm.QueryCondition != null)
 				{
-					this.QueryCondition = QueryCondition.QueryCondition;
+					this.QueryCondition = QcFrm.QueryCondition;
 					CommonProcess commonProcess = new CommonProcess();
-					commonProcess.BrowseRowData(this.TitleBar,"QueryCondition",QueryCondition.TitleCondition);
+					commonProcess.BrowseRowData(this.TitleBar,"QueryCondition",QcFrm.TitleCondition);
 				}
 				else
 				{

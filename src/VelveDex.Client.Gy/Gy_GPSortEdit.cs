@@ -123,7 +123,7 @@ namespace VelveDex.Client.Gy
 
 					if(QueryOperation(ServerQueryOperationObjectCode,out ReturnQueryDataSet))		
 					{
-						base.UpdateQueryData((DataTable)ReturnQueryDataSet.Tables[MainTableName]);
+						base.UpdateQueryData(ReturnQueryDataSet.Tables[MainTableName]);
 					}
 				}
 				SaveOk=true;
@@ -149,7 +149,7 @@ namespace VelveDex.Client.Gy
 			if(QueryOperation(ServerQueryOperationObjectCode,out ReturnDataSet))		
 			{
 				// Zero rows means the record was deleted after the list was loaded.
-				if(((DataTable)ReturnDataSet.Tables[MainTableName]).Rows.Count==0)
+				if(ReturnDataSet.Tables[MainTableName].Rows.Count==0)
 				{
 					MessageWindow.Show("当前记录已被删除！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 					return false;

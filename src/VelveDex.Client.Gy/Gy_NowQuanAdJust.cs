@@ -95,24 +95,22 @@ namespace VelveDex.Client.Gy
             this.FindControl("QueryConditionGroupBox").Text = "整理库存量参数";
             this.IsSuperadditionDataReadOnly = true;//附加数据只读
             this.IsSuperadditionData = false;//附加数据
-            AccessDataSet myDataSet = new AccessDataSet();
-            DataSet indataset = null;
             // The request is built from ServerQueryOperationObjectCode, which InitializeComponent
             // sets to "Gy_NowQuanAdJust_WareHouse", so it must run before this handler.
-            indataset = myDataSet.CreatInDataSet(this.ServerQueryOperationObjectCode);
+            DataSet indataset = new AccessDataSet().CreatInDataSet(this.ServerQueryOperationObjectCode);
             DataSet outdataset = null;
 
             if (StaticVariable.sVelveDexWebService.Execute(indataset, out outdataset))
             {
-                GridInput aa = (GridInput)this.FindControl(this.GridName);
+                GridInput WareHouseGrid = (GridInput)this.FindControl(this.GridName);
                 // The first grid column is hidden and a tick column is shown, so the user picks
                 // warehouses by the select column named by SelectColumnName.
-                aa.Cols[0].Visible = false;
-                aa.ShowSelectColumn = true;
-                aa.SelectColumnName = this.SelectColumnName;
+                WareHouseGrid.Cols[0].Visible = false;
+                WareHouseGrid.ShowSelectColumn = true;
+                WareHouseGrid.SelectColumnName = this.SelectColumnName;
 
-                aa.GridDataSource = outdataset.Tables["ReturnTable"];
-                aa.ExtendLastCol = true;
+                WareHouseGrid.GridDataSource = outdataset.Tables["ReturnTable"];
+                WareHouseGrid.ExtendLastCol = true;
                 // The accounting year is read from the first cell of the first row of
                 // "ReturnTableKjYear"; an empty table throws here.
                 this.FindControl("KjYear").Text = outdataset.Tables["ReturnTableKjYear"].Rows[0][0].ToString();

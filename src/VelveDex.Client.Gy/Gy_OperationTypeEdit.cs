@@ -114,10 +114,10 @@ namespace VelveDex.Client.Gy
                     if (this.QueryData!=null)
                     {
                         this.UpdateQueryCondition();
-                        System.Data.DataSet DsRetrunOLD;
-                        if (this.QueryOperation(ServerQueryOperationObjectCode,out DsRetrunOLD))
+                        System.Data.DataSet QueryDataSet;
+                        if (this.QueryOperation(ServerQueryOperationObjectCode,out QueryDataSet))
                         {
-                            UpdateQueryData(DsRetrunOLD.Tables[this.MainTableName]);
+                            UpdateQueryData(QueryDataSet.Tables[this.MainTableName]);
                         }
                     }
                 }             

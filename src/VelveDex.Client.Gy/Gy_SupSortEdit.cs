@@ -81,7 +81,7 @@ namespace VelveDex.Client.Gy
 			// code shows the message, returns focus to the code box and stops the save.
 			VelveDex.Win.UserControl.MyInputText CodeInputObject = (VelveDex.Win.UserControl.MyInputText)this.FindControl(CodeInputObjectCode);
 
-			if(!PublicMethodObject.GetParentCode((CodeInputObject as VelveDex.Win.UserControl.MyInputText).TextBoxText.Trim()
+			if(!PublicMethodObject.GetParentCode(CodeInputObject.TextBoxText.Trim()
 				,CodeScheme,out ParentCode,out Level,out Message))
 			{
 				MessageWindow.Show(Message,StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
