@@ -340,7 +340,7 @@ namespace VelveDex.Client.Rp
 					break;
 				case "1351":
 					pvQC.Rows.Add(new object[] { "CloseBillID", pvBillID });
-					t_Form = new Rp_TempBill("Rp_GatheringBill", "Rp_Gathering_QueryOne", "CloseBillCode", "1340", pvBillID);
+					t_Form = new Rp_TempBill("Rp_GatheringBill", "Rp_Gathering_QueryOne", "CloseBillCode", "1351", pvBillID);
 					t_Form.Copy = false;
 					t_Form.QueryCondition = pvQC.Copy();
 					pvQC.Dispose();
