@@ -44,12 +44,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//执行命令
 				AccessSqlCommand AccessSqlCommand=new AccessSqlCommand(DataAccessParameter);
-				bool Success;
-				Success=AccessSqlCommand.Execute(out OutDataSet);
-				if(Success==true)
-					return true;
-				else
-					return false;
+				return AccessSqlCommand.Execute(out OutDataSet);
 			}
 			catch(Exception e)
 			{
@@ -84,12 +79,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//执行命令
 				AccessSqlCommand AccessSqlCommand=new AccessSqlCommand(DataAccessParameter);
-				bool Success;
-				Success=AccessSqlCommand.Execute(out OutDataSet);
-				if(Success==true)
-					return true;
-				else
-					return false;
+				return AccessSqlCommand.Execute(out OutDataSet);
 			}
 			catch(Exception e)
 			{
@@ -170,12 +160,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//执行命令
 				AccessSqlCommand AccessSqlCommand=new AccessSqlCommand(DataAccessParameter);
-				bool Success;
-				Success=AccessSqlCommand.Execute(out OutDataSet);
-				if(Success==true)
-					return true;
-				else
-					return false;
+				return AccessSqlCommand.Execute(out OutDataSet);
 			}
 			catch(Exception e)
 			{
@@ -219,12 +204,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//执行命令
 				AccessSqlCommand AccessSqlCommand=new AccessSqlCommand(DataAccessParameter);
-				bool Success;
-				Success=AccessSqlCommand.Execute(out OutDataSet);
-				if(Success==true)
-					return true;
-				else
-					return false;
+				return AccessSqlCommand.Execute(out OutDataSet);
 			}
 			catch(Exception e)
 			{
@@ -302,12 +282,7 @@ namespace VelveDex.BusinessRules.Gy
 				
 					//执行命令
 					AccessSqlCommand AccessSqlCommand=new AccessSqlCommand(DataAccessParameter);
-					bool Success;
-					Success=AccessSqlCommand.Execute(out OutDataSet);
-					if(Success==true)
-						return true;
-					else
-						return false;
+					return AccessSqlCommand.Execute(out OutDataSet);
 				}
 			}
 			catch(Exception e)
@@ -350,12 +325,7 @@ namespace VelveDex.BusinessRules.Gy
 
                 //执行命令
                 AccessSqlCommand AccessSqlCommand = new AccessSqlCommand(DataAccessParameter);
-                bool Success;
-                Success = AccessSqlCommand.Execute(out OutDataSet);
-                if (Success == true)
-                    return true;
-                else
-                    return false;
+                return AccessSqlCommand.Execute(out OutDataSet);
             }
             catch (Exception e)
             {

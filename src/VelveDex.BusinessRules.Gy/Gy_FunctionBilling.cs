@@ -94,7 +94,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//查詢計費功能
 				string sSQLCommandText = "SELECT * FROM Gy_V_FunctionBilling A WHERE A.ViewSortCode like ltrim(rtrim({'ViewSortCode'})) + '%' ORDER BY A.ViewSortCode,A.MenuEntranceIndex ";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				drDataAccessSub["ReturnDataTableName"] = "FunctionBillingTable";
@@ -147,7 +147,7 @@ namespace VelveDex.BusinessRules.Gy
 				{
 					CheckNumericColumn(drInfo, "BillingRange");
 					sSQLCommandText = "UPDATE Gy_FunctionBilling SET BillingRange={BillingRange}WHERE ViewCode = {'ViewCode'}";
-					sSQLCommandText = (string)ReplaceSqlCommandText.ColReplace(sSQLCommandText,drInfo);
+					sSQLCommandText = ReplaceSqlCommandText.ColReplace(sSQLCommandText,drInfo);
 					DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 					drDataAccessSub["CommandText"] = sSQLCommandText;
 					dtDataAccessSub.Rows.Add(drDataAccessSub);

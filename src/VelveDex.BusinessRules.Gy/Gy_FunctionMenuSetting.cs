@@ -104,7 +104,7 @@ namespace VelveDex.BusinessRules.Gy
 						sSQLCommandText = "UPDATE System_MenuEntrance SET MenuEntranceName={'FunctionName'}, Remark={'Remark'}, SmallImage={'SmallImage'}, LargeImage={'LargeImage'}, OriginalImage={'OriginalImage'}, IsHiddenFunction={IsHiddenFunction} WHERE MenuEntranceID='"+ sCode +"'";
 					}
 					
-					sSQLCommandText = (string)ReplaceSqlCommandText.ColReplace(sSQLCommandText,drInfo);
+					sSQLCommandText = ReplaceSqlCommandText.ColReplace(sSQLCommandText,drInfo);
 					DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 					drDataAccessSub["CommandText"] = sSQLCommandText;
 					dtDataAccessSub.Rows.Add(drDataAccessSub);

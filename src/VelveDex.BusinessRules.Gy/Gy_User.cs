@@ -39,7 +39,7 @@ namespace VelveDex.BusinessRules.Gy
                 DataTable dtInParameter = InDataSet.Tables["InParameter"];
 
                 //查詢使用者表
-                string sUserCode = ((string)ReplaceSqlCommandText.RowReplace("{UserCode}", dtInParameter) ?? string.Empty).Replace("'", "''");
+                string sUserCode = (ReplaceSqlCommandText.RowReplace("{UserCode}", dtInParameter) ?? string.Empty).Replace("'", "''");
                 string sSQLCommandText = "SELECT * FROM Gy_User WHERE UserCode='" + sUserCode + "' AND UserCode <> 'Admin'";
                 DataRow drDataAccessSub = dtDataAccessSub.NewRow();
                 drDataAccessSub["CommandText"] = sSQLCommandText;
@@ -141,7 +141,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//查詢
 				string sSQLCommandText = "SELECT * FROM Gy_User WHERE UserCode <> 'Admin' ORDER BY UserCode";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,null);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,null);
 				DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				drDataAccessSub["ReturnDataTableName"] = "ReturnData";
@@ -190,7 +190,7 @@ namespace VelveDex.BusinessRules.Gy
 				//INSERT INTO Gy_User
 				DataTable dtInParameter = InDataSet.Tables["InParameter"];		
 				DataTable dtInRole = InDataSet.Tables["RoleInfo"];		
-				string sUserCode = ((string)ReplaceSqlCommandText.RowReplace("{UserCode}",dtInParameter) ?? string.Empty).Replace("'", "''");	
+				string sUserCode = (ReplaceSqlCommandText.RowReplace("{UserCode}",dtInParameter) ?? string.Empty).Replace("'", "''");	
 				
 				//使用者資料
 				foreach(DataRow drParameter in dtInParameter.Rows)
@@ -199,7 +199,7 @@ namespace VelveDex.BusinessRules.Gy
 				}
 				string sSQLCommandText = "INSERT INTO Gy_User (UserCode,UserName,PassWord,Remark,StopFlag) "
 					+ "VALUES ({'UserCode'},{'UserName'},{'PassWord'},{'Remark'},{StopFlag}) ";
-					sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
+					sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
 					DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 					drDataAccessSub["CommandText"] = sSQLCommandText;
 					dtDataAccessSub.Rows.Add(drDataAccessSub);
@@ -267,7 +267,7 @@ namespace VelveDex.BusinessRules.Gy
 				//UPDATE Gy_User WHERE
 				DataTable dtInParameter = InDataSet.Tables["InParameter"];
 				DataTable dtInRole = InDataSet.Tables["RoleInfo"];
-				string sUserCode = ((string)ReplaceSqlCommandText.RowReplace("{UserCode}",dtInParameter) ?? string.Empty).Replace("'", "''");
+				string sUserCode = (ReplaceSqlCommandText.RowReplace("{UserCode}",dtInParameter) ?? string.Empty).Replace("'", "''");
 				
 				//使用者資料
 				foreach(DataRow drParameter in dtInParameter.Rows)
@@ -276,7 +276,7 @@ namespace VelveDex.BusinessRules.Gy
 				}
 				string sSQLCommandText = "UPDATE Gy_User SET UserName={'UserName'}, PassWord={'PassWord'}, Remark={'Remark'}, StopFlag={StopFlag} "
 					+ " WHERE UserCode = {'UserCode'} ";
-					sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
+					sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
 					DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 					drDataAccessSub["CommandText"] = sSQLCommandText;
 					dtDataAccessSub.Rows.Add(drDataAccessSub);
@@ -348,42 +348,42 @@ namespace VelveDex.BusinessRules.Gy
 
 				//刪除UserRole
 				string sSQLCommandText = "DELETE FROM Gy_UserRole WHERE (UserCode = {'UserCode'} and UserCode <> 'Admin')";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);
 
 				//刪除UserMaterialSort
 				sSQLCommandText = "DELETE FROM Gy_UserMaterialSort WHERE (UserCode = {'UserCode'})";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);
 				
 				//刪除UserWareHouse
 				sSQLCommandText = "DELETE FROM Gy_UserWareHouse WHERE (UserCode = {'UserCode'})";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);
 
 				//刪除UserDepartment
 				sSQLCommandText = "DELETE FROM Gy_UserDepartment WHERE (UserCode = {'UserCode'})";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);
 
 				//刪除UserFunction
 				sSQLCommandText = "DELETE FROM Gy_UserFunction WHERE (UserCode = {'UserCode'})";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);
 			
 				//刪除UserInfo
 				sSQLCommandText = "DELETE FROM Gy_User WHERE (UserCode = {'UserCode'} and UserCode <> 'Admin')";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInOperation,dtInParameter);
 				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub);

@@ -47,10 +47,10 @@ namespace VelveDex.BusinessRules.Gy
 	 
 				//Get
 				DataTable dtInParameter = InDataSet.Tables["InParameter"];
-				string sProductType = (string)ReplaceSqlCommandText.RowReplace("{ProductType}",dtInParameter);
+				string sProductType = ReplaceSqlCommandText.RowReplace("{ProductType}",dtInParameter);
 				string sServerVersion = htVersionInfo.ContainsKey(sProductType.Trim()) ? htVersionInfo[sProductType.Trim()].ToString() : string.Empty;                                               
 				string sSQLCommandText = "SELECT * FROM Gy_UpdateSetting WHERE ProductType='" + sProductType.Trim().Replace("'", "''") + "'" ;
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
 				DataRow drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = sSQLCommandText;
 				drDataAccessSub["ReturnDataTableName"] = "VersionInfo";
@@ -104,8 +104,8 @@ namespace VelveDex.BusinessRules.Gy
 	 
 				//Update
 				DataTable dtInParameter = InDataSet.Tables["InParameter"];
-				string sProductType = (string)ReplaceSqlCommandText.RowReplace("{ProductType}",dtInParameter);
-				string sCurrentVersion = (string)ReplaceSqlCommandText.RowReplace("{CurrentVersion}",dtInParameter);
+				string sProductType = ReplaceSqlCommandText.RowReplace("{ProductType}",dtInParameter);
+				string sCurrentVersion = ReplaceSqlCommandText.RowReplace("{CurrentVersion}",dtInParameter);
 				string sServerVersion = htVersionInfo.ContainsKey(sProductType.Trim()) ? htVersionInfo[sProductType.Trim()].ToString() : string.Empty;                                               
 				string sSQLCommandText = string.Empty;
 				//2.0
@@ -196,7 +196,7 @@ namespace VelveDex.BusinessRules.Gy
 
 				//更新版本號
                 sSQLCommandText = "Update Gy_UpdateSetting Set CurrentVersion = '" + sServerVersion.Trim() + "' WHERE ProductType='" + sProductType.Trim().Replace("'", "''") + "'";
-				sSQLCommandText = (string)ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
+				sSQLCommandText = ReplaceSqlCommandText.RowReplace(sSQLCommandText,dtInParameter);
 				DataRow drDataAccessSub1 = dtDataAccessSub.NewRow();
 				drDataAccessSub1["CommandText"] = sSQLCommandText;
 				dtDataAccessSub.Rows.Add(drDataAccessSub1);

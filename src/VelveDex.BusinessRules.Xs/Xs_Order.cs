@@ -229,8 +229,7 @@ namespace VelveDex.BusinessRules.Xs
 				DataTable BillMainDataTable1 = InDataSet.Tables["BillMainDataTable"];
 				string BillDate = BillMainDataTable1.Rows[0]["BillDate"].ToString();
 				GetBillIdCode myGetBillIdCode = new GetBillIdCode();
-				bool bRetVal = myGetBillIdCode.ServerExecute(InOperation, "1210", BillDate, "", false, out OrderMainID, out OrderCode,out OutDataSet);
-				if(bRetVal==false)return bRetVal;
+				if(!myGetBillIdCode.ServerExecute(InOperation, "1210", BillDate, "", false, out OrderMainID, out OrderCode,out OutDataSet))return false;
 
 				#region 
 				// 主表
