@@ -147,20 +147,20 @@ namespace VelveDex.BusinessRules.Gy
 					return false;
 				}
 
-				DataTable DrivesInfoTable = new DataTable("FoldersInfo");
-				DrivesInfoTable.Columns.Add("Type");
-				DrivesInfoTable.Columns.Add("FullName");
-				DrivesInfoTable.Columns.Add("Name");
-				DrivesInfoTable.Columns.Add("Size");
-				DrivesInfoTable.Columns.Add("HasFiles");
+				DataTable FoldersInfoTable = new DataTable("FoldersInfo");
+				FoldersInfoTable.Columns.Add("Type");
+				FoldersInfoTable.Columns.Add("FullName");
+				FoldersInfoTable.Columns.Add("Name");
+				FoldersInfoTable.Columns.Add("Size");
+				FoldersInfoTable.Columns.Add("HasFiles");
 
 				try
 				{
-					string[] AllDrives = Directory.GetDirectories(Path);
+					string[] AllFolders = Directory.GetDirectories(Path);
 
-					foreach(string sDrive in AllDrives)
+					foreach(string sFolder in AllFolders)
 					{
-						DirectoryInfo diDirInfo = new DirectoryInfo(sDrive);
+						DirectoryInfo diDirInfo = new DirectoryInfo(sFolder);
 
 						if ((diDirInfo.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden
 							&& (diDirInfo.Attributes & FileAttributes.Offline) != FileAttributes.Offline
@@ -169,7 +169,7 @@ namespace VelveDex.BusinessRules.Gy
 							&& (diDirInfo.Attributes & FileAttributes.System) != FileAttributes.System
 							&& (diDirInfo.Attributes & FileAttributes.Temporary) != FileAttributes.Temporary)
 						{
-							DrivesInfoTable.Rows.Add("Folder",diDirInfo.FullName,diDirInfo.Name,"",HasFile(sDrive,sGetType,IsOnlyWriteAttributes)?1:0);
+							FoldersInfoTable.Rows.Add("Folder",diDirInfo.FullName,diDirInfo.Name,"",HasFile(sFolder,sGetType,IsOnlyWriteAttributes)?1:0);
 						}
 					}
 				}
@@ -182,7 +182,7 @@ namespace VelveDex.BusinessRules.Gy
 				}
 
 				OutDataSet = new DataSet();
-				OutDataSet.Tables.Add(DrivesInfoTable);
+				OutDataSet.Tables.Add(FoldersInfoTable);
 
 				return true;
 			}

@@ -81,25 +81,25 @@ namespace VelveDex.BusinessRules.Gy
 		{
 			try {
 				DataTable InOperationTable=InDataSet.Tables["InOperation"];
-				string DeleteFlag,WareHouseCode;
+				string ConditionValue,WareHouseCode;
 				DataTable QueryConditionTable=InDataSet.Tables["QueryCondition"];
 				string WareHouseList = "";
 				string DeleteFlagList="";
 
 				for (int i=0;i<QueryConditionTable.Rows.Count;i++) 
 				{
-					DeleteFlag=QueryConditionTable.Rows[i]["Value"].ToString().Trim();
-					if(DeleteFlag!="")
+					ConditionValue=QueryConditionTable.Rows[i]["Value"].ToString().Trim();
+					if(ConditionValue!="")
 					{
 						switch(QueryConditionTable.Rows[i]["Name"].ToString().Trim())
                         {
 							case "WareHouseCode": 
-								WareHouseCode=DeleteFlag.Replace("'","''");
+								WareHouseCode=ConditionValue.Replace("'","''");
 								WareHouseList="'"+WareHouseCode+"'";
 								break;
 							case "DeleteFlag": 
 								int FlagValue;
-								if(int.TryParse(DeleteFlag,out FlagValue))
+								if(int.TryParse(ConditionValue,out FlagValue))
 								{
 									DeleteFlagList=FlagValue.ToString();
 								}

@@ -300,20 +300,20 @@ namespace VelveDex.BusinessRules.Gy
                         string CodeItemName = codeschemerow["ItemName"].ToString().Trim().Replace("'", "''");
                         string TableName = codeschemerow["TableName"].ToString().Trim();
                         string CodeScheme = codeschemerow["CodeScheme"].ToString().Trim();
-                        string MaxLength = string.Empty;
-                        int titlelength = 0;
+                        string SchemeDigits = string.Empty;
+                        int SchemeLength = 0;
 
-                        System.Text.RegularExpressions.Regex matchnumber = new System.Text.RegularExpressions.Regex(@"[1234]");
-                        System.Text.RegularExpressions.Match templetitle = matchnumber.Match(CodeScheme);
-                        while (templetitle.Success)
+                        System.Text.RegularExpressions.Regex digitPattern = new System.Text.RegularExpressions.Regex(@"[1234]");
+                        System.Text.RegularExpressions.Match digitMatch = digitPattern.Match(CodeScheme);
+                        while (digitMatch.Success)
                         {
-                            titlelength += int.Parse(templetitle.Value);
-                            MaxLength = MaxLength.Trim() + templetitle.Value.Trim();
-                            templetitle = templetitle.NextMatch();
+                            SchemeLength += int.Parse(digitMatch.Value);
+                            SchemeDigits = SchemeDigits.Trim() + digitMatch.Value.Trim();
+                            digitMatch = digitMatch.NextMatch();
                         }
 
-                        Sqlcmds = "IF EXISTS(SELECT 1 FROM " + QuoteTableName(TableName) + @") and exists(select 1 from Gy_CodeScheme where (ItemCode='" + CodeItemCode + @"') and '" + MaxLength.Trim() + @"' not like ltrim(rtrim(CodeScheme))+'%' ) " +
-                                    "BEGIN RAISERROR('" + CodeItemName.Trim() + @"的分级编码方案已使用，不能修改！',16,1) END else begin UPDATE Gy_CodeScheme SET MaxLength=" + titlelength.ToString() + @", CodeScheme='" + MaxLength.Trim() + @"'" +
+                        Sqlcmds = "IF EXISTS(SELECT 1 FROM " + QuoteTableName(TableName) + @") and exists(select 1 from Gy_CodeScheme where (ItemCode='" + CodeItemCode + @"') and '" + SchemeDigits.Trim() + @"' not like ltrim(rtrim(CodeScheme))+'%' ) " +
+                                    "BEGIN RAISERROR('" + CodeItemName.Trim() + @"的分级编码方案已使用，不能修改！',16,1) END else begin UPDATE Gy_CodeScheme SET MaxLength=" + SchemeLength.ToString() + @", CodeScheme='" + SchemeDigits.Trim() + @"'" +
                                     @"WHERE ItemCode='" + CodeItemCode + @"'" + "end  ";
                         Mysubtablerow = Mysubtable.NewRow();
                         Mysubtablerow["CommandText"] = Sqlcmds;

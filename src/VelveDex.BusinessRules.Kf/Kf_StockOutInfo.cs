@@ -25,7 +25,7 @@ namespace VelveDex.BusinessRules.Kf
                 DataTable dtInOperation = InDataSet.Tables["InOperation"];
                 string strConnectionString = dtInOperation.Rows[0]["ConnectionString"].ToString();
                 DataAccessParameter dap = new DataAccessParameter(strConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dtB = dap.Tables["DataAccessSub"];
+                DataTable dtDataAccessSub = dap.Tables["DataAccessSub"];
                 DataTable dtCondition = InDataSet.Tables["QueryCondition"];
                 string strCommand = "Exec Kf_Sp_StockOutInfoAction '" + Kf_InOutCollectInfo.WareHouseList(InDataSet.Tables["Table1"]) + "','"
                                     + Kf_InOutCollectInfo.Text(dtCondition, "StartDate", "null") + "','" + Kf_InOutCollectInfo.Text(dtCondition, "EndDate", "null") + "'";
@@ -38,13 +38,13 @@ namespace VelveDex.BusinessRules.Kf
                     strCommand += ",'" + Kf_InOutCollectInfo.Text(dtCondition, strCode, "null") + "'";
                 }
                 strCommand += "," + Kf_InOutCollectInfo.Number(dtCondition, "IncludeNoCheckBill", "0");
-                DataRow drDataAccessSub = dtB.NewRow();
+                DataRow drDataAccessSub = dtDataAccessSub.NewRow();
                 drDataAccessSub["CommandText"] = strCommand;
                 drDataAccessSub["ReturnDataTableName"] = "ReturnTable";
-                dtB.Rows.Add(drDataAccessSub);
+                dtDataAccessSub.Rows.Add(drDataAccessSub);
 
-                AccessSqlCommand drQuery = new AccessSqlCommand(dap);
-                return drQuery.Execute(out OutDataSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dap);
+                return accessSqlCommand.Execute(out OutDataSet);
             }
             catch (Exception e1)
             {

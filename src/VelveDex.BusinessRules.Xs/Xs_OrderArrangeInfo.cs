@@ -21,7 +21,7 @@ namespace VelveDex.BusinessRules.Xs
 				string strConnectionString = dtInOperation.Rows[0]["ConnectionString"].ToString();
 				VelveDex.BR.Common.DataAccessParameter dap 
 						= new VelveDex.BR.Common.DataAccessParameter(strConnectionString,InDataSet.Tables["InOperation"]);
-				DataTable dtB = dap.Tables["DataAccessSub"];
+				DataTable dtDataAccessSub = dap.Tables["DataAccessSub"];
 				#endregion
 
                 DataTable dtCondition = InDataSet.Tables["QueryCondition"];
@@ -106,18 +106,18 @@ namespace VelveDex.BusinessRules.Xs
                                     + NumberText(strIncludeNoCheckBill) + "," + NumberText(strRadGroup) ;
                 
 				DataRow drDataAccessSub;
-				drDataAccessSub = dtB.NewRow();
+				drDataAccessSub = dtDataAccessSub.NewRow();
 				drDataAccessSub["CommandText"] = strCommand;
 				// The procedure's result set comes back under this table name in OutDataSet.
 				drDataAccessSub["ReturnDataTableName"] = "ReturnTable";
 
 				// The command only runs once its row is in DataAccessSub, so it must be added
 				// before the command object is created and executed.
-				dtB.Rows.Add(drDataAccessSub);
+				dtDataAccessSub.Rows.Add(drDataAccessSub);
 
-				VelveDex.DA.AccessSqlCommand drQuery = new VelveDex.DA.AccessSqlCommand(dap);
+				VelveDex.DA.AccessSqlCommand accessSqlCommand = new VelveDex.DA.AccessSqlCommand(dap);
 
-				if (drQuery.Execute(out OutDataSet))
+				if (accessSqlCommand.Execute(out OutDataSet))
 				{
 					return true;
 				}
