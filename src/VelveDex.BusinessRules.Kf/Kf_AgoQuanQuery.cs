@@ -15,63 +15,63 @@ namespace VelveDex.BusinessRules.Kf
         {
             try
             {
-                DataTable table3 = InDataSet.Tables["InOperation"];
+                DataTable InOperation = InDataSet.Tables["InOperation"];
                 // This assumes InOperation has at least one row. A missing table or row throws and
                 // ends up in the error table.
-                string ConnectionString = table3.Rows[0]["ConnectionString"].ToString();
+                string ConnectionString = InOperation.Rows[0]["ConnectionString"].ToString();
                 DataAccessParameter parameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable table = ((DataSet) parameter).Tables["DataAccessSub"];
-                DataTable table2 = InDataSet.Tables["QueryCondition"];
-                string str2 = "0";
-                string str3 = "0";
-                string str4 = "0";
-                string str5 = "0";
+                DataTable DataAccessSub = parameter.Tables["DataAccessSub"];
+                DataTable QueryCondition = InDataSet.Tables["QueryCondition"];
+                string IsWareHouse = "0";
+                string IsMaterialSort = "0";
+                string IsMaterial = "0";
+                string IsColor = "0";
                 // With no QueryDate condition, the query defaults to today's date on the server
                 // clock, formatted as yyyy-MM-dd.
-                string str6 = DateTime.Now.ToString("yyyy-MM-dd");
-                string str7 = "null";
-                string str8 = "null";
-                string str9 = "null";
-                string str10 = "null";
-                string str11 = "null";
-                for (int i = 0; i < table2.Rows.Count; i++)
+                string QueryDate = DateTime.Now.ToString("yyyy-MM-dd");
+                string WareHouseCode = "null";
+                string MaterialSortCode = "null";
+                string MaterialCode = "null";
+                string ColorCode = "null";
+                string Operation = "null";
+                for (int i = 0; i < QueryCondition.Rows.Count; i++)
                 {
-                    string str12 = table2.Rows[i]["Value"].ToString().Trim();
+                    string strVal = QueryCondition.Rows[i]["Value"].ToString().Trim();
                     // Blank values are skipped, so the defaults stay in place. A name that appears
                     // twice keeps its last non-blank value, and unknown names are ignored.
-                    if (str12 != "")
+                    if (strVal != "")
                     {
-                        switch (table2.Rows[i]["Name"].ToString().Trim())
+                        switch (QueryCondition.Rows[i]["Name"].ToString().Trim())
                         {
                             case "IsWareHouse":
-                                str2 = str12;
+                                IsWareHouse = strVal;
                                 break;
                             case "IsMaterialSort":
-                                str3 = str12;
+                                IsMaterialSort = strVal;
                                 break;
                             case "IsMaterial":
-                                str4 = str12;
+                                IsMaterial = strVal;
                                 break;
                             case "IsColor":
-                                str5 = str12;
+                                IsColor = strVal;
                                 break;
                             case "QueryDate":
-                                str6 = str12;
+                                QueryDate = strVal;
                                 break;
                             case "WareHouseCode":
-                                str7 = str12;
+                                WareHouseCode = strVal;
                                 break;
                             case "MaterialSortCode":
-                                str8 = str12;
+                                MaterialSortCode = strVal;
                                 break;
                             case "MaterialCode":
-                                str9 = str12;
+                                MaterialCode = strVal;
                                 break;
                             case "ColorCode":
-                                str10 = str12;
+                                ColorCode = strVal;
                                 break;
                             case "Operation":
-                                str11 = str12;
+                                Operation = strVal;
                                 break;
                         }
                     }
@@ -79,14 +79,14 @@ namespace VelveDex.BusinessRules.Kf
                 // Values are spliced into the command text, so each goes through a helper first.
                 // Text values sit inside single quotes, and numeric flags are passed bare. Unset
                 // codes are sent as the literal text 'null', not SQL NULL.
-                string commandText = "Exec Kf_Sp_AgoQuanQuery '" + SqlText(str6) + "'," + SqlNumber(str2) + "," + SqlNumber(str3) + "," + SqlNumber(str4) + "," + SqlNumber(str5) + ",'" + SqlText(str7) + "','" + SqlText(str8) + "','" + SqlText(str9) + "','" + SqlText(str10) + "','" + SqlText(str11) + "'";
-                DataRow row = table.NewRow();
+                string commandText = "Exec Kf_Sp_AgoQuanQuery '" + SqlText(QueryDate) + "'," + SqlNumber(IsWareHouse) + "," + SqlNumber(IsMaterialSort) + "," + SqlNumber(IsMaterial) + "," + SqlNumber(IsColor) + ",'" + SqlText(WareHouseCode) + "','" + SqlText(MaterialSortCode) + "','" + SqlText(MaterialCode) + "','" + SqlText(ColorCode) + "','" + SqlText(Operation) + "'";
+                DataRow row = DataAccessSub.NewRow();
                 row["CommandText"] = commandText;
                 // The stored procedure's result set is returned in OutDataSet under the table name
                 // ReturnTable.
                 row["ReturnDataTableName"] = "ReturnTable";
-                table.Rows.Add(row);
-                AccessSqlCommand command = new AccessSqlCommand((DataSet) parameter);
+                DataAccessSub.Rows.Add(row);
+                AccessSqlCommand command = new AccessSqlCommand(parameter);
                 if (command.Execute(out OutDataSet))
                 {
                     return true;

@@ -66,49 +66,49 @@ namespace VelveDex.BusinessRules.Kf
 
                 string IncludeNoCheckBill = "0";
 
-                string Name;
+                string strValue;
 
                 //条件装载
 
                 for (int i = 0; i < QueryConditionDataTable.Rows.Count; i++)
                 {
-                    Name = QueryConditionDataTable.Rows[i]["Value"].ToString().Trim();
+                    strValue = QueryConditionDataTable.Rows[i]["Value"].ToString().Trim();
 
                     // Blank values are skipped so the defaults above stay in force. If a name
                     // appears more than once, the last non-blank value wins.
-                    if (Name != "")
+                    if (strValue != "")
                     {
                         switch (QueryConditionDataTable.Rows[i]["Name"].ToString().Trim())
                         {
                             case "KjYearBegin":
-                                KjYearBegin = Name;
+                                KjYearBegin = strValue;
                                 break;
                             case "PeriodBegin":
-                                PeriodBegin = Name;
+                                PeriodBegin = strValue;
                                 break;
                             case "KjYearEnd":
-                                KjYearEnd = Name;
+                                KjYearEnd = strValue;
                                 break;
                             case "PeriodEnd":
-                                PeriodEnd = Name;
+                                PeriodEnd = strValue;
                                 break;
                             case "IsMaterial":
-                                IsMaterial = Name;
+                                IsMaterial = strValue;
                                 break;
                             case "IsColor":
-                                IsColor = Name;
+                                IsColor = strValue;
                                 break;
                             case "MaterialSortCode":
-                                MaterialSortCode = Name;
+                                MaterialSortCode = strValue;
                                 break;
                             case "MaterialCode":
-                                MaterialCode = Name;
+                                MaterialCode = strValue;
                                 break;
                             case "ColorCode":
-                                ColorCode = Name;
+                                ColorCode = strValue;
                                 break;
                             case "IncludeNoCheckBill":
-                                IncludeNoCheckBill = Name;
+                                IncludeNoCheckBill = strValue;
                                 break;
                         }
                     }

@@ -25,10 +25,10 @@ namespace VelveDex.BusinessRules.Kf
                 // throws and lands in the catch.
                 string ConnectionString = InOperation.Rows[0]["ConnectionString"].ToString();
 
-                DataAccessParameter daInDataSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
 
 
-                DataTable sqlTabled = daInDataSet.Tables["DataAccessSub"];
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 DataRow addrow;
 
                 DataTable QueryCondition = InDataSet.Tables["QueryCondition"];
@@ -101,13 +101,13 @@ namespace VelveDex.BusinessRules.Kf
 
                 // The command row is added to the DataAccessSub table, which AccessSqlCommand
                 // reads to run the query and name the result ReturnTable.
-                addrow = sqlTabled.NewRow();
+                addrow = dataAccessSubTable.NewRow();
 
                 addrow["CommandText"] = strSql;
                 addrow["ReturnDataTableName"] = "ReturnTable";
-                sqlTabled.Rows.Add(addrow);
+                dataAccessSubTable.Rows.Add(addrow);
 
-                if (new AccessSqlCommand(daInDataSet).Execute(out OutDataSet))
+                if (new AccessSqlCommand(dataAccessParameter).Execute(out OutDataSet))
                 {
                     return true;
                 }

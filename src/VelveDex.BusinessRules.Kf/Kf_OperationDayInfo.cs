@@ -22,10 +22,10 @@ namespace VelveDex.BusinessRules.Kf
             // A failed Execute also returns false.
             try
             {
-                DataTable dt_binOperation = InDataSet.Tables["InOperation"];
+                DataTable dt_InOperation = InDataSet.Tables["InOperation"];
                 // InOperation must have at least one row, and the connection string is read from
                 // the first row.
-                string HeaderLocalConnectString = dt_binOperation.Rows[0]["ConnectionString"].ToString();
+                string HeaderLocalConnectString = dt_InOperation.Rows[0]["ConnectionString"].ToString();
 
 
                 //获取当前Operation
@@ -173,8 +173,8 @@ namespace VelveDex.BusinessRules.Kf
         {
             try
             {
-                DataTable dt_binOperation = InDataSet.Tables["InOperation"];
-                string HeaderLocalConnectString = dt_binOperation.Rows[0]["ConnectionString"].ToString();
+                DataTable dt_InOperation = InDataSet.Tables["InOperation"];
+                string HeaderLocalConnectString = dt_InOperation.Rows[0]["ConnectionString"].ToString();
 
                 //获取当前Operation
                 DataAccessParameter objDAP = new DataAccessParameter(HeaderLocalConnectString, InDataSet.Tables["InOperation"]);

@@ -148,7 +148,7 @@ namespace VelveDex.BusinessRules.Kf
 				string sId;
 				string sCode;
 				//获取Id和编码
-				DataTable tabBillMainDataTable = (DataTable)InDataSet.Tables["BillMainDataTable"];
+				DataTable tabBillMainDataTable = InDataSet.Tables["BillMainDataTable"];
 				DataRow row = tabBillMainDataTable.Rows[0];
 
 				if (new VelveDex.BR.BusinessRules.GetBillIdCode().ServerExecute(tabInOperation,"1041",row["BillDate"].ToString(),"",false,out sId,out sCode,out OutDataSet) == false)
@@ -168,7 +168,7 @@ namespace VelveDex.BusinessRules.Kf
 				tabDataAccessSub.Rows.Add(objDataRow);
 
 				//命令2		
-				DataTable tabBillSubDataTable = (DataTable)InDataSet.Tables["BillSubDataTable"];
+				DataTable tabBillSubDataTable = InDataSet.Tables["BillSubDataTable"];
 				for (int i = 0; i < tabBillSubDataTable.Rows.Count; i++)
 				{
 					sSQL语句 =  "INSERT INTO Gy_InOutSub " + 
@@ -254,7 +254,7 @@ namespace VelveDex.BusinessRules.Kf
 				DataTable tabDataAccessSub = objDataAccessParameter.Tables["DataAccessSub"];
 
 				//命令0，后退帐
-				DataTable tabBillMainDataTable = (DataTable)InDataSet.Tables["BillMainDataTable"];
+				DataTable tabBillMainDataTable = InDataSet.Tables["BillMainDataTable"];
 
 				string sSQL语句 = "Exec Kf_Sp_OtherOutAction {InOutMainID},2,null,null";
 				sSQL语句 = BR.Common.ReplaceSqlCommandText.ColReplace(sSQL语句,tabInOperation,tabBillMainDataTable.Rows[0]);
@@ -263,7 +263,7 @@ namespace VelveDex.BusinessRules.Kf
 				tabDataAccessSub.Rows.Add(objDataRow);
 
 				//命令1
-				tabBillMainDataTable = (DataTable)InDataSet.Tables["BillMainDataTable"];
+				tabBillMainDataTable = InDataSet.Tables["BillMainDataTable"];
 
 				sSQL语句 = "INSERT INTO Gy_InOutMain " + 
                     "(InOutMainID,InOutCode,BillCode,BillDate,KjYear,Period,WareHouseCode, OperationTypeCode,PersonCode,InOutFlag,RedBlueFlag,StartFlag,Remark,Maker,MakeDate, MDefineItem1,MDefineItem2,MDefineItem3,MDefineItem4,MDefineItem5,MDefineItem6,MDefineItem7,MDefineItem8,MDefineItem9,MDefineItem10) VALUES " +
@@ -273,7 +273,7 @@ namespace VelveDex.BusinessRules.Kf
 				objDataRow["CommandText"] = sSQL语句;
 				tabDataAccessSub.Rows.Add(objDataRow);
 				//命令2		
-				DataTable tabBillSubDataTable = (DataTable)InDataSet.Tables["BillSubDataTable"];
+				DataTable tabBillSubDataTable = InDataSet.Tables["BillSubDataTable"];
 				for (int i = 0; i < tabBillSubDataTable.Rows.Count; i++)
 				{
 					sSQL语句 = "INSERT INTO Gy_InOutSub "+

@@ -31,8 +31,8 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 string sqlWhere = CreateQueryConditionString.Create(QueryConditionTable);
@@ -42,14 +42,14 @@ namespace VelveDex.BusinessRules.Kf
                 CommandText += " ORDER BY InOutMainID,InOutSubID ";
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, null);
 
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BaseSetDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BaseSetDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -76,28 +76,28 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 string CommandText = "SELECT * FROM Kf_V_SellOutMain WHERE InOutMainID={InOutMainID}";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillMainDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillMainDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
                 CommandText = "SELECT * FROM Kf_V_SellOutSub WHERE InOutMainID={InOutMainID} ORDER BY InOutSubID ";
                 QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillSubDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillSubDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                 {
                     if (OutDataSet.Tables["BillMainDataTable"].Rows.Count == 0)
                     {
@@ -131,11 +131,11 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
 
-                dataAccessDAteSet.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                dataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
 
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 string CommandText;
 
                 #region 获取主表
@@ -158,9 +158,9 @@ namespace VelveDex.BusinessRules.Kf
                 CommandText = CommandText.Replace("{InOutMainID}", InOutMainID);
                 CommandText = CommandText.Replace("{'InOutCode'}", "'" + InOutCode + "'");
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillMainTable.Rows[0]);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
                 #region 明细表
@@ -181,9 +181,9 @@ namespace VelveDex.BusinessRules.Kf
 
                     CommandText = CommandText.Replace("{InOutMainID}", InOutMainID);
                     CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillSubTable.Rows[i]);
-                    newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                    newDataAccessDAteSubRow["CommandText"] = CommandText;
-                    dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                    newDataAccessSubRow = dataAccessSubTable.NewRow();
+                    newDataAccessSubRow["CommandText"] = CommandText;
+                    dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 }
                 #endregion
 
@@ -191,9 +191,9 @@ namespace VelveDex.BusinessRules.Kf
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},1";
                 CommandText = CommandText.Replace("{InOutMainID}", InOutMainID);
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillMainTable.Rows[0]);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
                 #region 更新单号
@@ -203,14 +203,14 @@ namespace VelveDex.BusinessRules.Kf
                 CommandText = CommandText.Replace("{'ItemCode'}", "''");
                 CommandText = CommandText.Replace("{Option}", "1");
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, null);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                 {
                     try
                     {
@@ -251,20 +251,20 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
 
-                dataAccessDAteSet.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                dataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
 
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 string CommandText;
 
                 #region 删除单据
                 DataTable BillMainTable = InDataSet.Tables["BillMainDataTable"];
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},2,null,null";
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillMainTable.Rows[0]);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
                 #region 新增主表
@@ -277,9 +277,9 @@ namespace VelveDex.BusinessRules.Kf
                               /*订货平台增加*/
                               "{'MDefineItem1'},{'MDefineItem2'},{'MDefineItem3'},{'MDefineItem4'},{'MDefineItem5'},{'MDefineItem6'},{MDefineItem7},{MDefineItem8},{MDefineItem9},{MDefineItem10}) ";
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillMainTable.Rows[0]);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
                 #region 新增明细表
@@ -294,23 +294,23 @@ namespace VelveDex.BusinessRules.Kf
                                   /*订货平台增加*/
                                   "{'SDefineItem1'},{'SDefineItem2'},{'SDefineItem3'},{'SDefineItem4'},{'SDefineItem5'},{'SDefineItem6'},{SDefineItem7},{SDefineItem8},{SDefineItem9},{SDefineItem10}) ";
                     CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillSubTable.Rows[i]);
-                    newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                    newDataAccessDAteSubRow["CommandText"] = CommandText;
-                    dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                    newDataAccessSubRow = dataAccessSubTable.NewRow();
+                    newDataAccessSubRow["CommandText"] = CommandText;
+                    dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 }
                 #endregion
 
                 #region 检测入库
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},1";
                 CommandText = ReplaceSqlCommandText.ColReplace(CommandText, InOperationTable, BillMainTable.Rows[0]);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -337,25 +337,25 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
 
-                dataAccessDAteSet.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                dataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
 
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 string CommandText;
 
                 #region 删除
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},2";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
                 #endregion
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -382,20 +382,20 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 string CommandText;
 
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},3,{'Checker'},{'CheckDate'},@HardwareValue";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -422,20 +422,20 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
                 string CommandText;
 
                 CommandText = "Exec Kf_Sp_SellOutAction {InOutMainID},4";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -463,28 +463,28 @@ namespace VelveDex.BusinessRules.Kf
 
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 string CommandText = "SELECT * FROM Kf_V_SellOutMain WHERE InOutMainID={InOutMainID}";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillMainDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillMainDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
                 CommandText = "SELECT * FROM  dbo.Kf_Fn_GetInOutCollectMaterial({InOutMainID}) ";
                 QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillSubDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillSubDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                 {
                     if (OutDataSet.Tables["BillMainDataTable"].Rows.Count == 0)
                     {
@@ -518,28 +518,28 @@ namespace VelveDex.BusinessRules.Kf
 
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 string CommandText = "SELECT * FROM Kf_V_SellOutMain WHERE InOutMainID={InOutMainID}";
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillMainDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillMainDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
                 CommandText = "SELECT * FROM dbo.Kf_Fn_GetInOutCollectQuantity({InOutMainID}) ";
                 QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, QueryConditionTable);
-                newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "BillSubDataTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "BillSubDataTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                 {
                     if (OutDataSet.Tables["BillMainDataTable"].Rows.Count == 0)
                     {
@@ -572,8 +572,8 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
                 string sqlWhere = CreateQueryConditionString.Create(QueryConditionTable);
@@ -584,14 +584,14 @@ namespace VelveDex.BusinessRules.Kf
                 CommandText += " Order By OrderMainID,OrderSubID ";
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, null);
 
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "ReturnTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "ReturnTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;
@@ -618,21 +618,21 @@ namespace VelveDex.BusinessRules.Kf
             {
                 DataTable InOperationTable = InDataSet.Tables["InOperation"];
                 string ConnectionString = InOperationTable.Rows[0]["ConnectionString"].ToString();
-                DataAccessParameter dataAccessDAteSet = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable dataAccessDAteSubTable = dataAccessDAteSet.Tables["DataAccessSub"];
+                DataAccessParameter dataAccessParameter = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
+                DataTable dataAccessSubTable = dataAccessParameter.Tables["DataAccessSub"];
 
                 string CommandText = "SELECT MatInCode, NowQuantity FROM Kf_NowQuantity WHERE WareHouseCode = {'WareHouseCode'} and MatInCode in ";
                 DataTable InParameterDataTable = InDataSet.Tables["InParameter"];
                 CommandText = ReplaceSqlCommandText.RowReplace(CommandText, InOperationTable, InParameterDataTable) + Kf_Move.BuildQuotedInList(ReplaceSqlCommandText.RowReplace("({MatInCode})", InOperationTable, InParameterDataTable));
 
-                DataRow newDataAccessDAteSubRow = dataAccessDAteSubTable.NewRow();
-                newDataAccessDAteSubRow["CommandText"] = CommandText;
-                newDataAccessDAteSubRow["ReturnDataTableName"] = "ReturnTable";
-                dataAccessDAteSubTable.Rows.Add(newDataAccessDAteSubRow);
+                DataRow newDataAccessSubRow = dataAccessSubTable.NewRow();
+                newDataAccessSubRow["CommandText"] = CommandText;
+                newDataAccessSubRow["ReturnDataTableName"] = "ReturnTable";
+                dataAccessSubTable.Rows.Add(newDataAccessSubRow);
 
-                AccessSqlCommand nativeSqlMap = new AccessSqlCommand(dataAccessDAteSet);
+                AccessSqlCommand accessSqlCommand = new AccessSqlCommand(dataAccessParameter);
 
-                if (nativeSqlMap.Execute(out OutDataSet))
+                if (accessSqlCommand.Execute(out OutDataSet))
                     return true;
                 else
                     return false;

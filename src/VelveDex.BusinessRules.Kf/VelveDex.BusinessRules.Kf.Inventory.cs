@@ -353,18 +353,18 @@ namespace VelveDex.BusinessRules.Kf
  
 				dataAccessSubTable.Rows.Add(dataAccessSubDataRow);
 
-				string mainG1SpSql="Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
+				string getIdCodeCommandText="Exec Gy_Sp_GetIdCode {'BillCode'},{'BillDate'},{'ItemCode'},{Option}";
 
-				mainG1SpSql=mainG1SpSql.Replace("{'BillCode'}", "'" + 1090 + "'");
-				mainG1SpSql=mainG1SpSql.Replace("{'BillDate'}", "'" + BillMainBillDate.Replace("'","''") + "'");
-				mainG1SpSql=mainG1SpSql.Replace("{'ItemCode'}", "''");
-				mainG1SpSql=mainG1SpSql.Replace("{Option}", "1");
+				getIdCodeCommandText=getIdCodeCommandText.Replace("{'BillCode'}", "'" + 1090 + "'");
+				getIdCodeCommandText=getIdCodeCommandText.Replace("{'BillDate'}", "'" + BillMainBillDate.Replace("'","''") + "'");
+				getIdCodeCommandText=getIdCodeCommandText.Replace("{'ItemCode'}", "''");
+				getIdCodeCommandText=getIdCodeCommandText.Replace("{Option}", "1");
 
-				mainG1SpSql=ReplaceSqlCommandText.ColReplace(mainG1SpSql, InOperationTable, null);
+				getIdCodeCommandText=ReplaceSqlCommandText.ColReplace(getIdCodeCommandText, InOperationTable, null);
 
 				dataAccessSubDataRow=dataAccessSubTable.NewRow();
 
-				dataAccessSubDataRow["CommandText"]=mainG1SpSql;
+				dataAccessSubDataRow["CommandText"]=getIdCodeCommandText;
 
 				dataAccessSubTable.Rows.Add(dataAccessSubDataRow);
 
