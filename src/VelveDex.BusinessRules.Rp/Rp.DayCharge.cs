@@ -44,9 +44,9 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubRow["CommandText"]=CommandText;
 				DataAccessSubRow["ReturnDataTableName"]="ReturnTable";
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
 				///开始执行其他查询或处理
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					return true;
 				}
@@ -87,9 +87,9 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubRow["CommandText"]=CommandText;
 				DataAccessSubRow["ReturnDataTableName"]="BillMainDataTable";
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
 				///开始执行其他查询或处理
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					if(OutDataSet.Tables["BillMainDataTable"].Rows.Count==0)
 					{
@@ -188,9 +188,9 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
 				#endregion;
 
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
 				///开始执行其他查询或处理
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					//将单据编码返回到输出表中；
 					try
@@ -281,9 +281,9 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
 		
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
 				///开始执行其他查询或处理
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					return true;
 				}
@@ -325,8 +325,8 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubRow=DataAccessSubTable.NewRow();
 				DataAccessSubRow["CommandText"]=CommandText;
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					return true;
 				}
@@ -367,8 +367,8 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubRow=DataAccessSubTable.NewRow();
 				DataAccessSubRow["CommandText"]=CommandText;
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					return true;
 				}
@@ -409,8 +409,8 @@ namespace VelveDex.BusinessRules.Rp
 				DataAccessSubRow=DataAccessSubTable.NewRow();
 				DataAccessSubRow["CommandText"]=CommandText;
 				DataAccessSubTable.Rows.Add(DataAccessSubRow);
-				VelveDex.DA.AccessSqlCommand GetDataHierarchyDataFromEditTable=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
-				if(GetDataHierarchyDataFromEditTable.Execute(out OutDataSet)==true)
+				VelveDex.DA.AccessSqlCommand accessSqlCommand=new VelveDex.DA.AccessSqlCommand(DataAccessDataSet);
+				if(accessSqlCommand.Execute(out OutDataSet)==true)
 				{
 					return true;
 				}

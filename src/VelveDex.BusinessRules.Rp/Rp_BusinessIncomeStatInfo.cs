@@ -57,10 +57,10 @@ namespace VelveDex.BusinessRules.Rp
 				// the catch. Only parsed integers reach the command text. Argument order is start
 				// year, end year, start month, end month, not the order the defaults were set.
 				string	SqlCommand  = "EXEC Rp_Sp_BusinessIncomeStatInfoAction " + int.Parse(StartYear) +"," + int.Parse(EndYear) + ","+ int.Parse(StartMonth)+","+int.Parse(EndYearMonth);
-				DataRow	DataAccessSubTable	= DataAccessSub.NewRow();
-				DataAccessSubTable["CommandText"]	= SqlCommand;
-				DataAccessSubTable["ReturnDataTableName"]	= "ReturnTable";
-				DataAccessSub.Rows.Add(DataAccessSubTable);
+				DataRow	DataAccessSubRow	= DataAccessSub.NewRow();
+				DataAccessSubRow["CommandText"]	= SqlCommand;
+				DataAccessSubRow["ReturnDataTableName"]	= "ReturnTable";
+				DataAccessSub.Rows.Add(DataAccessSubRow);
 				AccessSqlCommand	AccessSQL	= new AccessSqlCommand(DataAccess);
 				if(AccessSQL.Execute(out OutDataSet) == true) 
 				{

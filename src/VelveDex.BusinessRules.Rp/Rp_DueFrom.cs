@@ -26,7 +26,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
 
                 string SqlText = "SELECT * FROM Rp_V_DueFrom ";
                 DataTable pDataTable = InDataSet.Tables["QueryCondition"];
@@ -45,7 +45,7 @@ namespace VelveDex.BusinessRules.Rp
 
 
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -77,7 +77,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
 
                 string SqlText = "SELECT * FROM Rp_V_DueFrom WHERE NeedBillID={NeedBillID}";
                 DataTable pDataTable = InDataSet.Tables["QueryCondition"];
@@ -88,7 +88,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["ReturnDataTableName"] = "BillMainDataTable";
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     if (OutDataSet.Tables["BillMainDataTable"].Rows.Count == 0)
@@ -126,8 +126,8 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                (DataAccessPar as DataSet).Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataAccessPar.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
                 string SqlText;
 
@@ -167,7 +167,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["CommandText"] = SqlText;
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     try
@@ -213,8 +213,8 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                (DataAccessPar as DataSet).Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataAccessPar.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
                 string SqlText;
 
@@ -242,7 +242,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["CommandText"] = SqlText;
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
 
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
@@ -275,8 +275,8 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                (DataAccessPar as DataSet).Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataAccessPar.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"] = 1;
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromAction {NeedBillID},2";
@@ -286,7 +286,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["CommandText"] = SqlText;
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -318,7 +318,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromAction {NeedBillID},3,{'Checker'},{'CheckDate'}";
@@ -329,7 +329,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -361,7 +361,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromAction {NeedBillID},4";
@@ -372,7 +372,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -403,7 +403,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromAction {NeedBillID},6";
@@ -413,7 +413,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["CommandText"] = SqlText;
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -438,7 +438,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText;
@@ -474,7 +474,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -507,7 +507,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromAction {NeedBillID},7,null,null,null,null,{HandCloseType}";
@@ -524,7 +524,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["ReturnDataTableName"] = "ReturnTable";
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;
@@ -556,7 +556,7 @@ namespace VelveDex.BusinessRules.Rp
                 string ConnectionString = InOperationDataTable.Rows[0]["ConnectionString"].ToString();
 
                 DataAccessParameter DataAccessPar = new DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
-                DataTable DataAccessSubTable = (DataAccessPar as DataSet).Tables["DataAccessSub"];
+                DataTable DataAccessSubTable = DataAccessPar.Tables["DataAccessSub"];
                 DataRow DataAccessSubRow;
 
                 string SqlText = "Exec Rp_Sp_DueFromGatheringHandCloseJudgeAction {NeedBillID}";
@@ -567,7 +567,7 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubRow["ReturnDataTableName"] = "ReturnTable";
                 DataAccessSubTable.Rows.Add(DataAccessSubRow);
 
-                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar as DataSet);
+                AccessSqlCommand ExecuteClass = new AccessSqlCommand(DataAccessPar);
                 if (ExecuteClass.Execute(out OutDataSet))
                 {
                     return true;

@@ -163,10 +163,10 @@ namespace VelveDex.BusinessRules.Rp
 				              "  {'GPSortCode'}, {'PersonCode'}, {ARMoney}, {'Remark'}, {'Maker'}, {'MakeDate'}) ";
 
 				DataTable dtBillMainDataTable=InDataSet.Tables["BillMainDataTable"];
-				string DateTimeNow=dtBillMainDataTable.Rows[0]["BillDate"].ToString();
+				string strBillDate=dtBillMainDataTable.Rows[0]["BillDate"].ToString();
 
 				//获得自动编号
-				if(!new GetBillIdCode().ServerExecute(dtInOperation,"1340",DateTimeNow,"",false,out BillID,out strBillCode,out OutDataSet))
+				if(!new GetBillIdCode().ServerExecute(dtInOperation,"1340",strBillDate,"",false,out BillID,out strBillCode,out OutDataSet))
 				{
 					return false;
 				}
@@ -201,7 +201,7 @@ namespace VelveDex.BusinessRules.Rp
 
 				//额外列值插入
 				strSql=strSql.Replace("{'NeedBillCode'}","'"+1340+"'");
-				strSql=strSql.Replace("{'BillDate'}","'"+DateTimeNow.Replace("'","''")+"'");
+				strSql=strSql.Replace("{'BillDate'}","'"+strBillDate.Replace("'","''")+"'");
 				strSql=strSql.Replace("{'ItemCode'}","''");
 				strSql=strSql.Replace("{Option}","1");				
 				strSql=ReplaceSqlCommandText.ColReplace(strSql,dtInOperation,null);

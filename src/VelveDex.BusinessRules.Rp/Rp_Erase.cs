@@ -99,7 +99,7 @@ namespace VelveDex.BusinessRules.Rp
 				DataTable InOperation=InDataSet.Tables["InOperation"];
 				String ConnectionString=InOperation.Rows[0]["ConnectionString"].ToString();
 				DataAccessParameter OutDataAccessParameter=new DataAccessParameter(ConnectionString,InDataSet.Tables["InOperation"]);
-				((DataTable)OutDataAccessParameter.Tables["DataAccessMain"]).Rows[0]["ISTransactionOption"]=1;
+				OutDataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"]=1;
 				DataTable DataAccessSub=OutDataAccessParameter.Tables["DataAccessSub"];
 				
 				#endregion
@@ -185,7 +185,7 @@ namespace VelveDex.BusinessRules.Rp
 				DataTable InOperation=InDataSet.Tables["InOperation"];
 				String ConnectionString=InOperation.Rows[0]["ConnectionString"].ToString();
 				DataAccessParameter OutDataAccessParameter=new DataAccessParameter(ConnectionString,InDataSet.Tables["InOperation"]);
-				((DataTable)OutDataAccessParameter.Tables["DataAccessMain"]).Rows[0]["ISTransactionOption"]=1;
+				OutDataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"]=1;
 				DataTable DataAccessSub=OutDataAccessParameter.Tables["DataAccessSub"];
 			
 				string CommandText="";
@@ -238,7 +238,7 @@ namespace VelveDex.BusinessRules.Rp
 				DataTable InOperation=InDataSet.Tables["InOperation"];
 				String ConnectionString=InOperation.Rows[0]["ConnectionString"].ToString();
 				DataAccessParameter OutDataAccessParameter=new DataAccessParameter(ConnectionString,InDataSet.Tables["InOperation"]);
-				((DataTable)OutDataAccessParameter.Tables["DataAccessMain"]).Rows[0]["ISTransactionOption"]=1;
+				OutDataAccessParameter.Tables["DataAccessMain"].Rows[0]["ISTransactionOption"]=1;
 				DataTable DataAccessSub=OutDataAccessParameter.Tables["DataAccessSub"];
 				#endregion
 

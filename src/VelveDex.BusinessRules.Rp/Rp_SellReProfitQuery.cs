@@ -29,7 +29,7 @@ namespace VelveDex.BusinessRules.Rp
 
                 DataTable ConditionTable = InDataSet.Tables["QueryCondition"];
                 string DateValue = "null";
-                string BommoningCode = "null";
+                string MaterialSortCode = "null";
                 string MaterialCode = "null";
                 string ConditionValue;
                 //条件选择处理
@@ -45,7 +45,7 @@ namespace VelveDex.BusinessRules.Rp
                                 DateValue = ConditionValue;
                                 break;
                             case "MaterialSortCode":
-                                BommoningCode = ConditionValue;
+                                MaterialSortCode = ConditionValue;
                                 break;
                             case "MaterialCode":
                                 MaterialCode = ConditionValue;
@@ -56,7 +56,7 @@ namespace VelveDex.BusinessRules.Rp
                 }
                 // 条件构造过程结束
                 LocalCommandText = VelveDex.BR.Common.CreateQueryConditionString.Create(ConditionTable);
-                LocalCommandText = "EXEC Rp_Sp_SellReProfitQueryAction '"+DateValue.Replace("'", "''")+"','"+BommoningCode.Replace("'", "''")+"','"+MaterialCode.Replace("'", "''")+"'";
+                LocalCommandText = "EXEC Rp_Sp_SellReProfitQueryAction '"+DateValue.Replace("'", "''")+"','"+MaterialSortCode.Replace("'", "''")+"','"+MaterialCode.Replace("'", "''")+"'";
                 LocalCommandText = VelveDex.BR.Common.ReplaceSqlCommandText.RowReplace(LocalCommandText, InOperationTable, InDataSet.Tables["QueryCondition"]);
                 SqlCommandRow = DataAccessSubTable.NewRow();
                 SqlCommandRow["CommandText"] = LocalCommandText;
@@ -64,8 +64,8 @@ namespace VelveDex.BusinessRules.Rp
                 DataAccessSubTable.Rows.Add(SqlCommandRow);
                 
                 //进行数据访问
-                VelveDex.DA.AccessSqlCommand dataAccessMain = new VelveDex.DA.AccessSqlCommand(DataAccess);
-                if (dataAccessMain.Execute(out OutDataSet))
+                VelveDex.DA.AccessSqlCommand accessSqlCommand = new VelveDex.DA.AccessSqlCommand(DataAccess);
+                if (accessSqlCommand.Execute(out OutDataSet))
                 {
                     return true;
                 }
