@@ -476,44 +476,44 @@ namespace VelveDex.Client.Rp {
         private void toolBarBase_ButtonClick(object sender, ToolBarButtonClickEventArgs e) {
             if (e.Button.Tag != null) {
                 if (this.SecurityOperation(sender, e.Button.Tag.ToString())) {
-                    string str;
-                    if (((str = e.Button.Tag.ToString()) != null) && (str == "AddButton")) {
+                    string tag;
+                    if (((tag = e.Button.Tag.ToString()) != null) && (tag == "AddButton")) {
                         base.OperationState = 0;
                     }
-                    else if ((str == "UpdateButton")) {
+                    else if ((tag == "UpdateButton")) {
                         this.UpdateButtonOperation();
                     }
-                    else if ((str == "QuitButton")) {
+                    else if ((tag == "QuitButton")) {
                         this.QuitButtonOperation();
                     }
-                    else if ((str == "SaveButton")) {
+                    else if ((tag == "SaveButton")) {
                         this.SaveButtonOperation();
                     }
-                    else if ((str == "DelButton")) {
+                    else if ((tag == "DelButton")) {
                         this.DelButtonOperation();
                     }
-                    else if ((str == "CheckButton")) {
+                    else if ((tag == "CheckButton")) {
                         this.CheckButtonOperation();
                     }
-                    else if ((str == "AbandonCheckButton")) {
+                    else if ((tag == "AbandonCheckButton")) {
                         this.AbandonCheckButtonOperation();
                     }
-                    else if ((str == "HeadRowButton")) {
+                    else if ((tag == "HeadRowButton")) {
                         this.HeadRowButtonOperation();
                     }
-                    else if ((str == "EndRowButton")) {
+                    else if ((tag == "EndRowButton")) {
                         this.EndRowButtonOperation();
                     }
-                    else if ((str == "TopRowButton")) {
+                    else if ((tag == "TopRowButton")) {
                         this.TopRowButtonOperation();
                     }
-                    else if ((str == "DownRowButton")) {
+                    else if ((tag == "DownRowButton")) {
                         this.DownRowButtonOperation();
                     }
-                    else if ((str == "SysHelpButton")) {
+                    else if ((tag == "SysHelpButton")) {
                         System.Windows.Forms.SendKeys.Send("{F1}");
                     }
-                    else if ((str == "ExitButton")) {
+                    else if ((tag == "ExitButton")) {
                         base.Close();
                     }
                 }
@@ -625,8 +625,8 @@ namespace VelveDex.Client.Rp {
                 return true;
             }
             string strActionGroupCode = "Rp_DueFrom_Edit";
-            string str2 = "Rp_DueFrom_Check";
-            string str3 = "Rp_DueFrom_Get";
+            string strCheckGroupCode = "Rp_DueFrom_Check";
+            string strGetGroupCode = "Rp_DueFrom_Get";
             switch (KeyString) {
                 case "AddButton":
                     return CommonFunction.Security(strActionGroupCode);
@@ -638,19 +638,19 @@ namespace VelveDex.Client.Rp {
                     return CommonFunction.Security(strActionGroupCode);
 
                 case "CheckButton":
-                    return CommonFunction.Security(str2);
+                    return CommonFunction.Security(strCheckGroupCode);
 
                 case "AbandonCheckButton":
-                    return CommonFunction.Security(str2);
+                    return CommonFunction.Security(strCheckGroupCode);
 
                 case "HangButton":
-                    return CommonFunction.Security(str3);
+                    return CommonFunction.Security(strGetGroupCode);
 
                 case "DueButton":
-                    return CommonFunction.Security(str3);
+                    return CommonFunction.Security(strGetGroupCode);
 
                 case "CloseButton":
-                    return CommonFunction.Security(str3);
+                    return CommonFunction.Security(strGetGroupCode);
             }
             return true;
         }
@@ -713,23 +713,22 @@ namespace VelveDex.Client.Rp {
                 MessageWindow.Show("当前无可操作的单据！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else {
-                string str = string.Empty;
-                string str2 = string.Empty;
+                string dscBillCode = string.Empty;
+                string inOutMainID = string.Empty;
                 MyInputText text = base.FindControl("InOutMainID") as MyInputText;
                 if (text != null) {
-                    str2 = text.Text.Trim();
+                    inOutMainID = text.Text.Trim();
                 }
                 text = base.FindControl("DscBillCode") as MyInputText;
                 if (text != null) {
-                    str = text.Text.Trim();
+                    dscBillCode = text.Text.Trim();
                 }
-                if ((str != "") && (str2 != "")) {
+                if ((dscBillCode != "") && (inOutMainID != "")) {
                     QueryParameter parameter = new QueryParameter("QueryCondition");
-                    parameter.Rows.Add(new object[] { "InOutMainID", str2 });
-                    string str3 = str;
-                    if (str3 != null) {
+                    parameter.Rows.Add(new object[] { "InOutMainID", inOutMainID });
+                    if (dscBillCode != null) {
                         Rp_TempBill bill;
-                        switch (str3) {
+                        switch (dscBillCode) {
                             case "1020":
                                 bill = new Rp_TempBill("Rp_StockInTransferDetailBill", "Rp_StockInTransfer_DetailQueryOne");
                                 bill.Copy = false;
@@ -965,15 +964,15 @@ namespace VelveDex.Client.Rp {
             bool flag = false;
             CloseType = 0;
             DataTable table = base.QueryCondition.Copy();
-            string a;
-            string str2 = string.Empty;
+            string resultType;
+            string resultMessage = string.Empty;
             DataSet set = null;
             if (base.PublicServerOperation("Rp_DueFrom_HandCloseJudge", table, out set)) {
                 if (set.Tables.Contains("ReturnTable") && (set.Tables["ReturnTable"].Rows.Count > 0)) {
-                    a = set.Tables["ReturnTable"].Rows[0]["ResultType"].ToString().Trim();
-                    str2 = set.Tables["ReturnTable"].Rows[0]["ResultMessage"].ToString().Trim();
-                    if (a == "1") {
-                        if (MessageWindow.Show(str2, StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
+                    resultType = set.Tables["ReturnTable"].Rows[0]["ResultType"].ToString().Trim();
+                    resultMessage = set.Tables["ReturnTable"].Rows[0]["ResultMessage"].ToString().Trim();
+                    if (resultType == "1") {
+                        if (MessageWindow.Show(resultMessage, StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
                             CloseType = 1;
                             flag = true;
                         }
@@ -982,8 +981,8 @@ namespace VelveDex.Client.Rp {
                             flag = false;
                         }
                     }
-                    if (a == "2") {
-                        DialogResult result = MessageWindow.Show(str2, StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                    if (resultType == "2") {
+                        DialogResult result = MessageWindow.Show(resultMessage, StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                         if (result == DialogResult.Yes) {
                             CloseType = 2;
                             flag = true;
@@ -997,8 +996,8 @@ namespace VelveDex.Client.Rp {
                             flag = false;
                         }
                     }
-                    if (a == "3") {
-                        MessageWindow.Show(str2, StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    if (resultType == "3") {
+                        MessageWindow.Show(resultMessage, StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         flag = false;
                     }
                 }
@@ -1075,31 +1074,31 @@ namespace VelveDex.Client.Rp {
         /// </summary>
         private void SetButtonState() {
             XPButton button;
-            bool flag = false;
-            bool flag2 = false;
-            bool flag3 = false;
-            bool flag4 = false;
+            bool isHang = false;
+            bool isClose = false;
+            bool hasInOutMain = false;
+            bool isChecked = false;
             InputCheckBox box = base.FindControl("IsHang") as InputCheckBox;
             if (box != null) {
-                flag = box.Checked;
+                isHang = box.Checked;
             }
             box = base.FindControl("IsClose") as InputCheckBox;
             if (box != null) {
-                flag2 = box.Checked;
+                isClose = box.Checked;
             }
             MyInputText text = base.FindControl("InOutMainID") as MyInputText;
             // Empty text and the literal "NULL" (any case) both mean no linked transfer document.
             if ((text != null) && ((text.Text.Trim() != string.Empty) && (text.Text.Trim().ToUpper() != "NULL"))) {
-                flag3 = true;
+                hasInOutMain = true;
             }
             text = base.FindControl(this.CheckObjectCode) as MyInputText;
             if ((text != null) && ((text.Text.Trim() != string.Empty) && (text.Text.Trim().ToUpper() != "NULL"))) {
-                flag4 = true;
+                isChecked = true;
             }
             // Priority order is closed, then suspended, then open. A closed bill disables all
             // three actions. A suspended bill cannot be suspended again but can still be settled
             // or closed.
-            if (flag2) {
+            if (isClose) {
                 button = base.FindControl("HangButton") as XPButton;
                 if (button != null) {
                     button.Enabled = false;
@@ -1113,7 +1112,7 @@ namespace VelveDex.Client.Rp {
                     button.Enabled = false;
                 }
             }
-            else if (flag) {
+            else if (isHang) {
                 button = base.FindControl("HangButton") as XPButton;
                 if (button != null) {
                     button.Enabled = false;
@@ -1145,7 +1144,7 @@ namespace VelveDex.Client.Rp {
             // checker, suspend, settle and close stay disabled whatever the IsHang and IsClose
             // flags say. Moving this block above the branch would let an unapproved bill be
             // settled.
-            if (!flag4) {
+            if (!isChecked) {
                 button = base.FindControl("HangButton") as XPButton;
                 if (button != null) {
                     button.Enabled = false;
@@ -1161,7 +1160,7 @@ namespace VelveDex.Client.Rp {
             }
             // The transfer-document button needs only InOutMainID. It does not depend on approval
             // or closed state.
-            if (flag3) {
+            if (hasInOutMain) {
                 button = base.FindControl("DscButton") as XPButton;
                 if (button != null) {
                     button.Enabled = true;

@@ -144,10 +144,10 @@ namespace VelveDex.Client.Rp
 
 			// The BillDate field is looked up by name; if it is missing or not a MyInputText,
 			// nothing is reset.
-			VelveDex.Win.UserControl.MyInputText txtEndDate = this.FindControl("BillDate")  as VelveDex.Win.UserControl.MyInputText;
-			if(txtEndDate != null)
+			VelveDex.Win.UserControl.MyInputText txtBillDate = this.FindControl("BillDate")  as VelveDex.Win.UserControl.MyInputText;
+			if(txtBillDate != null)
 			{
-				txtEndDate.ResumeDefaultValue();
+				txtBillDate.ResumeDefaultValue();
 			}
 		}
 

@@ -534,32 +534,32 @@ namespace VelveDex.Client.Rp
             dsQueryCondition = this.DsThisQueryCondition.Copy();
             dsTitleCondition = this.DsThisTitleCondition.Copy();
             // 判断是否添加了查询条件
-            DataTable returnTable = new DataTable();
-            DataTable returnTableTitle = new DataTable();
+            DataTable queryTable = new DataTable();
+            DataTable titleTable = new DataTable();
             // Without a QueryCondition table in either set there is nothing to extend, so the
             // detail is not opened.
             if (dsQueryCondition.Tables.Contains("QueryCondition"))
             {
-                returnTable = dsQueryCondition.Tables["QueryCondition"];
+                queryTable = dsQueryCondition.Tables["QueryCondition"];
             }
             else
             {
                 dsTitleCondition.Dispose();
                 dsQueryCondition.Dispose();
-                returnTable.Dispose();
-                returnTableTitle.Dispose();
+                queryTable.Dispose();
+                titleTable.Dispose();
                 return;
             }
             if (dsTitleCondition.Tables.Contains("QueryCondition"))
             {
-                returnTableTitle = dsTitleCondition.Tables["QueryCondition"];
+                titleTable = dsTitleCondition.Tables["QueryCondition"];
             }
             else
             {
                 dsTitleCondition.Dispose();
                 dsQueryCondition.Dispose();
-                returnTable.Dispose();
-                returnTableTitle.Dispose();
+                queryTable.Dispose();
+                titleTable.Dispose();
                 return;
             }
 
@@ -570,7 +570,7 @@ namespace VelveDex.Client.Rp
             bool addHaveGPSortName = false;
             // An existing BaccCode or GPSortCode condition is overwritten in place rather than
             // added a second time. Names are compared after trimming.
-            foreach (DataRow row in returnTable.Rows)
+            foreach (DataRow row in queryTable.Rows)
             {
                 if (entryBaccCode != string.Empty)
                 {
@@ -594,14 +594,14 @@ namespace VelveDex.Client.Rp
             if (!addHaveBaccCode && entryBaccCode != string.Empty)
             {
                 // The five values must follow the column order of the QueryCondition table.
-                returnTable.Rows.Add(new object[] { "BaccCode", entryBaccCode.Trim(), "BaccCode", "0", 0 });
+                queryTable.Rows.Add(new object[] { "BaccCode", entryBaccCode.Trim(), "BaccCode", "0", 0 });
             }
             if (!addHaveGPSortCode && entryGPSortCode != string.Empty)
             {
-                returnTable.Rows.Add(new object[] { "GPSortCode", entryGPSortCode.Trim(), "GPSortCode", "0", 0 });
+                queryTable.Rows.Add(new object[] { "GPSortCode", entryGPSortCode.Trim(), "GPSortCode", "0", 0 });
             }
             // Marks the edited and added rows as Unchanged before the set is handed over.
-            returnTable.AcceptChanges();
+            queryTable.AcceptChanges();
 
             // 加工查询条件 添加科目代码 往来分类代码
             addHaveBaccCode = false;
@@ -610,7 +610,7 @@ namespace VelveDex.Client.Rp
             addHaveGPSortName = false;
             // The title set also gets the ledger and category names, so they show in the detail
             // title bar. The query set above gets only the codes.
-            foreach (DataRow row in returnTableTitle.Rows)
+            foreach (DataRow row in titleTable.Rows)
             {
                 if (entryBaccCode != string.Empty)
                 {
@@ -651,21 +651,21 @@ namespace VelveDex.Client.Rp
             }
             if (!addHaveBaccCode && entryBaccCode != string.Empty)
             {
-                returnTableTitle.Rows.Add(new object[] { "BaccCode", entryBaccCode.Trim(), "BaccCode", "0", 0 });
+                titleTable.Rows.Add(new object[] { "BaccCode", entryBaccCode.Trim(), "BaccCode", "0", 0 });
             }
             if (!addHaveGPSortCode && entryGPSortCode != string.Empty)
             {
-                returnTableTitle.Rows.Add(new object[] { "GPSortCode", entryGPSortCode.Trim(), "GPSortCode", "0", 0 });
+                titleTable.Rows.Add(new object[] { "GPSortCode", entryGPSortCode.Trim(), "GPSortCode", "0", 0 });
             }
             if (!addHaveBaccName && entryBaccName != string.Empty)
             {
-                returnTableTitle.Rows.Add(new object[] { "BaccName", entryBaccName.Trim(), "BaccName", "0", 0 });
+                titleTable.Rows.Add(new object[] { "BaccName", entryBaccName.Trim(), "BaccName", "0", 0 });
             }
             if (!addHaveGPSortName && entryGPSortName != string.Empty)
             {
-                returnTableTitle.Rows.Add(new object[] { "GPSortName", entryGPSortName.Trim(), "GPSortName", "0", 0 });
+                titleTable.Rows.Add(new object[] { "GPSortName", entryGPSortName.Trim(), "GPSortName", "0", 0 });
             }
-            returnTableTitle.AcceptChanges();
+            titleTable.AcceptChanges();
             // 赋值给查询窗口
             Rp_GPDetailInfoList rp_GPDetailInfoList = new Rp_GPDetailInfoList();
             // Both copies are handed to the detail screen and are not disposed here.

@@ -285,7 +285,7 @@ namespace VelveDex.Client.Rp
             }
             //调用一览弹出窗口
             VelveDex.Win.Common.QueryParameter qb=new VelveDex.Win.Common.QueryParameter("QueryCondition");
-            Rp_TempBill rftWork;
+            Rp_TempBill tempBill;
             // Only these five bill codes open a bill; any other code does nothing. The first three
             // look the bill up by NeedBillID and NeedBillCode, while payment and receipt use
             // CloseBillID and CloseBillCode, so the key must match the bill type.
@@ -293,59 +293,59 @@ namespace VelveDex.Client.Rp
             {
                 case "1340":
                     qb.Rows.Add(new object[]{"NeedBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_DueToBill","Rp_DueTo_QueryOne","NeedBillCode","1340",BillID);
-                    rftWork.Copy=false;
+                    tempBill=new Rp_TempBill("Rp_DueToBill","Rp_DueTo_QueryOne","NeedBillCode","1340",BillID);
+                    tempBill.Copy=false;
                     // The form gets a copy of the condition, so disposing qb right after does not
                     // take the condition away from the form.
-                    rftWork.QueryCondition=qb.Copy();
+                    tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    rftWork.OperationState = 2;	//数据的状态置为2-已修改
-                    rftWork.QueryData = null;
+                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.QueryData = null;
                     // The bill is shown modally, so the list cannot be used until it is closed,
                     // and the list is not re-queried afterwards.
-                    rftWork.ShowDialog();
+                    tempBill.ShowDialog();
                     break;
                 case "1341":
                     qb.Rows.Add(new object[]{"NeedBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_DueFromBill","Rp_DueFrom_QueryOne","NeedBillCode","1341",BillID);
-                    rftWork.Copy=false;
-                    rftWork.QueryCondition=qb.Copy();
+                    tempBill=new Rp_TempBill("Rp_DueFromBill","Rp_DueFrom_QueryOne","NeedBillCode","1341",BillID);
+                    tempBill.Copy=false;
+                    tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    rftWork.OperationState = 2;	//数据的状态置为2-已修改
-                    rftWork.QueryData = null;
-                    rftWork.ShowDialog();
+                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.QueryData = null;
+                    tempBill.ShowDialog();
                     break;
 
                 case "1345":
                     qb.Rows.Add(new object[]{"NeedBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_EraseBill","Rp_Erase_QueryOne","NeedBillCode","1345",BillID);
-                    rftWork.Copy=false;
-                    rftWork.QueryCondition=qb.Copy();
+                    tempBill=new Rp_TempBill("Rp_EraseBill","Rp_Erase_QueryOne","NeedBillCode","1345",BillID);
+                    tempBill.Copy=false;
+                    tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    rftWork.OperationState = 2;	//数据的状态置为2-已修改
-                    rftWork.QueryData = null;
-                    rftWork.ShowDialog();
+                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.QueryData = null;
+                    tempBill.ShowDialog();
                     break;
                 case "1350":
                     qb.Rows.Add(new object[]{"CloseBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_PaymentBill","Rp_Payment_QueryOne","CloseBillCode","1350",BillID);
-                    rftWork.Copy=false;
-                    rftWork.QueryCondition=qb.Copy();
+                    tempBill=new Rp_TempBill("Rp_PaymentBill","Rp_Payment_QueryOne","CloseBillCode","1350",BillID);
+                    tempBill.Copy=false;
+                    tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    rftWork.OperationState = 2;	//数据的状态置为2-已修改
-                    rftWork.QueryData = null;
-                    rftWork.ShowDialog();
+                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.QueryData = null;
+                    tempBill.ShowDialog();
                     break;
 
                 case "1351":
                     qb.Rows.Add(new object[]{"CloseBillID",BillID});
-                    rftWork=new Rp_TempBill("Rp_GatheringBill","Rp_Gathering_QueryOne","CloseBillCode","1351",BillID);
-                    rftWork.Copy=false;
-                    rftWork.QueryCondition=qb.Copy();
+                    tempBill=new Rp_TempBill("Rp_GatheringBill","Rp_Gathering_QueryOne","CloseBillCode","1351",BillID);
+                    tempBill.Copy=false;
+                    tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    rftWork.OperationState = 2;	//数据的状态置为2-已修改
-                    rftWork.QueryData = null;
-                    rftWork.ShowDialog();
+                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.QueryData = null;
+                    tempBill.ShowDialog();
                     break;
             }
 		}

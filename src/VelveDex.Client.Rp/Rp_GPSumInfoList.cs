@@ -200,15 +200,15 @@ namespace VelveDex.Client.Rp
             if (bShowDialog)
             {
              
-                Rp_GPSumInfoQc RemoveQc=new VelveDex.Client.Rp.Rp_GPSumInfoQc();
-                RemoveQc.ShowDialog();
-                if (RemoveQc.QueryCondition != null)
+                Rp_GPSumInfoQc qc=new VelveDex.Client.Rp.Rp_GPSumInfoQc();
+                qc.ShowDialog();
+                if (qc.QueryCondition != null)
                 {
-                    this.QueryCondition = RemoveQc.QueryCondition;
+                    this.QueryCondition = qc.QueryCondition;
 
                     VelveDex.Win.Frm.CommonProcess comm = new VelveDex.Win.Frm.CommonProcess();
                     // Shows the dialog's readable condition text in the title bar.
-                    comm.BrowseRowData(TitleBar,"QueryCondition",RemoveQc.TitleCondition);
+                    comm.BrowseRowData(TitleBar,"QueryCondition",qc.TitleCondition);
 
                     if (this.QueryCondition != null)
                     {
@@ -375,8 +375,8 @@ namespace VelveDex.Client.Rp
         {
             if ((sender is VelveDex.Win.UserControl.InputComboBox) && ((VelveDex.Win.UserControl.InputComboBox)sender).Name == "AccountGridType")
             {
-                VelveDex.Win.UserControl.InputComboBox recoToId = (VelveDex.Win.UserControl.InputComboBox)sender;
-                String value = recoToId.Value.Trim();
+                VelveDex.Win.UserControl.InputComboBox comboBox = (VelveDex.Win.UserControl.InputComboBox)sender;
+                String value = comboBox.Value.Trim();
                 switch (value)
                 {
                     case "01":

@@ -197,15 +197,13 @@ namespace VelveDex.Client.Rp
                     }
                     if (!foundBaccCode && (baccCode != string.Empty))
                     {
-                        DataRowCollection queryRows = queryTable.Rows;
                         // The values go in column order: name, value, field, then two zero flags.
                         // The QueryCondition table must have at least five columns, or Add throws.
-                        queryRows.Add(new object[] { "BaccCode", baccCode.Trim(), "BaccCode", "0", 0 });
+                        queryTable.Rows.Add(new object[] { "BaccCode", baccCode.Trim(), "BaccCode", "0", 0 });
                     }
                     if (!foundGPSortCode && (gpSortCode != string.Empty))
                     {
-                        DataRowCollection queryRows2 = queryTable.Rows;
-                        queryRows2.Add(new object[] { "GPSortCode", gpSortCode.Trim(), "GPSortCode", "0", 0 });
+                        queryTable.Rows.Add(new object[] { "GPSortCode", gpSortCode.Trim(), "GPSortCode", "0", 0 });
                     }
                     // Marks the edits as original values before the set is handed on.
                     queryTable.AcceptChanges();
@@ -257,23 +255,19 @@ namespace VelveDex.Client.Rp
                     }
                     if (!foundBaccCode && (baccCode != string.Empty))
                     {
-                        DataRowCollection titleRows = titleTable.Rows;
-                        titleRows.Add(new object[] { "BaccCode", baccCode.Trim(), "BaccCode", "0", 0 });
+                        titleTable.Rows.Add(new object[] { "BaccCode", baccCode.Trim(), "BaccCode", "0", 0 });
                     }
                     if (!foundGPSortCode && (gpSortCode != string.Empty))
                     {
-                        DataRowCollection titleRows2 = titleTable.Rows;
-                        titleRows2.Add(new object[] { "GPSortCode", gpSortCode.Trim(), "GPSortCode", "0", 0 });
+                        titleTable.Rows.Add(new object[] { "GPSortCode", gpSortCode.Trim(), "GPSortCode", "0", 0 });
                     }
                     if (!foundBaccName && (baccName != string.Empty))
                     {
-                        DataRowCollection titleRows3 = titleTable.Rows;
-                        titleRows3.Add(new object[] { "BaccName", baccName.Trim(), "BaccName", "0", 0 });
+                        titleTable.Rows.Add(new object[] { "BaccName", baccName.Trim(), "BaccName", "0", 0 });
                     }
                     if (!foundGPSortName && (gpSortName != string.Empty))
                     {
-                        DataRowCollection titleRows4 = titleTable.Rows;
-                        titleRows4.Add(new object[] { "GPSortName", gpSortName.Trim(), "GPSortName", "0", 0 });
+                        titleTable.Rows.Add(new object[] { "GPSortName", gpSortName.Trim(), "GPSortName", "0", 0 });
                     }
                     titleTable.AcceptChanges();
                     // The detail window takes ownership of the merged copies and opens as a child
@@ -427,27 +421,27 @@ namespace VelveDex.Client.Rp
                     // Adding the original would throw.
                     inDataSet.Tables.Add(table.Copy());
                 }
-                DataSet InDs = new DataSet();
-                if (StaticVariable.sVelveDexWebService.Execute(inDataSet, out InDs))
+                DataSet outDataSet = new DataSet();
+                if (StaticVariable.sVelveDexWebService.Execute(inDataSet, out outDataSet))
                 {
                     // The grid is rebuilt only when the server sends column layouts. Otherwise the
                     // previous results stay on screen.
-                    if (InDs.Tables.Contains("GridList") && (InDs.Tables["GridList"].Rows.Count > 0))
+                    if (outDataSet.Tables.Contains("GridList") && (outDataSet.Tables["GridList"].Rows.Count > 0))
                     {
-                        this.gridQuery1.StylesDataColmns = InDs.Tables["GridList"];
+                        this.gridQuery1.StylesDataColmns = outDataSet.Tables["GridList"];
                         this.gridQuery1.StylesInitialize();
                         // This name must match QueryReturnTableName set in InitializeComponent.
-                        this.gridQuery1.DataInitialize(InDs.Tables["ReturnTable"]);
+                        this.gridQuery1.DataInitialize(outDataSet.Tables["ReturnTable"]);
                     }
                 }
                 else
                 {
                     // On failure the reply must hold an Exception table with at least one row. If
                     // it does not, showing the message throws.
-                    MessageWindow.Show(InDs.Tables["Exception"].Rows[0]["Message"].ToString().Trim(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageWindow.Show(outDataSet.Tables["Exception"].Rows[0]["Message"].ToString().Trim(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 inDataSet.Dispose();
-                InDs.Dispose();
+                outDataSet.Dispose();
             }
         }
 

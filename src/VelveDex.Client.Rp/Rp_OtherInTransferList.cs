@@ -299,8 +299,7 @@ namespace VelveDex.Client.Rp
 
 		private void Rp_OtherInTransferList_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			Keys KeyCode = (Keys)e.KeyCode;
-			switch (KeyCode)
+			switch (e.KeyCode)
 			{
 				case Keys.F :
 					// Only Ctrl+F opens the query dialog; a plain F does nothing.

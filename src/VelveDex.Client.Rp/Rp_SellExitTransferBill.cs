@@ -1003,10 +1003,10 @@ namespace VelveDex.Client.Rp
             else
             {
                 APMoney.IsReadOnly = true;
-                string QueryParameter = FindControl(this.QueryConditionObjectCode).Text.Trim();
-                if (QueryParameter != "")
+                string inOutMainID = FindControl(this.QueryConditionObjectCode).Text.Trim();
+                if (inOutMainID != "")
                 {
-                    QueryBankInfo(QueryParameter);
+                    QueryBankInfo(inOutMainID);
                 }
                 else
                 {
