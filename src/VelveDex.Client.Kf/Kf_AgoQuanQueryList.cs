@@ -293,44 +293,44 @@ namespace VelveDex.Client.Kf
 				// Visible grouping columns are packed from index 1 in a fixed order, with
 				// NowQuantity last; index 0 is not moved. For example, warehouse and colour
 				// visible gives WareHouseName 1, ColorName 2, NowQuantity 3.
-				int IsMove=0;
+				int ColumnPosition=0;
 				if (gridQuery1.Cols["WareHouseName"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["WareHouseName"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["WareHouseName"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["MaterialSortName"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialSortName"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialSortName"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["MaterialCode"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialCode"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialCode"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["MaterialName"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialName"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["MaterialName"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["Model"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["Model"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["Model"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["ColorName"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["ColorName"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["ColorName"].Index,ColumnPosition);
 				}
 				if (gridQuery1.Cols["UnitName"].Visible == true)
 				{
-					IsMove+=1;
-					gridQuery1.Cols.Move(gridQuery1.Cols["UnitName"].Index,IsMove);
+					ColumnPosition+=1;
+					gridQuery1.Cols.Move(gridQuery1.Cols["UnitName"].Index,ColumnPosition);
 				}
-				IsMove+=1;
-				gridQuery1.Cols.Move(gridQuery1.Cols["NowQuantity"].Index,IsMove);
+				ColumnPosition+=1;
+				gridQuery1.Cols.Move(gridQuery1.Cols["NowQuantity"].Index,ColumnPosition);
 
 				this.gridQuery1.SetSubTotal(gridQuery1.Cols.Count);
 			}

@@ -1116,15 +1116,15 @@ namespace VelveDex.Client.Kf
                 if (strDefaultWareHouse == "1")
                 {
                     //判断物料属性仓库编号与单据录入仓库编号是否相等
-                    string strWareHouseCode, strStrWareHouseCode;
+                    string strWareHouseCode, strRowWareHouseCode;
                     strWareHouseCode = this.FindControl("WareHouseCode").Text.Trim();
                     for (int i = Grid.Rows.Fixed; i < tmpAvailabilityData; i++)
                     {
                         if (Grid.Cols.Contains("WareHouseCode") && Grid[i, "WareHouseCode"] != null && Grid[i, "WareHouseCode"].ToString().Trim() != "")
                         {
                             strRow = "第(" + Convert.ToString(i - Grid.Rows.Fixed + 1).Trim() + ")行";
-                            strStrWareHouseCode = Grid[i, "WareHouseCode"].ToString();
-                            if (strWareHouseCode != strStrWareHouseCode)
+                            strRowWareHouseCode = Grid[i, "WareHouseCode"].ToString();
+                            if (strWareHouseCode != strRowWareHouseCode)
                             {
                                 if (MessageWindow.Show(strRow + "物料默认仓库与单据录入仓库不一致,是否继续？", StaticVariable.MessageBoxTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                                 {

@@ -186,16 +186,15 @@ namespace VelveDex.Client.Kf
 				// period used when closing.
 				ToServe.Rows.Add(new string[] {"KjYear",sCKjYear});
 				ToServe.Rows.Add(new string[] {"Period",sCPeriod});
-				AccessDataSet accessDataSet = new AccessDataSet();
-				DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_NoCheck");
-				parameterTable.Tables.Add(ToServe);
-				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,out Dts))
+				DataSet inDataSet = new AccessDataSet().CreatInDataSet("Kf_EndCheck_NoCheck");
+				inDataSet.Tables.Add(ToServe);
+				if(!StaticVariable.sVelveDexWebService.Execute(inDataSet,out Dts))
 				{
 					MessageWindow.Show(Dts.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 					Error = true;
 				}
 				if(ToServe != null)ToServe.Dispose();
-				if(parameterTable != null)parameterTable.Dispose();
+				if(inDataSet != null)inDataSet.Dispose();
 				if(Dts != null)Dts.Dispose();
 
 				// Processing stops at the first warehouse the service rejects; warehouses sent
@@ -268,16 +267,15 @@ namespace VelveDex.Client.Kf
 				// period from CheckKjQj instead.
 				ToServe.Rows.Add(new string[] {"KjYear",sKjYear});
 				ToServe.Rows.Add(new string[] {"Period",sPeriod});
-				AccessDataSet accessDataSet = new AccessDataSet();
-				DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_Check");
-				parameterTable.Tables.Add(ToServe);
-				if(!StaticVariable.sVelveDexWebService.Execute(parameterTable,out Dts))
+				DataSet inDataSet = new AccessDataSet().CreatInDataSet("Kf_EndCheck_Check");
+				inDataSet.Tables.Add(ToServe);
+				if(!StaticVariable.sVelveDexWebService.Execute(inDataSet,out Dts))
 				{
 					MessageWindow.Show(Dts.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 					Error = true;
 				}
 				if(ToServe != null)ToServe.Dispose();
-				if(parameterTable != null)parameterTable.Dispose();
+				if(inDataSet != null)inDataSet.Dispose();
 				if(Dts != null)Dts.Dispose();
 
 				// Same rule as reopening: stop on the first failure, keep earlier results, then
@@ -375,8 +373,7 @@ namespace VelveDex.Client.Kf
 
 			string userCode = StaticVariable.OperationUserCode.ToString();
 
-			AccessDataSet accessDataSet = new AccessDataSet();
-			DataSet parameterTable = accessDataSet.CreatInDataSet("Kf_EndCheck_WareHouseQuery");
+			DataSet inDataSet = new AccessDataSet().CreatInDataSet("Kf_EndCheck_WareHouseQuery");
 
 			DataRow queryRow;
 			DataTable queryTable = new DataTable("QueryCondition");
@@ -393,11 +390,11 @@ namespace VelveDex.Client.Kf
 			queryRow["QueryConnectionType"] = "3";
 			queryTable.Rows.Add(queryRow);
 
-			parameterTable.Tables.Add(queryTable) ;
+			inDataSet.Tables.Add(queryTable) ;
 
 			DataSet pReturnValue =null; ;
 
-			if(StaticVariable.sVelveDexWebService.Execute(parameterTable,out pReturnValue))
+			if(StaticVariable.sVelveDexWebService.Execute(inDataSet,out pReturnValue))
 			{
 				// A missing result table leaves that grid's previous data in place.
 				if(pReturnValue.Tables["DisposeWareHouseNo"] != null)
@@ -448,7 +445,7 @@ namespace VelveDex.Client.Kf
 			}
 			else
 			{
-				parameterTable.Dispose();
+				inDataSet.Dispose();
 				MessageWindow.Show(pReturnValue.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 			}
 		}

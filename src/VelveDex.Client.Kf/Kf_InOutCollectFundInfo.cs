@@ -270,8 +270,7 @@ namespace VelveDex.Client.Kf
         /// <param name="e"></param>
         private void Kf_InOutCollectFundInfoList_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            Keys  key = e.KeyCode;
-            if (key == Keys.Escape)
+            if (e.KeyCode == Keys.Escape)
             {
                 return;
             }

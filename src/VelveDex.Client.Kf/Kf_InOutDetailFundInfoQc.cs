@@ -142,12 +142,12 @@ namespace VelveDex.Client.Kf
         private void RefreshGrid()
         {
             // Styling is applied only if a control named "Grid" exists.
-            VelveDex.Win.UserControl.GridInput gateControl = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
+            VelveDex.Win.UserControl.GridInput grid = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
 
-            if (gateControl != null)
+            if (grid != null)
             {
-                gateControl.BorderStyle = C1.Win.C1FlexGrid.Util.BaseControls.BorderStyleEnum.Light3D;
-                gateControl.Styles.EmptyArea.BackColor = System.Drawing.Color.FloralWhite;
+                grid.BorderStyle = C1.Win.C1FlexGrid.Util.BaseControls.BorderStyleEnum.Light3D;
+                grid.Styles.EmptyArea.BackColor = System.Drawing.Color.FloralWhite;
             }
 
             // A new request is built on each refresh, so the list always reflects the server's
@@ -161,9 +161,9 @@ namespace VelveDex.Client.Kf
                 {
                     // The select column is named "Select". The select-all and clear-all buttons
                     // write to this same column name.
-                    gateControl.SelectColumnName = "Select";
-                    gateControl.ShowSelectColumn = true;
-                    gateControl.GridDataSource = ReturnDataSet.Tables["ReturnTable"];
+                    grid.SelectColumnName = "Select";
+                    grid.ShowSelectColumn = true;
+                    grid.GridDataSource = ReturnDataSet.Tables["ReturnTable"];
                 }
             }
             else
@@ -186,20 +186,20 @@ namespace VelveDex.Client.Kf
         private void AllClearButton_Click(object sender, System.EventArgs e)
         {
             // There is no null check. A control named "Grid" must exist.
-            VelveDex.Win.UserControl.GridInput GateControl = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
+            VelveDex.Win.UserControl.GridInput grid = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
 
-            int iRowCount = GateControl.Rows.Count;
-            int iFixedCount = GateControl.Rows.Fixed;
+            int iRowCount = grid.Rows.Count;
+            int iFixedCount = grid.Rows.Fixed;
 
             // Starts after the fixed header rows. Rows that are not editable are skipped and stay
             // untouched.
             for (int iRow = iFixedCount; iRow < iRowCount; iRow++)
             {
-                if (!GateControl.Rows[iRow].AllowEditing)
+                if (!grid.Rows[iRow].AllowEditing)
                 {
                     continue;
                 }
-                GateControl[iRow, "Select"] = false;
+                grid[iRow, "Select"] = false;
             }
         }
         #endregion
@@ -213,20 +213,20 @@ namespace VelveDex.Client.Kf
         private void AllSelectButton_Click(object sender, System.EventArgs e)
         {
             // There is no null check. A control named "Grid" must exist.
-            VelveDex.Win.UserControl.GridInput GateControl = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
+            VelveDex.Win.UserControl.GridInput grid = ((VelveDex.Win.UserControl.GridInput)this.FindControl("Grid"));
 
-            int iRowCount = GateControl.Rows.Count;
-            int iFixedCount = GateControl.Rows.Fixed;
+            int iRowCount = grid.Rows.Count;
+            int iFixedCount = grid.Rows.Fixed;
 
             // Same bounds as clear-all: header rows and non-editable rows are skipped.
             for (int iRow = iFixedCount; iRow < iRowCount; iRow++)
             {
-                if (!GateControl.Rows[iRow].AllowEditing)
+                if (!grid.Rows[iRow].AllowEditing)
                 {
                     continue;
                 }
 
-                GateControl[iRow, "Select"] = true;
+                grid[iRow, "Select"] = true;
             }
         }
         #endregion

@@ -444,19 +444,19 @@ namespace VelveDex.Client.Kf
 			}
 			// The key conditions are copied so that adding the Checker and CheckDate rows does not
 			// change the form's own QueryCondition.
-			DataTable dsDue=this.QueryCondition.Copy();
-			DataRow dr=dsDue.NewRow();
+			DataTable TempQueryCondition=this.QueryCondition.Copy();
+			DataRow dr=TempQueryCondition.NewRow();
 			dr["Name"]="Checker";
 			dr["Value"]=StaticVariable.OperationUserCode;
-			dsDue.Rows.Add(dr);
-			dr=dsDue.NewRow();
+			TempQueryCondition.Rows.Add(dr);
+			dr=TempQueryCondition.NewRow();
 			dr["Name"]="CheckDate";
 			// The client's current time is sent as text, and the same value is written into the
 			// CheckDate box when the call succeeds.
 			dr["Value"]=StaticVariable.NewDateTime.ToString();
-			dsDue.Rows.Add(dr);
+			TempQueryCondition.Rows.Add(dr);
 			DataSet messageInfo=null;
-			if(this.CheckOperation(this.ServerCheckOperationObjectCode,dsDue,out messageInfo))
+			if(this.CheckOperation(this.ServerCheckOperationObjectCode,TempQueryCondition,out messageInfo))
 			{
 				((MyInputText)this.FindControl(this.CheckObjectCode)).TextBoxText=StaticVariable.OperationUserCode;
 				((MyInputText)this.FindControl("CheckerName")).TextBoxText=StaticVariable.OperationUserName;
@@ -480,9 +480,9 @@ namespace VelveDex.Client.Kf
 				MessageWindow.Show("当前无可操作的单据！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
 			}
-			DataTable dsDue=this.QueryCondition.Copy();
+			DataTable TempQueryCondition=this.QueryCondition.Copy();
 			DataSet messageInfo=null;
-			if(this.CheckOperation(this.ServerAbandonCheckOperationObjectCode,dsDue,out messageInfo))
+			if(this.CheckOperation(this.ServerAbandonCheckOperationObjectCode,TempQueryCondition,out messageInfo))
 			{
 				((MyInputText)this.FindControl(this.CheckObjectCode)).TextBoxText="";
 				((MyInputText)this.FindControl("CheckerName")).TextBoxText="";

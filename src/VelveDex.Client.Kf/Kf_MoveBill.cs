@@ -358,7 +358,7 @@ namespace VelveDex.Client.Kf
 			if(!this.JudgeGridDataValid()) return;
 
 			DataSet ds;
-			DataSet dt = this.GetBillData;
+			DataSet billDataSet = this.GetBillData;
 
 
 			switch(this.OperationState)
@@ -366,7 +366,7 @@ namespace VelveDex.Client.Kf
 				// State 0 inserts and state 1 updates. Only success returns the form to browsing.
 				// Any other state does nothing.
 				case 0 :
-					if(this.SaveOperation(this.ServerInsertOperationObjectCode,dt,out ds))
+					if(this.SaveOperation(this.ServerInsertOperationObjectCode,billDataSet,out ds))
 					{
 						this.OperationState = 2;
 					}
@@ -374,7 +374,7 @@ namespace VelveDex.Client.Kf
                         MessageWindow.Show(ds.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					break;
 				case 1 :
-					if(this.SaveOperation(this.ServerUpdateOperationObjectCode,dt,out ds))
+					if(this.SaveOperation(this.ServerUpdateOperationObjectCode,billDataSet,out ds))
 						this.OperationState = 2;
 					else
                         MessageWindow.Show(ds.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);

@@ -234,8 +234,8 @@ namespace VelveDex.Client.Kf
 					// previous grid stays.
 					if(dsReturn.Tables.Contains("GridList") && dsReturn.Tables["GridList"].Rows.Count > 0)
 					{
-						string sString = StaticVariable.GetAccInformation("Gy_PriceView");
-						if (sString == "0") //0：不显示价格 , 1：显示价格
+						string sPriceView = StaticVariable.GetAccInformation("Gy_PriceView");
+						if (sPriceView == "0") //0：不显示价格 , 1：显示价格
 						{
 							// Two fixed header rows without prices, three with them;
 							// SetColumnCaption only hides per-operation profit columns when there
@@ -338,8 +338,8 @@ namespace VelveDex.Client.Kf
 		private void ParameterSetting()
 		{
 			//根据参数设置某些列视图
-			string sString = StaticVariable.GetAccInformation("Gy_InReProfit");
-			if (sString == "0") //0：不需要 , 1：需要
+			string sInReProfit = StaticVariable.GetAccInformation("Gy_InReProfit");
+			if (sInReProfit == "0") //0：不需要 , 1：需要
 			{
 				// Columns come from the server layout, so each is checked before hiding.
 				if (gridQuery1.Cols.Contains("StartReProfit"))
@@ -356,8 +356,8 @@ namespace VelveDex.Client.Kf
 				}
 			}
 
-			string sString2 = StaticVariable.GetAccInformation("Gy_OutReProfit");
-			if (sString2 == "0") //0：不需要 , 1：需要
+			string sOutReProfit = StaticVariable.GetAccInformation("Gy_OutReProfit");
+			if (sOutReProfit == "0") //0：不需要 , 1：需要
 			{
 				if (gridQuery1.Cols.Contains("OutReProfit"))
 				{
@@ -374,8 +374,8 @@ namespace VelveDex.Client.Kf
 		private void SetColumnCaption(DataTable dtOperationTypeTable)
 		{
 			//根据参数设置某些列视图
-			string sString = StaticVariable.GetAccInformation("Gy_InReProfit");
-			if (sString == "0") //0：不需要 , 1：需要
+			string sInReProfit = StaticVariable.GetAccInformation("Gy_InReProfit");
+			if (sInReProfit == "0") //0：不需要 , 1：需要
 			{
 				if (dtOperationTypeTable.Rows.Count > 0)
 				{
@@ -395,8 +395,8 @@ namespace VelveDex.Client.Kf
 				}
 			}
 
-			string sString2 = StaticVariable.GetAccInformation("Gy_OutReProfit");
-			if (sString2 == "0") //0：不需要 , 1：需要
+			string sOutReProfit = StaticVariable.GetAccInformation("Gy_OutReProfit");
+			if (sOutReProfit == "0") //0：不需要 , 1：需要
 			{
 				if (dtOperationTypeTable.Rows.Count > 0)
 				{

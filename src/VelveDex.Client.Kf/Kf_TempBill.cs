@@ -291,7 +291,7 @@ namespace VelveDex.Client.Kf
         private void BoxButton_Click()
         {
             // 是否在物料明细GridInput中录入了箱装信息
-            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName) as Win.UserControl.GridInput;
+            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName);
             if (gridInput != null)
             {
                 // Each column is flipped on its own and is skipped if missing. The main grid and
@@ -328,7 +328,7 @@ namespace VelveDex.Client.Kf
         private void SetBillReportCode()
         {
             // With no grid found the flag stays false, so the plain report code is used.
-            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName) as Win.UserControl.GridInput;
+            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName);
 
             bool boolUnitWeight = false;
             if (gridInput != null)
@@ -397,7 +397,7 @@ namespace VelveDex.Client.Kf
         /// </summary>
         private void ParameterSetting()
         {
-            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName) as Win.UserControl.GridInput;
+            Win.UserControl.GridInput gridInput = (Win.UserControl.GridInput)this.FindControl(this.GridInputName);
 
             if (gridInput != null)
             {
@@ -503,8 +503,7 @@ namespace VelveDex.Client.Kf
                 {
                     // The table is copied because the result set is disposed below. The control
                     // keeps a table that belongs to no DataSet.
-                    DataTable BankInfo = QueryResultDataSet.Tables["BankInfo"].Copy();
-                    _MoneyBankInfo.DtBankInfo = BankInfo;
+                    _MoneyBankInfo.DtBankInfo = QueryResultDataSet.Tables["BankInfo"].Copy();
                 }
             }
             else
@@ -541,8 +540,7 @@ namespace VelveDex.Client.Kf
             {
                 if (QueryResultDataSet.Tables.Contains("BankInfo"))
                 {
-                    DataTable BankInfo = QueryResultDataSet.Tables["BankInfo"].Copy();
-                    _MoneyBankInfo.DtBankInfo = BankInfo;
+                    _MoneyBankInfo.DtBankInfo = QueryResultDataSet.Tables["BankInfo"].Copy();
                 }
             }
             else
