@@ -57,7 +57,7 @@ namespace VelveDex.Client.Kf
 
 		private void Kf_BeginCollectBill_Load(object sender, System.EventArgs e)
 		{
-			if (this.OperationState == 2 || this.Copy)
+			if (this.OperationState == StaticVariable.OperationState.Browse || this.Copy)
 			{
 				DataSet returnSet;
 				if (QueryOperation(ServerQueryOperationObjectCode, out returnSet)) BillBrowseData(returnSet, false);

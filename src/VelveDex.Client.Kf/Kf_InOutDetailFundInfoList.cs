@@ -344,7 +344,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;
@@ -353,7 +353,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;
@@ -362,7 +362,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;
@@ -371,7 +371,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;
@@ -380,7 +380,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;
@@ -389,7 +389,7 @@ namespace VelveDex.Client.Kf
                     oKf_TempBill.Copy = false;
                     oKf_TempBill.QueryCondition = qp.Copy();
                     qp.Dispose();
-                    oKf_TempBill.OperationState = 2;
+                    oKf_TempBill.OperationState = StaticVariable.OperationState.Browse;
                     oKf_TempBill.QueryData = null;
                     oKf_TempBill.ShowDialog();
                     break;

@@ -242,7 +242,7 @@ namespace VelveDex.Client.Kf
 		{
 			switch(this.OperationState)
 			{
-				case 0:
+				case StaticVariable.OperationState.Add:
 					this.AddButton.Enabled = false;
 					this.UpdateButton.Enabled = false;
 					this.DelButton.Enabled = false;
@@ -255,7 +255,7 @@ namespace VelveDex.Client.Kf
 					this.CheckButton.Enabled = false;
 					this.AbandonCheckButton.Enabled = false;
 					break;
-				case 1:
+				case StaticVariable.OperationState.Updade:
 					this.AddButton.Enabled = false;
 					this.UpdateButton.Enabled = false;
 					this.DelButton.Enabled = false;
@@ -268,7 +268,7 @@ namespace VelveDex.Client.Kf
 					this.CheckButton.Enabled = false;
 					this.AbandonCheckButton.Enabled = false;
 					break;
-				case 2:
+				case StaticVariable.OperationState.Browse:
 					this.AddButton.Enabled = true;
 					this.UpdateButton.Enabled = true;
 					this.DelButton.Enabled = true;
@@ -320,7 +320,7 @@ namespace VelveDex.Client.Kf
 			{
 				// When a load fails while browsing, the inputs are cleared so they do not keep
 				// showing the previous sheet.
-				if(this.OperationState==2)
+				if(this.OperationState==StaticVariable.OperationState.Browse)
 				{
 					this.BillInputControlResume();
 				}
@@ -346,21 +346,21 @@ namespace VelveDex.Client.Kf
 			DataSet dset=this.GetBillData;
 			switch(this.OperationState)
 			{
-				case 0:
+				case StaticVariable.OperationState.Add:
 					if(this.SaveOperation(this.ServerInsertOperationObjectCode,dset,out messageInfo))
 					{
 						// Returning to state 2 raises OperationStateChange, which sets the browse
 						// toolbar and the approve buttons.
-						this.OperationState=2;
+						this.OperationState=StaticVariable.OperationState.Browse;
 					}
 					else
 						MessageWindow.Show(messageInfo.Tables[0].Rows[0]["Message"].ToString(),
 							StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 
 					break;
-				case 1:
+				case StaticVariable.OperationState.Updade:
 					if (this.SaveOperation(this.ServerUpdateOperationObjectCode, dset, out messageInfo))
-						this.OperationState = 2;
+						this.OperationState = StaticVariable.OperationState.Browse;
 					else
 						MessageWindow.Show(messageInfo.Tables[0].Rows[0]["Message"].ToString(),
 							StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -420,14 +420,14 @@ namespace VelveDex.Client.Kf
 				MessageWindow.Show("当前单据已审核,不能修改！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
 			}
-			this.OperationState=1;
+			this.OperationState=StaticVariable.OperationState.Updade;
 		}
 		/// <summary>
 		/// 放弃按钮操作
 		/// </summary>
 		private void QuitButtonOperation()
 		{
-			this.OperationState=2;
+			this.OperationState=StaticVariable.OperationState.Browse;
 			this.BillInputControlResume();
 			if(this.QueryCondition!=null)
 				this.BrowseOperation();
@@ -569,7 +569,7 @@ namespace VelveDex.Client.Kf
 			switch(e.Button.Tag.ToString())
 			{
 				case "AddButton":
-					this.OperationState=0;//设置操作状态为增加状态
+					this.OperationState=StaticVariable.OperationState.Add;//设置操作状态为增加状态
 					break;
 				case "UpdateButton":
 					this.UpdateButtonOperation();
@@ -617,12 +617,12 @@ namespace VelveDex.Client.Kf
 			//设置工具栏状态
 			this.ToolState();
 			// New bill codes are fetched only when entering add mode.
-			if(this.OperationState==0)
+			if(this.OperationState==StaticVariable.OperationState.Add)
 			{
 				//获取单据编码ID
 				this.GetBillIdCodeOperation();
 			}
-			if(this.OperationState==2)
+			if(this.OperationState==StaticVariable.OperationState.Browse)
 				this.ToolStateData();
 		}
 
@@ -632,7 +632,7 @@ namespace VelveDex.Client.Kf
 			this.ToolState();
 			// Load happens in browse or copy mode. Copy is cleared after the first query, so later
 			// browsing refreshes the approve buttons again.
-			if(this.OperationState==2 || this.Copy)
+			if(this.OperationState==StaticVariable.OperationState.Browse || this.Copy)
 			{
 				//查询并绑定数据
 				this.BrowseOperation();
@@ -700,7 +700,7 @@ namespace VelveDex.Client.Kf
 					{
                         if (!this.SecurityOperation(sender, this.AddButton.Tag.ToString()))
 							return;
-						this.OperationState=0;//设置操作状态为增加状态
+						this.OperationState=StaticVariable.OperationState.Add;//设置操作状态为增加状态
 					}
 					break;
                 case Keys.F3:

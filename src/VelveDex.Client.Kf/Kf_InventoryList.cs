@@ -165,7 +165,7 @@ namespace VelveDex.Client.Kf
 			ChildForm.QueryData = this.QueryReturnTable;
 			// OperationState 0 opens a new bill. Browsing passes 2, and copying passes 0 with Copy
 			// set.
-			ChildForm.OperationState = 0;
+			ChildForm.OperationState = VelveDex.Win.Common.StaticVariable.OperationState.Add;
 			ChildForm.ShowDialog();
 
 		}
@@ -220,7 +220,7 @@ namespace VelveDex.Client.Kf
 		}
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{
-			this.BrowseRowOperation(2,false);
+			this.BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OperationState.Browse,false);
 		}
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
@@ -232,14 +232,14 @@ namespace VelveDex.Client.Kf
 			{
 				case "CopyButton":
 					//复制
-					this.BrowseRowOperation(0,true);
+					this.BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OperationState.Add,true);
 					break;
 				case "AddButton":
 					//新增
 					this.AddRowOperation();
 					break;
 				case "BrowseButton":	//浏览
-					this.BrowseRowOperation(2,false);
+					this.BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OperationState.Browse,false);
 					break;
 				case "RefreshButton":	//刷新
 					this.QueryButtonOperation(false);
@@ -288,7 +288,7 @@ namespace VelveDex.Client.Kf
 						{
 							if(!this.SecurityOperation(sender,this.CopyButton.Tag.ToString())) return;
 							//通过复制当前单据新增一张单据(Ctrl+C)
-							this.BrowseRowOperation(0,true);
+							this.BrowseRowOperation(VelveDex.Win.Common.StaticVariable.OperationState.Add,true);
 						}
 					}
 					break;

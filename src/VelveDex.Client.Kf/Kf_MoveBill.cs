@@ -254,7 +254,7 @@ namespace VelveDex.Client.Kf
 			// are enabled here, and ToolStateData then narrows them to the bill's approval status.
 			switch(this.OperationState)
 			{
-				case 0://新增
+				case StaticVariable.OperationState.Add://新增
 					AddButton.Enabled = false;
 					UpdateButton.Enabled=false;
 					DelButton.Enabled=false;
@@ -267,7 +267,7 @@ namespace VelveDex.Client.Kf
 					CheckButton.Enabled = false;
 					AbandonCheckButton.Enabled = false;
 					break;
-				case 1://修改
+				case StaticVariable.OperationState.Updade://修改
 					AddButton.Enabled = false;
 					UpdateButton.Enabled=false;
 					DelButton.Enabled=false;
@@ -280,7 +280,7 @@ namespace VelveDex.Client.Kf
 					CheckButton.Enabled = false;
 					AbandonCheckButton.Enabled = false;
 					break;
-				case 2://浏览状态
+				case StaticVariable.OperationState.Browse://浏览状态
 					AddButton.Enabled = true;
 					UpdateButton.Enabled=true;
 					DelButton.Enabled=true;
@@ -338,7 +338,7 @@ namespace VelveDex.Client.Kf
 			{
 				// A failed query while browsing resets the input controls, so no stale bill stays
 				// on screen.
-				if(this.OperationState == 2)
+				if(this.OperationState == StaticVariable.OperationState.Browse)
 				{
 					this.BillInputControlResume();
 				}
@@ -365,17 +365,17 @@ namespace VelveDex.Client.Kf
 			{
 				// State 0 inserts and state 1 updates. Only success returns the form to browsing.
 				// Any other state does nothing.
-				case 0 :
+				case StaticVariable.OperationState.Add :
 					if(this.SaveOperation(this.ServerInsertOperationObjectCode,billDataSet,out ds))
 					{
-						this.OperationState = 2;
+						this.OperationState = StaticVariable.OperationState.Browse;
 					}
 					else
                         MessageWindow.Show(ds.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					break;
-				case 1 :
+				case StaticVariable.OperationState.Updade :
 					if(this.SaveOperation(this.ServerUpdateOperationObjectCode,billDataSet,out ds))
-						this.OperationState = 2;
+						this.OperationState = StaticVariable.OperationState.Browse;
 					else
                         MessageWindow.Show(ds.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					break;
@@ -435,7 +435,7 @@ namespace VelveDex.Client.Kf
 				return;
 			}
 
-			this.OperationState = 1;
+			this.OperationState = StaticVariable.OperationState.Updade;
 		}
 
 		
@@ -444,7 +444,7 @@ namespace VelveDex.Client.Kf
 		/// </summary>
 		private void QuitButtonOperation()
 		{
-			this.OperationState = 2;
+			this.OperationState = StaticVariable.OperationState.Browse;
 			this.BillInputControlResume();
 
 			if(this.QueryCondition != null) BrowseOperation();
@@ -615,7 +615,7 @@ namespace VelveDex.Client.Kf
 			switch(e.Button.Tag.ToString())
 			{
 				case "AddButton" :
-					this.OperationState = 0; 
+					this.OperationState = StaticVariable.OperationState.Add; 
 					break;
 				case "UpdateButton" :
 					this.UpdateButtonOperation();
@@ -668,14 +668,14 @@ namespace VelveDex.Client.Kf
 			this.ToolState();
 			
 			//自动生成单据号
-			if(this.OperationState==0)
+			if(this.OperationState==StaticVariable.OperationState.Add)
 			{
 				// A new bill ID and number are fetched each time add mode is entered.
 				this.GetBillIdCodeOperation();
 			}
 
 			//审核和弃审状态切换
-			if(this.OperationState == 2) 
+			if(this.OperationState == StaticVariable.OperationState.Browse) 
 				this.ToolStateData();
 		}
 
@@ -689,7 +689,7 @@ namespace VelveDex.Client.Kf
 			this.ToolState();
 
 			//复制和浏览时打开单据刷新数据
-			if(this.OperationState == 2 || this.Copy)
+			if(this.OperationState == StaticVariable.OperationState.Browse || this.Copy)
 			{
 				this.BrowseOperation();
 				this.Copy = false;
@@ -994,7 +994,7 @@ namespace VelveDex.Client.Kf
 					if(this.AddButton.Enabled == true)
 					{
 						if(this.SecurityOperation(sender,this.AddButton.Tag.ToString())==false) return;
-						this.OperationState = 0;
+						this.OperationState = StaticVariable.OperationState.Add;
 					}
 					break;
 				case System.Windows.Forms.Keys.F3 :
@@ -1307,7 +1307,7 @@ namespace VelveDex.Client.Kf
 				// The summary gets a copy of the bill key, so its queries do not share this form's
 				// table.
 				FrmCollect.QueryCondition = this.QueryCondition.Copy();
-				FrmCollect.OperationState = 2;
+				FrmCollect.OperationState = StaticVariable.OperationState.Browse;
 				FrmCollect.QueryData = (DataTable)null;
 
 				FrmCollect.ShowDialog();

@@ -484,7 +484,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;
@@ -493,7 +493,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;
@@ -502,7 +502,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;
@@ -511,7 +511,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;
@@ -520,7 +520,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;
@@ -529,7 +529,7 @@ namespace VelveDex.Client.Kf
                     frmTempBill.Copy = false;
                     frmTempBill.QueryCondition = qpCondition.Copy();
                     qpCondition.Dispose();
-                    frmTempBill.OperationState = 2;
+                    frmTempBill.OperationState = StaticVariable.OperationState.Browse;
                     frmTempBill.QueryData = null;
                     frmTempBill.ShowDialog();
                     break;

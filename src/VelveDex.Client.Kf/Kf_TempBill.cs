@@ -194,7 +194,7 @@ namespace VelveDex.Client.Kf
             else
             {
                 //若操作方式当前是添加时则恢复到初始设置
-                if (this.OperationState == 2)
+                if (this.OperationState == StaticVariable.OperationState.Browse)
                 {
                     // State 2 is also the state that triggers this browse on load. A failed query
                     // puts the input controls back to their initial settings.
@@ -244,7 +244,7 @@ namespace VelveDex.Client.Kf
         {
             // Browses on load only in state 2 or when copying. Copy is cleared afterwards, so the
             // copy browse runs once per flag set.
-            if ((this.OperationState == 2) || this.Copy)
+            if ((this.OperationState == StaticVariable.OperationState.Browse) || this.Copy)
             {
                 this.BrowseOperation();		//主表浏览操作()
                 this.Copy = false;
@@ -445,7 +445,7 @@ namespace VelveDex.Client.Kf
         {
             // States 0 and 1 are editable and get an empty bank set. Every other state, including
             // 2, is read-only and loads the bill's saved bank details.
-            if (iBillState == 0)
+            if (iBillState == StaticVariable.OperationState.Add)
             {
                 // Both bank controls are created hidden. Hidden ones are skipped, so this changes
                 // nothing until one is shown.
@@ -460,7 +460,7 @@ namespace VelveDex.Client.Kf
                     this.QueryEmptyBankInfo(this.APMoney);
                 }
             }
-            else if (iBillState == 1)
+            else if (iBillState == StaticVariable.OperationState.Updade)
             {
                 if (this.ARMoney.Visible)
                 {
