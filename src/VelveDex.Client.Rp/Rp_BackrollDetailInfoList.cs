@@ -334,7 +334,7 @@ namespace VelveDex.Client.Rp
 					pvQC.Dispose();
 					// Every branch opens the bill with state 2, Copy false and no preloaded data,
 					// and waits until that form is closed.
-					t_Form.OperationState = 2;
+					t_Form.OperationState = OperationStateType.Browse;
 					t_Form.QueryData = null;
 					t_Form.ShowDialog();
 					break;
@@ -344,7 +344,7 @@ namespace VelveDex.Client.Rp
 					t_Form.Copy = false;
 					t_Form.QueryCondition = pvQC.Copy();
 					pvQC.Dispose();
-					t_Form.OperationState = 2;
+					t_Form.OperationState = OperationStateType.Browse;
 					t_Form.QueryData = null;
 					t_Form.ShowDialog();
 					break;
@@ -354,7 +354,7 @@ namespace VelveDex.Client.Rp
 					t_Form.Copy = false;
 					t_Form.QueryCondition = pvQC.Copy();
 					pvQC.Dispose();
-					t_Form.OperationState = 2;
+					t_Form.OperationState = OperationStateType.Browse;
 					t_Form.QueryData = null;
 					t_Form.ShowDialog();
 					break;
@@ -364,7 +364,7 @@ namespace VelveDex.Client.Rp
 					t_Form.Copy = false;
 					t_Form.QueryCondition = pvQC.Copy();
 					pvQC.Dispose();
-					t_Form.OperationState = 2;
+					t_Form.OperationState = OperationStateType.Browse;
 					t_Form.QueryData = null;
 					t_Form.ShowDialog();
 					break;

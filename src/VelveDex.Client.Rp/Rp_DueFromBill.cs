@@ -187,7 +187,7 @@ namespace VelveDex.Client.Rp {
         /// </summary>
         private void ToolState() {
             switch (base.OperationState) {
-                case 0:
+                case OperationStateType.Add:
                     this.AddButton.Enabled = false;
                     this.UpdateButton.Enabled = false;
                     this.DelButton.Enabled = false;
@@ -201,7 +201,7 @@ namespace VelveDex.Client.Rp {
                     this.AbandonCheckButton.Enabled = false;
                     break;
 
-                case 1:
+                case OperationStateType.Modify:
                     this.AddButton.Enabled = false;
                     this.UpdateButton.Enabled = false;
                     this.DelButton.Enabled = false;
@@ -215,7 +215,7 @@ namespace VelveDex.Client.Rp {
                     this.AbandonCheckButton.Enabled = false;
                     break;
 
-                case 2:
+                case OperationStateType.Browse:
                     this.AddButton.Enabled = true;
                     this.UpdateButton.Enabled = true;
                     this.DelButton.Enabled = true;
@@ -265,7 +265,7 @@ namespace VelveDex.Client.Rp {
             else {
                 // On a failed query while browsing, the input controls are reset so a stale bill
                 // is not left on screen.
-                if (base.OperationState == 2) {
+                if (base.OperationState == OperationStateType.Browse) {
                     base.BillInputControlResume();
                 }
                 // The error message is read from the "Exception" table, so a failed query that
@@ -286,18 +286,18 @@ namespace VelveDex.Client.Rp {
             if (base.BillDataValidity()) {
                 DataSet getBillData = base.GetBillData;
                 switch (base.OperationState) {
-                    case 0:
+                    case OperationStateType.Add:
                         if (base.SaveOperation(this.ServerInsertOperationObjectCode, getBillData, out set)) {
-                            base.OperationState = 2;
+                            base.OperationState = OperationStateType.Browse;
                         }
                         else {
                             MessageWindow.Show(set.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                         return;
 
-                    case 1:
+                    case OperationStateType.Modify:
                         if (base.SaveOperation(this.ServerUpdateOperationObjectCode, getBillData, out set)) {
-                            base.OperationState = 2;
+                            base.OperationState = OperationStateType.Browse;
                         }
                         else {
                             MessageWindow.Show(set.Tables[0].Rows[0]["Message"].ToString(), StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -347,7 +347,7 @@ namespace VelveDex.Client.Rp {
                 MessageWindow.Show("当前单据已审核,不能修改！", StaticVariable.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else {
-                base.OperationState = 1;
+                base.OperationState = OperationStateType.Modify;
             }
         }
 
@@ -356,7 +356,7 @@ namespace VelveDex.Client.Rp {
         /// bill is reloaded from the server rather than restored from memory.
         /// </summary>
         private void QuitButtonOperation() {
-            base.OperationState = 2;
+            base.OperationState = OperationStateType.Browse;
             base.BillInputControlResume();
             if (base.QueryCondition != null) {
                 this.BrowseOperation();
@@ -478,7 +478,7 @@ namespace VelveDex.Client.Rp {
                 if (this.SecurityOperation(sender, e.Button.Tag.ToString())) {
                     string tag;
                     if (((tag = e.Button.Tag.ToString()) != null) && (tag == "AddButton")) {
-                        base.OperationState = 0;
+                        base.OperationState = OperationStateType.Add;
                     }
                     else if ((tag == "UpdateButton")) {
                         this.UpdateButtonOperation();
@@ -527,10 +527,10 @@ namespace VelveDex.Client.Rp {
         /// </summary>
         private void Rp_DueFromBill_OperationStateChange(object sender, EventArgs e) {
             this.ToolState();
-            if (base.OperationState == 0) {
+            if (base.OperationState == OperationStateType.Add) {
                 this.GetBillIdCodeOperation();
             }
-            if (base.OperationState == 2) {
+            if (base.OperationState == OperationStateType.Browse) {
                 this.ToolStateData();
             }
             this.CloseMoney_StateChange(base.OperationState);
@@ -542,7 +542,7 @@ namespace VelveDex.Client.Rp {
         /// </summary>
         private void Rp_DueFromBill_Load(object sender, EventArgs e) {
             this.ToolState();
-            if ((base.OperationState == 2) || base.Copy) {
+            if ((base.OperationState == OperationStateType.Browse) || base.Copy) {
                 this.BrowseOperation();
                 base.Copy = false;
             }
@@ -558,7 +558,7 @@ namespace VelveDex.Client.Rp {
             switch (e.KeyCode) {
                 case Keys.F5:
                     if (this.AddButton.Enabled && this.SecurityOperation(sender, this.AddButton.Tag.ToString())) {
-                        base.OperationState = 0;
+                        base.OperationState = OperationStateType.Add;
                     }
                     break;
 
@@ -736,7 +736,7 @@ namespace VelveDex.Client.Rp {
                                 // does not affect it.
                                 bill.QueryCondition = parameter.Copy();
                                 parameter.Dispose();
-                                bill.OperationState = 2;
+                                bill.OperationState = OperationStateType.Browse;
                                 bill.QueryData = null;
                                 bill.ShowDialog();
                                 break;
@@ -746,7 +746,7 @@ namespace VelveDex.Client.Rp {
                                 bill.Copy = false;
                                 bill.QueryCondition = parameter.Copy();
                                 parameter.Dispose();
-                                bill.OperationState = 2;
+                                bill.OperationState = OperationStateType.Browse;
                                 bill.QueryData = null;
                                 bill.ShowDialog();
                                 break;
@@ -756,7 +756,7 @@ namespace VelveDex.Client.Rp {
                                 bill.Copy = false;
                                 bill.QueryCondition = parameter.Copy();
                                 parameter.Dispose();
-                                bill.OperationState = 2;
+                                bill.OperationState = OperationStateType.Browse;
                                 bill.QueryData = null;
                                 bill.ShowDialog();
                                 break;
@@ -766,7 +766,7 @@ namespace VelveDex.Client.Rp {
                                 bill.Copy = false;
                                 bill.QueryCondition = parameter.Copy();
                                 parameter.Dispose();
-                                bill.OperationState = 2;
+                                bill.OperationState = OperationStateType.Browse;
                                 bill.QueryData = null;
                                 bill.ShowDialog();
                                 break;
@@ -899,10 +899,10 @@ namespace VelveDex.Client.Rp {
         /// a loaded bill queries its own settlement bank details.
         /// </summary>
         private void CloseMoney_StateChange(int iBillState) {
-            if (iBillState == 0) {
+            if (iBillState == OperationStateType.Add) {
                 this.QueryEmptyBankInfo();
             }
-            else if (iBillState == 1) {
+            else if (iBillState == OperationStateType.Modify) {
                 this.QueryEmptyBankInfo();
             }
             else if (base.FindControl(base.QueryConditionObjectCode).Text.Trim() == "") {

@@ -299,7 +299,7 @@ namespace VelveDex.Client.Rp
                     // take the condition away from the form.
                     tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.OperationState = OperationStateType.Browse;
                     tempBill.QueryData = null;
                     // The bill is shown modally, so the list cannot be used until it is closed,
                     // and the list is not re-queried afterwards.
@@ -311,7 +311,7 @@ namespace VelveDex.Client.Rp
                     tempBill.Copy=false;
                     tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.OperationState = OperationStateType.Browse;
                     tempBill.QueryData = null;
                     tempBill.ShowDialog();
                     break;
@@ -322,7 +322,7 @@ namespace VelveDex.Client.Rp
                     tempBill.Copy=false;
                     tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.OperationState = OperationStateType.Browse;
                     tempBill.QueryData = null;
                     tempBill.ShowDialog();
                     break;
@@ -332,7 +332,7 @@ namespace VelveDex.Client.Rp
                     tempBill.Copy=false;
                     tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.OperationState = OperationStateType.Browse;
                     tempBill.QueryData = null;
                     tempBill.ShowDialog();
                     break;
@@ -343,7 +343,7 @@ namespace VelveDex.Client.Rp
                     tempBill.Copy=false;
                     tempBill.QueryCondition=qb.Copy();
                     qb.Dispose();
-                    tempBill.OperationState = 2;	//数据的状态置为2-已修改
+                    tempBill.OperationState = OperationStateType.Browse;
                     tempBill.QueryData = null;
                     tempBill.ShowDialog();
                     break;

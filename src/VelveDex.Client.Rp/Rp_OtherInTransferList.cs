@@ -221,7 +221,7 @@ namespace VelveDex.Client.Rp
             Rp_OtherInTransferBill dialog = new Rp_OtherInTransferBill();
             dialog.Copy = false;
             dialog.QueryCondition = this.BrowseRowQueryCondition;
-            dialog.OperationState = 2;
+            dialog.OperationState = OperationStateType.Browse;
             dialog.QueryData = this.QueryReturnTable;
             dialog.ShowDialog();
 		}

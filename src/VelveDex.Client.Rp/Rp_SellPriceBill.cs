@@ -239,7 +239,7 @@ namespace VelveDex.Client.Rp
 		{
 			switch(this.OperationState)
 			{
-				case 0:				//增加状态
+				case OperationStateType.Add:				//增加状态
 					AddButton.Enabled=false;
 					UpdateButton.Enabled=false;
 					DelButton.Enabled=false;
@@ -252,7 +252,7 @@ namespace VelveDex.Client.Rp
 					CheckButton.Enabled=false;
 					AbandonCheckButton.Enabled=false;
 					break;
-				case 1:				//编辑状态
+				case OperationStateType.Modify:				//编辑状态
 					AddButton.Enabled=false;
 					UpdateButton.Enabled=false;
 					DelButton.Enabled=false;
@@ -265,7 +265,7 @@ namespace VelveDex.Client.Rp
 					CheckButton.Enabled=false;
 					AbandonCheckButton.Enabled=false;
 					break;
-				case 2:				//浏览状态
+				case OperationStateType.Browse:				//浏览状态
 					AddButton.Enabled=true;
 					UpdateButton.Enabled=true;
 					DelButton.Enabled=true;
@@ -323,7 +323,7 @@ namespace VelveDex.Client.Rp
 			{
 				// Only in browse state are the controls reset after a failed query; in add or edit
 				// the user's input stays.
-				if(this.OperationState==2)
+				if(this.OperationState==OperationStateType.Browse)
 				{
 					this.BillInputControlResume();//回复控件默认值显示
 				}
@@ -350,20 +350,20 @@ namespace VelveDex.Client.Rp
 			//保存数据
 			switch(this.OperationState)
 			{
-				case 0://增加
+				case OperationStateType.Add://增加
 					if (this.SaveOperation(this.ServerInsertOperationObjectCode, CommitTable,out ResultData))
 					{
 						// Switching to browse raises OperationStateChange, which resets the
 						// toolbar and audit buttons.
-						this.OperationState=2;//浏览状态
+						this.OperationState=OperationStateType.Browse;//浏览状态
 					}
 					else
 						MessageWindow.Show(ResultData.Tables[0].Rows[0]["Message"].ToString(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					break;
 			
-				case 1://编辑
+				case OperationStateType.Modify://编辑
 					if(this.SaveOperation(this.ServerUpdateOperationObjectCode,CommitTable,out ResultData))
-						this.OperationState=2;//浏览状态
+						this.OperationState=OperationStateType.Browse;//浏览状态
 					else
 						MessageWindow.Show(ResultData.Tables[0].Rows[0]["Message"].ToString(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					break;			
@@ -425,7 +425,7 @@ namespace VelveDex.Client.Rp
 				MessageWindow.Show("当前单据已审核,不能修改！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Hand);
 			}
 			else
-				this.OperationState = 1;
+				this.OperationState = OperationStateType.Modify;
 		}
 
 		/// <summary>
@@ -433,7 +433,7 @@ namespace VelveDex.Client.Rp
 		/// </summary>
 		private void QuitButtonOperation()
 		{
-			this.OperationState = 2;					//浏览状态
+			this.OperationState = OperationStateType.Browse;					//浏览状态
 			this.BillInputControlResume();//回复控件默认值显示
 			if(this.QueryCondition!=null)
 				this.BrowseOperation();
@@ -584,7 +584,7 @@ namespace VelveDex.Client.Rp
 			switch(e.Button.Tag.ToString())
 			{
 				case "AddButton":										//增加
-					this.OperationState = 0;
+					this.OperationState = OperationStateType.Add;
 					break;
 				case "UpdateButton":									//编辑
 					UpdateButtonOperation();
@@ -632,11 +632,11 @@ namespace VelveDex.Client.Rp
 			ToolState();
 			// Entering add state fetches a new bill number and internal ID; browse state refreshes
 			// audit buttons from the checker field.
-			if(this.OperationState==0)
+			if(this.OperationState==OperationStateType.Add)
 			{
 				this.GetBillIdCodeOperation();
 			}
-			if(this.OperationState==2)
+			if(this.OperationState==OperationStateType.Browse)
 				ToolStateData();
 		}
 
@@ -645,7 +645,7 @@ namespace VelveDex.Client.Rp
 			ToolState();
 			// A copy opened in add state still loads its source data once, then clears Copy so
 			// later browsing refreshes audit buttons.
-			if(this.OperationState==2 || this.Copy)
+			if(this.OperationState==OperationStateType.Browse || this.Copy)
 			{
 				//浏览记录
 				this.BrowseOperation();
@@ -665,7 +665,7 @@ namespace VelveDex.Client.Rp
 					if(AddButton.Enabled)
 					{
 						if(!this.SecurityOperation(sender,AddButton.Tag.ToString()))return;
-						this.OperationState=0;
+						this.OperationState=OperationStateType.Add;
 					}
 					break;
 				case Keys.F3:

@@ -164,7 +164,7 @@ namespace VelveDex.Client.Rp
 			Rp_SellPriceBill VarInput=new Rp_SellPriceBill();
 			VarInput.QueryCondition=BrowseRowQueryCondition;
 			VarInput.QueryData=QueryReturnTable;
-			VarInput.OperationState=0;
+			VarInput.OperationState=OperationStateType.Add;
 			VarInput.ShowDialog();
 		}
 
@@ -229,7 +229,7 @@ namespace VelveDex.Client.Rp
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{
 			// Double-click browses in state 2 without copy, the same as the Browse button.
-			BrowseRowOperation(2,false);
+			BrowseRowOperation(OperationStateType.Browse,false);
 		}
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
@@ -245,7 +245,7 @@ namespace VelveDex.Client.Rp
 				case "CopyButton":
 					// Copy opens the editor in state 0, the same state as Add, with the Copy flag
 					// set so it starts from the selected row.
-					BrowseRowOperation(0,true);
+					BrowseRowOperation(OperationStateType.Add,true);
 					break;
 
 					//新增
@@ -254,7 +254,7 @@ namespace VelveDex.Client.Rp
 					break;
 					//浏览
 				case "BrowseButton":
-					BrowseRowOperation(2,false);
+					BrowseRowOperation(OperationStateType.Browse,false);
 					break;
 					//刷新
 				case "RefreshButton":
@@ -312,7 +312,7 @@ namespace VelveDex.Client.Rp
 							if(this.SecurityOperation(sender,CopyButton.Tag.ToString())==false)
 								return;
 
-							this.BrowseRowOperation(0,true);
+							this.BrowseRowOperation(OperationStateType.Add,true);
 						}
 					}
 					break;

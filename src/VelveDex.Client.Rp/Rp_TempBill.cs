@@ -216,7 +216,7 @@ namespace VelveDex.Client.Rp
 			else
 			{
 				//恢复控件初态
-				if (this.OperationState == 2 )this.BillInputControlResume();
+				if (this.OperationState == OperationStateType.Browse )this.BillInputControlResume();
 				// On failure the server's message is read from the first row of the "Exception"
 				// table.
 				if( myDs!= null )MessageWindow.Show( myDs.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -252,7 +252,7 @@ namespace VelveDex.Client.Rp
 		{
 			// Browse state (2) and copy mode both need the saved bill loaded before the layout and
 			// column steps below run.
-			if (this.OperationState == 2 ||				//浏览状态
+			if (this.OperationState == OperationStateType.Browse ||				//浏览状态
 				this.Copy)				//复制状态
 			{
 				BrowseOperation();
@@ -378,7 +378,7 @@ namespace VelveDex.Client.Rp
 							myQueryCondition.Dispose();
 							// State 2 makes the child's Load event run its browse, so the source
 							// bill opens filled in and read-only.
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							// Modal: this form waits until the linked bill is closed.
 							tempBill.ShowDialog();
@@ -388,7 +388,7 @@ namespace VelveDex.Client.Rp
 							tempBill.Copy = false;
 							tempBill.QueryCondition = myQueryCondition.Copy();
 							myQueryCondition.Dispose();
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							tempBill.ShowDialog();
 							break;
@@ -397,7 +397,7 @@ namespace VelveDex.Client.Rp
 							tempBill.Copy = false;
 							tempBill.QueryCondition = myQueryCondition.Copy();
 							myQueryCondition.Dispose();
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							tempBill.ShowDialog();
 							break;
@@ -406,7 +406,7 @@ namespace VelveDex.Client.Rp
 							tempBill.Copy = false;
 							tempBill.QueryCondition = myQueryCondition.Copy();
 							myQueryCondition.Dispose();
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							tempBill.ShowDialog();
 							break;
@@ -415,7 +415,7 @@ namespace VelveDex.Client.Rp
 							tempBill.Copy = false;
 							tempBill.QueryCondition = myQueryCondition.Copy();
 							myQueryCondition.Dispose();
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							tempBill.ShowDialog();
 							break;
@@ -424,7 +424,7 @@ namespace VelveDex.Client.Rp
 							tempBill.Copy = false;
 							tempBill.QueryCondition = myQueryCondition.Copy();
 							myQueryCondition.Dispose();
-							tempBill.OperationState = 2;
+							tempBill.OperationState = OperationStateType.Browse;
 							tempBill.QueryData = null;
 							tempBill.ShowDialog();
 							break;
@@ -570,7 +570,7 @@ namespace VelveDex.Client.Rp
 		/// </summary>
 		private void MoneyBankInfo_StateChange(int iBillState)
 		{
-			if (iBillState == 0)
+			if (iBillState == OperationStateType.Add)
 			{
 				if (this.ARMoney.Visible)
 				{
@@ -588,7 +588,7 @@ namespace VelveDex.Client.Rp
 					this.QueryEmptyBankInfo(this.CloseMoney);
 				}
 			}
-			else if (iBillState == 1)
+			else if (iBillState == OperationStateType.Modify)
 			{
 				if (this.ARMoney.Visible)
 				{
