@@ -25,8 +25,8 @@ namespace VelveDex.BusinessRules.Kf
                 VelveDex.BR.Common.DataAccessParameter DataAccessParameterObject =
                     new VelveDex.BR.Common.DataAccessParameter(ConnectionString, InDataSet.Tables["InOperation"]);
                 DataTable TableDataAccess = DataAccessParameterObject.Tables["DataAccessSub"];
-                DataTable strConditionTable = InDataSet.Tables["QueryCondition"];
-                string CreatedQueryCondition = VelveDex.BR.Common.CreateQueryConditionString.Create(strConditionTable);
+                DataTable QueryConditionTable = InDataSet.Tables["QueryCondition"];
+                string CreatedQueryCondition = VelveDex.BR.Common.CreateQueryConditionString.Create(QueryConditionTable);
                 string CmdText = "SELECT *,CASE WHEN NowStorage NOT BETWEEN LowStorage AND HighStorage THEN 1 ELSE 0 END AS GridRowForeColor FROM Kf_V_EarlyWarning" +
                                  " WHERE (LowStorage <> 0 or HighStorage <> 0 ) ";
                 if (CreatedQueryCondition != "")

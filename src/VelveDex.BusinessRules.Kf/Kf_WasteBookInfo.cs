@@ -20,7 +20,7 @@ namespace VelveDex.BusinessRules.Kf
                 DataTable inOperation = InDataSet.Tables["InOperation"];
                 string con = inOperation.Rows[0]["ConnectionString"].ToString();
                 DataAccessParameter Para = new DataAccessParameter(con, InDataSet.Tables["InOperation"]);
-                DataTable OperationTable = Para.Tables["DataAccessSub"];
+                DataTable DataAccessSub = Para.Tables["DataAccessSub"];
 
                 DataTable ConditionTable = InDataSet.Tables["QueryCondition"];
                 string ConditionStr = CreateQueryConditionString.Create(ConditionTable);
@@ -33,10 +33,10 @@ namespace VelveDex.BusinessRules.Kf
                 strSql = strSql + " ORDER BY BillDate,InOutMainID,InOutSubID ";
                 strSql = ReplaceSqlCommandText.RowReplace(strSql, inOperation, null); ;
 
-                DataRow dr = OperationTable.NewRow();
+                DataRow dr = DataAccessSub.NewRow();
                 dr["CommandText"] = strSql;
                 dr["ReturnDataTableName"] = "ReturnTable";
-                OperationTable.Rows.Add(dr);
+                DataAccessSub.Rows.Add(dr);
 
                 AccessSqlCommand ac = new AccessSqlCommand(Para);
 

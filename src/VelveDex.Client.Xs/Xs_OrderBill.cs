@@ -293,18 +293,18 @@ namespace VelveDex.Client.Xs
             }
             // ClosedownFlag 0 is open and may be closed, 2 is closed and may be reopened, and 1
             // allows neither; any other value leaves both buttons as they were.
-            String CheckStrValue = this.FindControl("ClosedownFlag").Text.Trim();
-            if (CheckStrValue == "0")
+            String ClosedownFlag = this.FindControl("ClosedownFlag").Text.Trim();
+            if (ClosedownFlag == "0")
             {
                 this.OpenButton.Enabled = false;
                 this.CloseButton.Enabled = true;
             }
-            if (CheckStrValue == "1")
+            if (ClosedownFlag == "1")
             {
                 this.CloseButton.Enabled = false;
                 this.OpenButton.Enabled = false;
             }
-            if (CheckStrValue == "2")
+            if (ClosedownFlag == "2")
             {
                 this.OpenButton.Enabled = true; 
                 this.CloseButton.Enabled = false;   
